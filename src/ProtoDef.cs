@@ -1,0 +1,325 @@
+using System;
+using UnityEngine;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+
+/// <summary>
+/// This class has no StructLayout attribute, so it does not get the packed sequential layout the
+/// other messages use.
+/// </summary>
+public class NetworkInfoNotify
+{
+    public byte robotid;
+    
+    public UInt32 wifi_uplink_speed;//Bytes per second
+    public UInt32 wifi_downlink_speed;//Bytes per second
+
+    public UInt32 vt_uplink_speed;//Bytes per second
+    public UInt32 vt_downlink_speed;//Bytes per second
+
+    /// <summary>
+    /// Packet-loss fields are whole percent values, 0 to 100, stored in one byte each.
+    /// </summary>
+    public byte wifi_uplink_PLR;//%
+    public byte wifi_downlink_PLR;//%
+
+    public byte vt_uplink_PLR;//%
+    public byte vt_downlink_PLR;//%
+
+    public UInt32 delay;//ping，单位ms
+};
+
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+public class ClientNetworkInfoNotify
+{
+    public byte robotid;
+
+    public UInt32 vt_uplink_speed;//Bytes per second
+    public UInt32 vt_downlink_speed;//Bytes per second
+};
+
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+public class ClientTransferRobotProto32
+{
+    /// <summary>
+    /// The length sits in front of the fixed buffer, and the buffer is always sent at its full
+    /// size; the Proto64 to Proto512 classes differ only in that size.
+    /// </summary>
+    public UInt16 robot_protodata_len;
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 32)]
+    public byte[] robot_protodata;
+};
+
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+public class ClientTransferRobotProto64
+{
+    public UInt16 robot_protodata_len;
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 64)]
+    public byte[] robot_protodata;
+};
+
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+public class ClientTransferRobotProto128
+{
+    public UInt16 robot_protodata_len;
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 128)]
+    public byte[] robot_protodata;
+};
+
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+public class ClientTransferRobotProto256
+{
+    public UInt16 robot_protodata_len;
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 256)]
+    public byte[] robot_protodata;
+};
+
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+public class ClientTransferRobotProto512
+{
+    public UInt16 robot_protodata_len;
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 512)]
+    public byte[] robot_protodata;
+};
+
+
+/// <summary>
+/// Three single bytes come first, so protoid starts at offset 3 and the header is 7 bytes.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+public class ProtoClientHeader
+{
+    public byte prefix;
+    public byte receiver_id;
+    public byte sender_id;
+ 
+    public UInt16 protoid;
+    public UInt16 datalen;
+};
+
+//权重修改---------------------------------
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+public class ProtoV3Header
+{
+    /// <summary>
+    /// flag gives the direction: 0x3E forward, 0x3C reverse, 0x3f broadcast.
+    /// </summary>
+    public byte flag;       //0x3E 正向，0x3C 反向, 0x3f 广播
+    public UInt16 datalen;     //负载数据长度
+    public UInt16 seqnum;       //序列号
+    public robot_property_t robot;    //机器人属性，当使用3代协议代理，用于区分属于哪个机器人的
+    public module_propert_t receiver;
+    public module_propert_t sender;
+    public UInt16 protoid;      //协议ID
+    /// <summary>
+    /// crc8 is the last byte of the header, so every field before it is part of what the CRC
+    /// covers.
+    /// </summary>
+    public byte crc8;          //头CRC8校验
+}
+
+public class ATTACKRUNE_STATUS
+{
+    public const byte Disable = 0;
+    public const byte Available = 1;
+    public const byte Activating = 2;
+    public const byte Achieved = 3;
+}
+
+
+//-------中心增益点2021------------------------------
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+public struct main_buff_t
+{
+    public tMainBuffDownLinkData down_data;         //下行，控制中心增益点
+    public tMainBuffUpLinkData up_data;             //上行，中心增益点状态
+
+    /// <summary>
+    /// Both team ids live in innerData1, old in the low nibble and new in the high, so each holds 0
+    /// to 15; for example old 1 and new 2 give 0x21.
+    /// </summary>
+    public byte old_buff_team_id
+    {// : <b3:0> 
+        get { return ProtoManager.GetBitValue(innerData1, 0, 4); }
+        set { ProtoManager.SetBitValue(ref innerData1, value, 0, 4); }
+    }
+    public byte new_buff_team_id
+    {// : <b7:4> 
+        get { return ProtoManager.GetBitValue(innerData1, 4, 4); }
+        set { ProtoManager.SetBitValue(ref innerData1, value, 4, 4); }
+    }
+
+    public UInt16 old_buff_countdown;               //当前状态增益剩余时间
+    public UInt16 new_buff_countdown;               //新状态增益开启前倒计时 不变=0
+    /// <summary>
+    /// The properties have no storage of their own, so this private byte is the only field that
+    /// takes their place in the layout.
+    /// </summary>
+    private byte innerData1;                                       //8bit
+
+    public byte r_extra_harm_rate;                  //红 增伤倍数（百分比，比如200为增幅200%，总伤害为250%）
+    public byte b_extra_harm_rate;                  //蓝 增幅倍数（百分比，比如200为增幅200%，总伤害为250%）
+}
+
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+public struct tMainBuffDownLinkData
+{
+    /// <summary>
+    /// The private byte is declared first, so status and robotID sit in byte 0 of the downlink
+    /// data.
+    /// </summary>
+    private byte innerData1;                                        //8bit
+
+    public byte status
+    {// : <b3:0> 
+        get { return ProtoManager.GetBitValue(innerData1, 0, 4); }
+        set { ProtoManager.SetBitValue(ref innerData1, value, 0, 4); }
+    }
+    public byte robotID
+    {// : <b7:4> 常开=7 z形=2 达到倒退=5 指定阵营=1
+        get { return ProtoManager.GetBitValue(innerData1, 4, 4); }
+        set { ProtoManager.SetBitValue(ref innerData1, value, 4, 4); }
+    }
+
+    public byte switchtime;                                    //状态切换间隔（1-255）
+    public byte reset;                                         //[1]重置 状态为关闭
+    public byte version;                                       //版本号0-255 采用递增方式进行版本管理
+
+    public UInt16 remainTime;                            //专门用于设置Z形状态中增益点剩余时间，默认为0
+}
+
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+public struct tMainBuffUpLinkData
+{
+    /// <summary>
+    /// innerData1 to innerData4 are declared after the properties, so they hold all eight 4-bit
+    /// fields in a fixed 4 bytes.
+    /// </summary>
+    public byte random0
+    {// : <b3:0>
+        get { return ProtoManager.GetBitValue(innerData1, 0, 4); }
+        set { ProtoManager.SetBitValue(ref innerData1, value, 0, 4); }
+    }
+    public byte random1
+    {// : <b7:4>
+        get { return ProtoManager.GetBitValue(innerData1, 4, 4); }
+        set { ProtoManager.SetBitValue(ref innerData1, value, 4, 4); }
+    }
+    public byte random2
+    {// : <b3:0>
+        get { return ProtoManager.GetBitValue(innerData2, 0, 4); }
+        set { ProtoManager.SetBitValue(ref innerData2, value, 0, 4); }
+    }
+    public byte random3
+    {// : <b7:4>
+        get { return ProtoManager.GetBitValue(innerData2, 4, 4); }
+        set { ProtoManager.SetBitValue(ref innerData2, value, 4, 4); }
+    }
+    public byte random4
+    {// : <b3:0>
+        get { return ProtoManager.GetBitValue(innerData3, 0, 4); }
+        set { ProtoManager.SetBitValue(ref innerData3, value, 0, 4); }
+    }
+    public byte reserved0
+    {// : <b7:4>
+        get { return ProtoManager.GetBitValue(innerData3, 4, 4); }
+        set { ProtoManager.SetBitValue(ref innerData3, value, 4, 4); }
+    }
+    public byte round
+    {// : <b3:0>
+        get { return ProtoManager.GetBitValue(innerData4, 0, 4); }
+        set { ProtoManager.SetBitValue(ref innerData4, value, 0, 4); }
+    }
+    public byte beHit
+    {// : <b7:4> 0 - 1 - 2
+        get { return ProtoManager.GetBitValue(innerData4, 4, 4); }
+        set { ProtoManager.SetBitValue(ref innerData4, value, 4, 4); }
+    }
+
+    private byte innerData1;                       //8bit
+    private byte innerData2;                       //8bit
+    private byte innerData3;                       //8bit
+    private byte innerData4;                       //8bit
+}
+
+
+
+
+//所有机器人能量状态下行（代理网转发或者头部模块->底盘模块）
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+public struct energy_state_upload_t
+{
+    public byte state;
+    /// <summary>
+    /// Five armor flags use bits 0 to 4 and reserve uses bits 5 and 6; bit 7 is never touched by
+    /// any property.
+    /// </summary>
+    private byte inner_error_state;            //8bit
+    public UInt16 rotate_deg;
+    public float rotate_speed;
+
+    public byte armor_0
+    {// : <b0:1>
+        get { return ProtoManager.GetBitValue(inner_error_state, 0, 1); }
+        set { ProtoManager.SetBitValue(ref inner_error_state, value, 0, 1); }
+    }
+    public byte armor_1
+    {// : <b1:1> 
+        get { return ProtoManager.GetBitValue(inner_error_state, 1, 1); }
+        set { ProtoManager.SetBitValue(ref inner_error_state, value, 1, 1); }
+    }
+    public byte armor_2
+    {// : <b2:1>
+        get { return ProtoManager.GetBitValue(inner_error_state, 2, 1); }
+        set { ProtoManager.SetBitValue(ref inner_error_state, value, 2, 1); }
+    }
+    public byte armor_3
+    {// : <b3:1>
+        get { return ProtoManager.GetBitValue(inner_error_state, 3, 1); }
+        set { ProtoManager.SetBitValue(ref inner_error_state, value, 3, 1); }
+    }
+    public byte armor_4
+    {// : <b4:1>
+        get { return ProtoManager.GetBitValue(inner_error_state, 4, 1); }
+        set { ProtoManager.SetBitValue(ref inner_error_state, value, 4, 1); }
+    }
+    public byte reserve
+    {// : <b5:2>
+        get { return ProtoManager.GetBitValue(inner_error_state, 5, 2); }
+        set { ProtoManager.SetBitValue(ref inner_error_state, value, 5, 2); }
+    }
+}
+//-----------------------------------------------
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+public struct tMagazineDownLinkData
+{
+    private byte innerData1;                    //8bit
+
+    /// <summary>
+    /// The 1-bit status plus the 7-bit reserved0 fill innerData1 exactly.
+    /// </summary>
+    public byte status
+    {// : <b0:1>
+        get { return ProtoManager.GetBitValue(innerData1, 0, 1); }
+        set { ProtoManager.SetBitValue(ref innerData1, value, 0, 1); }
+    }
+    public byte reserved0
+    {// : <b7:1>
+        get { return ProtoManager.GetBitValue(innerData1, 1, 7); }
+        set { ProtoManager.SetBitValue(ref innerData1, value, 1, 7); }
+    }
+    public UInt16 apped_bullets;             //本次补给弹量 -  小=加法，大=直接赋值
+    public UInt16 push_bullets;              //本次补给推杆布弹数
+}
+
+
+//设置补给站状态-------------------------------------------
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+public class SetSupplyStateReq
+{
+    /// <summary>
+    /// The message is 3 bytes: the UInt16 first, then the request byte.
+    /// </summary>
+    public UInt16 reportTime;
+    public byte reportReq;
+};//设置补给站状态
