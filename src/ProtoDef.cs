@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
@@ -323,3 +324,116 @@ public class SetSupplyStateReq
     public UInt16 reportTime;
     public byte reportReq;
 };//设置补给站状态
+
+
+/// <summary>
+/// 协议号：服务器协议从 3001 起编号（已用的编号不再改动或复用），CMD_ID_* 为图传串口命令号
+/// </summary>
+public static class ProtoDef
+{
+    public const int AirplaneStatusInfo = 3001;
+    public const int AirportSync = 3002;
+    public const int BuffDataSync = 3003;
+    public const int BuyRevivalAck = 3004;
+    public const int BuyRevivalReq = 3005;
+    public const int C2S_性能体系_Req_设置底盘类型 = 3006;
+    public const int ClientHeartBeatAck = 3007;
+    public const int ClientToServer = 3008;
+    public const int ClientVTMRongYuLinkInfo = 3009;
+    public const int ClientVersionAck = 3010;
+    public const int ClientVersionQuery = 3011;
+    public const int CurGameProgressAck = 3012;
+    public const int ElevatorNotify = 3013;
+    public const int ExchangeProStateNotify = 3014;
+    public const int FirstSyncAck = 3015;
+    public const int GMCommand = 3016;
+    public const int GuardPathPlanInfoToClient = 3017;
+    public const int HitNotify = 3018;
+    public const int IslandEnergyDataSync = 3019;
+    public const int KickOffRobotNotify = 3020;
+    public const int LoginClientAck = 3021;
+    public const int MapOffsetAck = 3022;
+    public const int MineralExchangeNotify = 3023;
+    public const int PerformanceSync = 3024;
+    public const int RFIDNotify = 3025;
+    public const int RFIDSync = 3026;
+    public const int RaderInfoToClient = 3027;
+    public const int ReLoginDataSync = 3028;
+    public const int ResultDataAck = 3029;
+    public const int RobotBattleInfoNotify = 3030;
+    public const int RobotDeathNotify = 3031;
+    public const int RobotResurgenceNotify = 3032;
+    public const int RobotStatusNotifiy = 3033;
+    public const int RuneNotify = 3034;
+    public const int RuneSync = 3035;
+    public const int RuneSyncAck = 3036;
+    public const int S2C_中心增益点_Notify_添加血包 = 3037;
+    public const int S2C_中心增益点_Notify_状态切换 = 3038;
+    public const int S2C_性能体系_Ack_设置底盘类型 = 3039;
+    public const int S2C_性能体系_Notify_数据 = 3040;
+    public const int S2C_经济系统_Notify_数据 = 3041;
+    public const int S2C_设备上电状态_Notify = 3042;
+    public const int SendEventTileZone = 3043;
+    public const int ServerBaseSyncAck = 3044;
+    public const int ServerSyncAck = 3045;
+    public const int ServerToClient = 3046;
+    public const int ServerVersionAck = 3047;
+    public const int ShieldData = 3048;
+    public const int ShowMessage = 3049;
+    public const int SiloCtrlReq = 3050;
+    public const int SiloSyncAck = 3051;
+    public const int StudentPCToClient = 3052;
+    public const int SundryInfoSync = 3053;
+    public const int SyncRobotModuleErrorInfo = 3054;
+    public const int TeamControlZoneInfoNotify = 3055;
+    public const int TeamLogoNotify = 3056;
+    public const int TeamNameAndLogoAck = 3057;
+    public const int TeamSupplyInfoSyncNotify = 3058;
+    public const int TuchuanSpeed = 3059;
+    public const int UpdateSupplyDataSync = 3060;
+    public const int WarningAck = 3061;
+    public const int LoginClientReq = 3062;
+
+    //图传串口命令
+    public const int CMD_ID_QUERY_COUNTRY_CODE = 0x0101;
+    public const int CMD_ID_SET_COUNTRY_CODE = 0x0102;
+    public const int CMD_ID_SET_FREQ_ID = 0x0103;
+    public const int CMD_ID_RESTART = 0x0104;
+    public const int CMD_ID_HEART_BEAT = 0x0105;
+    public const int CMD_ID_RECV_CUSTOM_DATA = 0x0106;
+
+    private static readonly Dictionary<int, Type> s_types = new Dictionary<int, Type>
+    {
+        //服务器转发给机器人的数据，由冗余下行链路处理
+        { 502, typeof(ClientTransferRobotProto32) },
+        { 503, typeof(ClientTransferRobotProto64) },
+        { 504, typeof(ClientTransferRobotProto128) },
+        { 505, typeof(ClientTransferRobotProto256) },
+        { 506, typeof(ClientTransferRobotProto512) },
+        { CMD_ID_QUERY_COUNTRY_CODE, typeof(COUNTRY_CODE_ACK) },
+        { CMD_ID_HEART_BEAT, typeof(VideoHeartBeat) },
+        { AirplaneStatusInfo, typeof(AirplaneStatusNotify) },
+        { AirportSync, typeof(global::AirportSync) },
+        { ClientHeartBeatAck, typeof(ClientHeartBeatDataAck) },
+        { HitNotify, typeof(global::HitNotify) },
+        { ResultDataAck, typeof(ResultDataInfo) },
+        { RobotBattleInfoNotify, typeof(ServerRobotsBattleInfoSync) },
+        { RuneNotify, typeof(global::RuneNotify) },
+        { RuneSync, typeof(global::RuneSync) },
+        { ServerBaseSyncAck, typeof(ServerBaseSync) },
+        { ServerSyncAck, typeof(ServerSync) },
+        { SundryInfoSync, typeof(SundryInfo) },
+        { SyncRobotModuleErrorInfo, typeof(RobotModuleErrorInfo) },
+        { TeamControlZoneInfoNotify, typeof(TeamControlZoneInfoSync) },
+        { TeamSupplyInfoSyncNotify, typeof(TeamSupplyInfoSync) },
+        { UpdateSupplyDataSync, typeof(SupplySync) },
+    };
+
+    /// <summary>
+    /// The class a received protocol id is decoded to, or null for an id that carries no data.
+    /// </summary>
+    public static Type GetType(int protoid)
+    {
+        return s_types.TryGetValue(protoid, out Type t) ? t : null;
+    }
+}

@@ -1,0 +1,6 @@
+public class CCSPortThread : WorkerThread
+{
+    public CCSPortThread(EventLoop loop) : base(loop)
+    {
+    }
+}

@@ -1,0 +1,5 @@
+public enum LoginState
+{
+    UNLOGIN = 0,
+    ESTABLISHED = 1,
+}

@@ -1,0 +1,6 @@
+public class RedundancyDownLinkThread : WorkerThread
+{
+    public RedundancyDownLinkThread(EventLoop loop) : base(loop)
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class RedundancyUpLinkThread : WorkerThread
+{
+    public RedundancyUpLinkThread(EventLoop loop) : base(loop)
+    {
+    }
+}

@@ -1,0 +1,6 @@
+public class SerialPortThread : WorkerThread
+{
+    public SerialPortThread(EventLoop loop) : base(loop)
+    {
+    }
+}

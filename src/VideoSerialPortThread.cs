@@ -1,0 +1,6 @@
+public class VideoSerialPortThread : WorkerThread
+{
+    public VideoSerialPortThread(EventLoop loop) : base(loop)
+    {
+    }
+}

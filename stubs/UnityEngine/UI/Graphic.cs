@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.UI (see README.md).
+namespace UnityEngine.UI
+{
+    public abstract class Graphic
+    {
+    }
+}
