@@ -26,7 +26,22 @@ public class ClientDataManager
     }
 
     public byte ClientUserID;
+    public byte ClientTeamID;   //0 红方，1 蓝方
     public int LoginStatus { get; set; }
+
+    //按机器人 id 索引：红方 1..11，蓝方 101..111
+    public RobotData[] robotsData = new RobotData[200];
+    //当前登录的机器人，登录前为空白数据
+    public RobotData rdata = new RobotData();
+
+    private ClientDataManager()
+    {
+        for (byte i = 1; i <= 11; i++)
+        {
+            robotsData[i] = new RobotData { robotID = i };
+            robotsData[i + 100] = new RobotData { robotID = (byte)(i + 100) };
+        }
+    }
 
     //图传状态
     public byte current_country_code;

@@ -416,6 +416,7 @@ public static class ProtoDef
         { AirportSync, typeof(global::AirportSync) },
         { ClientHeartBeatAck, typeof(ClientHeartBeatDataAck) },
         { HitNotify, typeof(global::HitNotify) },
+        { LoginClientAck, typeof(ClientLoginAck) },
         { ResultDataAck, typeof(ResultDataInfo) },
         { RobotBattleInfoNotify, typeof(ServerRobotsBattleInfoSync) },
         { RuneNotify, typeof(global::RuneNotify) },

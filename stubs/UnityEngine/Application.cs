@@ -10,5 +10,7 @@ namespace UnityEngine
         public static string dataPath => AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
 
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
+
+        public static string version => "1.0.0";
     }
 }

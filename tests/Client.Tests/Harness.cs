@@ -1,40 +1,46 @@
 using System;
 using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Starts the runtime as the program does (server address first, then the thread pool and its
-/// loops) and drains the main loop, which has no thread of its own.
+/// The scene as the player builds it, started once per test run against a listener on the
+/// configured server port that answers the first login; frames are run by the tests.
 /// </summary>
 static class Harness
 {
+    public static readonly byte[] StartLoginRequest;
+    public static readonly int StartLoginStatus;
+
     static Harness()
     {
-        ServerIPConfig.Instance.LoadConfig();
-        ThreadPool.Instance.InitRongyuDownLinkThread();
+        TcpListener server = new TcpListener(IPAddress.Loopback, int.Parse(GameManager.ReadSetting("ServerPort")));
+        server.Start();
+        new GameObject("GameManager").AddComponent<GameManager>();
+        EngineHost.RunFrame(0.02f);
+        TcpClient first = server.AcceptTcpClient();
+        server.Stop();
+        PumpUntil(() => first.Available > 0);
+        StartLoginRequest = ReadFrame(first);
+        first.GetStream().Write(Frame(ProtoDef.LoginClientAck, new byte[] { 1 }));
+        PumpUntil(() => ClientDataManager.Instance.LoginStatus == 1);
+        StartLoginStatus = ClientDataManager.Instance.LoginStatus;
     }
 
     public static void Start() { }
 
-    public static void Drain()
-    {
-        BaseEvent ev;
-        while ((ev = ThreadPool.MainLoop.GetEvent()) != null)
-        {
-            ThreadPool.MainLoop.SendEvent(ev);
-        }
-    }
-
-    /// <summary>Drains the main loop until cond holds or the time is up.</summary>
+    /// <summary>Runs frames until cond holds or the time is up.</summary>
     public static bool PumpUntil(Func<bool> cond, int ms = 5000)
     {
         Stopwatch sw = Stopwatch.StartNew();
         while (sw.ElapsedMilliseconds < ms)
         {
-            Drain();
+            EngineHost.RunFrame(0.02f);
             if (cond())
             {
                 return true;
@@ -42,5 +48,52 @@ static class Harness
             Thread.Sleep(5);
         }
         return false;
+    }
+
+    /// <summary>Connects the client to listener; returns the server's side once the login request is there.</summary>
+    public static TcpClient Connect(TcpListener listener)
+    {
+        UINetManager.Instance.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+        TcpClient server = listener.AcceptTcpClient();
+        PumpUntil(() => server.Available > 0);
+        return server;
+    }
+
+    public static byte[] Frame(int protoid, byte[] payload)
+    {
+        byte[] frame = new byte[7 + payload.Length];
+        frame[0] = 0xF1;
+        BitConverter.GetBytes((ushort)protoid).CopyTo(frame, 3);
+        BitConverter.GetBytes((ushort)payload.Length).CopyTo(frame, 5);
+        payload.CopyTo(frame, 7);
+        return frame;
+    }
+
+    /// <summary>One whole client frame, header included.</summary>
+    public static byte[] ReadFrame(TcpClient client)
+    {
+        NetworkStream s = client.GetStream();
+        s.ReadTimeout = 5000;
+        byte[] header = ReadExactly(s, 7);
+        byte[] body = ReadExactly(s, BitConverter.ToUInt16(header, 5));
+        byte[] frame = new byte[7 + body.Length];
+        header.CopyTo(frame, 0);
+        body.CopyTo(frame, 7);
+        return frame;
+    }
+
+    static byte[] ReadExactly(NetworkStream s, int n)
+    {
+        byte[] buf = new byte[n];
+        for (int got = 0; got < n;)
+        {
+            int r = s.Read(buf, got, n - got);
+            if (r == 0)
+            {
+                throw new System.IO.EndOfStreamException();
+            }
+            got += r;
+        }
+        return buf;
     }
 }

@@ -1,0 +1,138 @@
+// The host program: it does the engine's part for the game scripts. It creates the scene's root
+// objects, runs frames at a steady rate and reads commands on standard input:
+//   press <KeyCode> | release <KeyCode>     hold or let go a key (Unity's KeyCode names)
+//   click <path>                            click the button at that scene path
+//   run <seconds>                           let the frames run before the next command
+//   tree                                    print the scene tree with the state of its UI
+//   quit
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+static class Program
+{
+    const float FrameTime = 0.02f;
+
+    static void Main()
+    {
+        Console.OutputEncoding = Encoding.UTF8;
+        // The scene's root objects: the components that no script creates.
+        new GameObject("GameManager").AddComponent<GameManager>();
+
+        BlockingCollection<string> commands = new BlockingCollection<string>();
+        new Thread(() =>
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                commands.Add(line);
+            }
+            commands.Add("quit");
+        }) { IsBackground = true }.Start();
+
+        Stopwatch clock = Stopwatch.StartNew();
+        double nextFrame = 0, runUntil = 0;
+        while (true)
+        {
+            string command;
+            while (clock.Elapsed.TotalSeconds >= runUntil && commands.TryTake(out command))
+            {
+                string[] words = command.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                switch (words.Length > 0 ? words[0] : "")
+                {
+                    case "press":
+                    case "release":
+                        EngineHost.SetKey(Enum.Parse<KeyCode>(words[1], true), words[0] == "press");
+                        break;
+                    case "click":
+                        GameObject target = GameObject.Find(words[1]);
+                        Button button = target != null ? target.GetComponent<Button>() : null;
+                        if (button == null)
+                        {
+                            Console.WriteLine("no button at " + words[1]);
+                        }
+                        else
+                        {
+                            button.OnPointerClick(null);
+                        }
+                        break;
+                    case "run":
+                        runUntil = clock.Elapsed.TotalSeconds + double.Parse(words[1]);
+                        break;
+                    case "tree":
+                        foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
+                        {
+                            Print(root, 0);
+                        }
+                        break;
+                    case "quit":
+                        foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
+                        {
+                            UnityEngine.Object.DestroyImmediate(root);
+                        }
+                        return;
+                    case "":
+                        break;
+                    default:
+                        Console.WriteLine("unknown command: " + command);
+                        break;
+                }
+            }
+            EngineHost.RunFrame(FrameTime);
+            nextFrame += FrameTime;
+            double wait = nextFrame - clock.Elapsed.TotalSeconds;
+            if (wait > 0)
+            {
+                Thread.Sleep(TimeSpan.FromSeconds(wait));
+            }
+        }
+    }
+
+    static void Print(GameObject go, int depth)
+    {
+        StringBuilder line = new StringBuilder(new string(' ', depth * 2)).Append(go.name);
+        if (!go.activeSelf)
+        {
+            line.Append(" (inactive)");
+        }
+        foreach (Component c in go.GetComponents<Component>())
+        {
+            switch (c)
+            {
+                case Text text:
+                    line.Append(" text=\"").Append(text.text).Append('"');
+                    break;
+                case Image image:
+                    line.Append(" fill=").Append(image.fillAmount).Append(" sprite=").Append(image.sprite != null ? image.sprite.name : "none");
+                    break;
+                case Toggle toggle:
+                    line.Append(" isOn=").Append(toggle.isOn);
+                    break;
+                case Slider slider:
+                    line.Append(" value=").Append(slider.value);
+                    break;
+                case Dropdown dropdown:
+                    line.Append(" value=").Append(dropdown.value);
+                    break;
+                case InputField input:
+                    line.Append(" input=\"").Append(input.text).Append('"');
+                    break;
+                case Transform _:
+                    break;
+                default:
+                    line.Append(" [").Append(c.GetType().Name).Append(']');
+                    break;
+            }
+        }
+        Console.WriteLine(line);
+        for (int i = 0; i < go.transform.childCount; i++)
+        {
+            Print(go.transform.GetChild(i).gameObject, depth + 1);
+        }
+    }
+}

@@ -1,0 +1,108 @@
+// Stand-in for UnityEngine (see README.md): Resources.Load reads a plain view file,
+// Resources/<path>.prefab beside the program, into a prefab that is not in the scene. One object
+// a line, children indented by two spaces:
+//   name: Component Component...      (class names from UnityEngine, UnityEngine.UI or the scripts)
+//   field = Other/Prefab/Path         (a serialized field of the object above: another prefab)
+// '#' starts a comment.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly Dictionary<string, GameObject> s_loaded = new Dictionary<string, GameObject>();
+
+        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+
+        public static Object Load(string path)
+        {
+            if (!s_loaded.TryGetValue(path, out GameObject prefab))
+            {
+                string file = Path.Combine(Application.dataPath, "Resources", path + ".prefab");
+                prefab = File.Exists(file) ? Build(File.ReadAllLines(file)) : null;
+                s_loaded[path] = prefab;
+            }
+            return prefab;
+        }
+
+        public static void UnloadUnusedAssets() { }
+
+        static GameObject Build(string[] lines)
+        {
+            List<(GameObject go, string[] types)> objects = new List<(GameObject, string[])>();
+            List<(GameObject go, string field, string path)> refs = new List<(GameObject, string, string)>();
+            Stack<(int indent, GameObject go)> parents = new Stack<(int, GameObject)>();
+            foreach (string raw in lines)
+            {
+                string line = raw.Split('#')[0].TrimEnd();
+                if (line.Trim().Length == 0)
+                {
+                    continue;
+                }
+                int indent = line.Length - line.TrimStart().Length;
+                while (parents.Count > 0 && parents.Peek().indent >= indent)
+                {
+                    parents.Pop();
+                }
+                if (line.Contains('='))
+                {
+                    string[] kv = line.Split('=');
+                    refs.Add((parents.Peek().go, kv[0].Trim(), kv[1].Trim()));
+                    continue;
+                }
+                string[] parts = line.Trim().Split(':');
+                GameObject go = new GameObject(parts[0].Trim(), true);
+                if (parents.Count > 0)
+                {
+                    go.transform.SetParent(parents.Peek().go.transform, false);
+                }
+                parents.Push((indent, go));
+                objects.Add((go, parts.Length > 1 ? parts[1].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0]));
+            }
+
+            // Children's components first, so that their parents' fields find them; the
+            // prefab references before the remaining fields are wired.
+            List<Component> added = new List<Component>();
+            foreach ((GameObject go, string[] types) in Enumerable.Reverse(objects))
+            {
+                foreach (string name in types)
+                {
+                    Type t = FindType(name);
+                    added.Add(go.GetComponent(t) ?? go.AddComponent(t, false));
+                }
+            }
+            foreach ((GameObject go, string field, string path) in refs)
+            {
+                foreach (Component c in go.m_components)
+                {
+                    System.Reflection.FieldInfo f = c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+                    if (f != null)
+                    {
+                        f.SetValue(c, Serialization.As((GameObject)Load(path), f.FieldType));
+                    }
+                }
+            }
+            foreach (Component c in added)
+            {
+                Serialization.WireFields(c);
+            }
+            return objects[0].go;
+        }
+
+        static Type FindType(string name)
+        {
+            foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type t = a.GetType(name) ?? a.GetType("UnityEngine." + name) ?? a.GetType("UnityEngine.UI." + name);
+                if (t != null)
+                {
+                    return t;
+                }
+            }
+            throw new TypeLoadException("no component class " + name);
+        }
+    }
+}

@@ -1,7 +1,0 @@
-// Stand-in for UnityEngine.UI (see README.md).
-namespace UnityEngine.UI
-{
-    public abstract class Graphic
-    {
-    }
-}
