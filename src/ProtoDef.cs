@@ -401,6 +401,8 @@ public static class ProtoDef
     public const int CMD_ID_RESTART = 0x0104;
     public const int CMD_ID_HEART_BEAT = 0x0105;
     public const int CMD_ID_RECV_CUSTOM_DATA = 0x0106;
+    //键鼠状态：发往图传与发射机串口（与裁判系统键鼠遥控数据同号）
+    public const int CMD_ID_INPUT_DEVICE_STATUS = 0x0304;
 
     private static readonly Dictionary<int, Type> s_types = new Dictionary<int, Type>
     {

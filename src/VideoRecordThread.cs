@@ -123,6 +123,7 @@ public class VideoRecordThread : WorkerThread
             const uint IOC_IN = 0x80000000;
             const uint IOC_VENDOR = 0x18000000;
             uint SIO_UDP_CONNRESET = IOC_IN | IOC_VENDOR | 12;
+            if (OperatingSystem.IsWindows()) //SIO_UDP_CONNRESET 仅 Windows 支持
             m_udpclient.Client.IOControl((int)SIO_UDP_CONNRESET, new byte[] { Convert.ToByte(false) }, null);
 
             Debuger.Log(DebugLogEnum.GAMESERVICE, "VideoRecord Udp Ready");
@@ -150,6 +151,7 @@ public class VideoRecordThread : WorkerThread
             const uint IOC_IN = 0x80000000;
             const uint IOC_VENDOR = 0x18000000;
             uint SIO_UDP_CONNRESET = IOC_IN | IOC_VENDOR | 12;
+            if (OperatingSystem.IsWindows()) //SIO_UDP_CONNRESET 仅 Windows 支持
             m_udpclient.Client.IOControl((int)SIO_UDP_CONNRESET, new byte[] { Convert.ToByte(false) }, null);
 
             Debuger.Log(DebugLogEnum.GAMESERVICE, "VideoRecord Udp Ready");

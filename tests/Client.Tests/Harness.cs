@@ -15,6 +15,9 @@ static class Harness
     {
         ServerIPConfig.Instance.LoadConfig();
         ThreadPool.Instance.InitRongyuDownLinkThread();
+        ThreadPool.Instance.InitSeriralThread();
+        ThreadPool.Instance.InitVideoSeriralThread();
+        ThreadPool.Instance.InitCCSSeriralThread();
     }
 
     public static void Start() { }
