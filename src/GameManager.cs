@@ -20,6 +20,9 @@ public class GameManager : MonoBehaviour
         pool.InitSeriralThread();
         pool.InitRongyuDownLinkThread();
         pool.InitVideoSeriralThread();
+        pool.InitCCSSeriralThread();
+        VideoSerialPortManager.Instance.OpenPort(ReadSetting("VideoSerialPort"));
+        ThreadPool.PortLoop.PostEvent(new OpenSerialPortEvent { portname = ReadSetting("SerialPort") });
     }
 
     private void Start()
