@@ -14,15 +14,26 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-static class Program
+public static class Program
 {
     const float FrameTime = 0.02f;
 
-    static void Main()
+    /// <summary>
+    /// The scene's root objects, the components that no script creates, each from its view
+    /// Resources/Scene/&lt;name&gt; (the start first).
+    /// </summary>
+    public static void BuildScene()
+    {
+        foreach (string root in new[] { "GameManager", "MainCanvas", "BattlePanel" })
+        {
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/" + root)).name = root;
+        }
+    }
+
+    public static void Main()
     {
         Console.OutputEncoding = Encoding.UTF8;
-        // The scene's root objects: the components that no script creates.
-        new GameObject("GameManager").AddComponent<GameManager>();
+        BuildScene();
 
         BlockingCollection<string> commands = new BlockingCollection<string>();
         new Thread(() =>

@@ -1412,9 +1412,9 @@ public class BattlePanel : MonoBehaviour
         }
     }
 
-    private void OnBuffDataSync(RecvProtoEvent ev)
+    private void OnBuffDataSync(RecvProtoEvent obj)
     {
-        BuffDataSync msg = (BuffDataSync)ev.proto;
+        BuffDataSync msg = (BuffDataSync)obj.proto;
         int robot_uid = (int)msg.role_uid;
         if (msg.operation == BuffData.Add)
         {
@@ -1537,9 +1537,8 @@ public class BattlePanel : MonoBehaviour
     private void OnReLoginDataSync(RecvProtoEvent ev)
     {
         var msg = (ReLoginDataSync)ev.proto;
-        // role_uid must be at least 1; the upper check compares with the array length using
-        // greater-than, so a value equal to the length is not rejected here.
-        if ((int)msg.role_uid > m_data.robotsData.Length || msg.role_uid <= 0)
+        // role_uid must be at least 1 and a valid index into robotsData.
+        if ((int)msg.role_uid >= m_data.robotsData.Length || msg.role_uid <= 0)
         {
             return;
         }

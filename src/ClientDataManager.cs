@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// 客户端数据中心：登录状态与各模块读写的数据
@@ -34,14 +35,86 @@ public class ClientDataManager
     //当前登录的机器人，登录前为空白数据
     public RobotData rdata = new RobotData();
 
+    //机器人编号 1..11 的类型：1 英雄为 2，2 工程为 3，3..5 步兵为 1，6 空中为 5
+    private static readonly int[] m_robotTypes = { 0, 2, 3, 1, 1, 1, 5, 0, 0, 0, 0, 0 };
+
     private ClientDataManager()
     {
         for (byte i = 1; i <= 11; i++)
         {
-            robotsData[i] = new RobotData { robotID = i };
-            robotsData[i + 100] = new RobotData { robotID = (byte)(i + 100) };
+            robotsData[i] = new RobotData { robotID = i, robotType = m_robotTypes[i] };
+            robotsData[i + 100] = new RobotData { robotID = (byte)(i + 100), robotType = m_robotTypes[i] };
         }
     }
+
+    /// <summary>
+    /// The robots of both teams.
+    /// </summary>
+    public IEnumerable<RobotData> GetRobotDataIterator()
+    {
+        foreach (RobotData robot in robotsData)
+        {
+            if (robot != null)
+            {
+                yield return robot;
+            }
+        }
+    }
+
+    //比赛阶段与时间
+    public byte GameProgressStatus;
+    public bool isPaused;
+    public float GamePassTime;
+    public double GameLeftTime;
+    public int GameCountDownTime;
+    public int PrepareCountDownTime;
+    public float 中心增益点冷却时间;
+    public int currentRound;
+    public int totalRound;
+    public string gamemode = "STANDARD_MODE";
+    public bool islocal;
+    public float MapYawOffset;
+
+    //队伍数据，0 红方，1 蓝方
+    public TeamData[] teamInfos = { new TeamData(), new TeamData() };
+    public Exchange2023DataPro[] exchange_pro_data = { new Exchange2023DataPro(), new Exchange2023DataPro() };
+
+    //比赛结果
+    public ResultDataInfo ResultInfo;
+    public byte GameOverReason;
+    public byte WinTeamID;
+    public byte result_total_round;
+    public long result_game_id;
+
+    //场地与道具
+    public AirplaneStatusNotify redAirplaneStatus = new AirplaneStatusNotify();
+    public AirplaneStatusNotify blueAirplaneStatus = new AirplaneStatusNotify();
+    public IslandEnergyData islandInfo;
+    public AttackRuneStatus[] attackRuneStatus = new AttackRuneStatus[2];
+    public RuneSync redRune = new RuneSync();
+    public RuneSync blueRune = new RuneSync();
+    public SundryInfo sundryInfo;
+    public RFIDSync rfidSync = new RFIDSync();
+    public Dictionary<int, SupplySync> supplyStatus = new Dictionary<int, SupplySync>();
+    public SiloDevStatusSyncData siloData = new SiloDevStatusSyncData();
+    public SHIELDDATA baseShield = new SHIELDDATA();
+    public AirportSync redAirport;
+    public AirportSync blueAirport;
+    public TeamControlZoneInfoSync controlZoneInfo = new TeamControlZoneInfoSync();
+
+    //本机器人
+    public byte ChassisPower;
+    public byte ShooterPower;
+    public byte PanPower;
+    public byte performance_hero;
+    public byte performance_infantry;
+    public int gunType;
+
+    //界面
+    public bool allowClick = true;
+    public float clickTime;
+    public int IsRecordVideo;
+    public bool isRMClient = true;
 
     //图传状态
     public byte current_country_code;

@@ -106,6 +106,8 @@ public class MainCanvas : MonoBehaviour
         }
         if (Input.GetKeyDown(KeyCode.F11))
             mEnableFPS = !mEnableFPS;
+        if (Input.GetKeyDown(KeyCode.F10) && gmGroundEntity == null)
+            OnOpenGMGround();
 
         // Runs every frame; SetBlackTex only acts when the wanted state differs from the current
         // one.
@@ -117,6 +119,8 @@ public class MainCanvas : MonoBehaviour
         gmGroundEntity = GameObject.Instantiate(prefGMGround, transform, false);
         m_field = gmGroundEntity.transform.GetChild(0).GetComponent<InputField>();
         m_field.ActivateInputField();
+        sendBtn = gmGroundEntity.GetComponentInChildren<Button>();
+        sendBtn.onClick.AddListener(OnSendGMClicked);
     }
 
     void OnCloseGMGround()
@@ -145,7 +149,7 @@ public class MainCanvas : MonoBehaviour
         // len counts UTF-16 chars, not the encoded bytes, so it is smaller than cmd.Length for
         // multi-byte text, and it wraps past 255 chars.
         gmc.len = (byte)str.Length;
-        ProtoManager.StructToBytes(gmc);
+        UINetManager.Instance.SendProto(ProtoDef.GMCommand, ProtoManager.StructToBytes(gmc));
 
         OnCloseGMGround();
     }

@@ -1,8 +1,5 @@
 using System;
 using DG.Tweening;
-using ObserverPattern;
-using Proto3;
-using ProtoCommunication;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

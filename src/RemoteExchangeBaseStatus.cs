@@ -1,6 +1,5 @@
 using UnityEngine.Networking;
 using UnityEngine;
-using RSG;
 
 public class RemoteExchangeBaseStatus {
     public int status;

@@ -2,7 +2,8 @@
 // Resources/<path>.prefab beside the program, into a prefab that is not in the scene. One object
 // a line, children indented by two spaces:
 //   name: Component Component...      (class names from UnityEngine, UnityEngine.UI or the scripts)
-//   field = Other/Prefab/Path         (a serialized field of the object above: another prefab)
+//   field = Other/Prefab/Path         (a serialized field of the object above: another prefab,
+//                                      or a plain value for a field that is not an engine object)
 // '#' starts a comment.
 using System;
 using System.Collections.Generic;
@@ -79,9 +80,13 @@ namespace UnityEngine
                 foreach (Component c in go.m_components)
                 {
                     System.Reflection.FieldInfo f = c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-                    if (f != null)
+                    if (f != null && typeof(Object).IsAssignableFrom(f.FieldType))
                     {
                         f.SetValue(c, Serialization.As((GameObject)Load(path), f.FieldType));
+                    }
+                    else if (f != null)
+                    {
+                        f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, path) : Convert.ChangeType(path, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                     }
                 }
             }
@@ -92,17 +97,11 @@ namespace UnityEngine
             return objects[0].go;
         }
 
+        // The scripts' classes live in Assembly-CSharp, as in Unity.
         static Type FindType(string name)
         {
-            foreach (System.Reflection.Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                Type t = a.GetType(name) ?? a.GetType("UnityEngine." + name) ?? a.GetType("UnityEngine.UI." + name);
-                if (t != null)
-                {
-                    return t;
-                }
-            }
-            throw new TypeLoadException("no component class " + name);
+            Type t = Type.GetType(name + ", Assembly-CSharp") ?? typeof(Object).Assembly.GetType("UnityEngine." + name) ?? typeof(Object).Assembly.GetType("UnityEngine.UI." + name);
+            return t ?? throw new TypeLoadException("no component class " + name);
         }
     }
 }

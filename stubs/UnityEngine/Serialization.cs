@@ -92,7 +92,7 @@ namespace UnityEngine
         {
             foreach (Transform child in t.m_children)
             {
-                Transform found = child.name == name ? child : FindDescendant(child, name);
+                Transform found = string.Equals(child.name, name, StringComparison.OrdinalIgnoreCase) ? child : FindDescendant(child, name);
                 if (found != null)
                 {
                     return found;

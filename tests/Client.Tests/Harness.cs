@@ -21,7 +21,7 @@ static class Harness
     {
         TcpListener server = new TcpListener(IPAddress.Loopback, int.Parse(GameManager.ReadSetting("ServerPort")));
         server.Start();
-        new GameObject("GameManager").AddComponent<GameManager>();
+        Program.BuildScene();
         EngineHost.RunFrame(0.02f);
         TcpClient first = server.AcceptTcpClient();
         server.Stop();

@@ -1,0 +1,5 @@
+public enum OptType
+{
+    Add = 1,
+    Remove = 2,
+}

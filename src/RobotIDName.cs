@@ -1,0 +1,6 @@
+//前哨站
+public enum RobotIDName
+{
+    Red_1Out = 11,
+    Blue_1Out = 111,
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// 公共工具方法
+/// </summary>
+public static class Utility
+{
+    /// <summary>
+    /// Shows and frees the cursor for a popup, or hides and locks it.
+    /// </summary>
+    public static void SetCursorVisible(PopType type, bool visible)
+    {
+        Cursor.visible = visible;
+        Cursor.lockState = visible ? CursorLockMode.None : CursorLockMode.Locked;
+    }
+
+    public static string GetGB2312FromBase64(string base64)
+    {
+        return UserIDConvertor.GetGB2312FromBase64(base64);
+    }
+
+    //红方 1..11 为 0，蓝方 101..111 为 1
+    public static int GetTeamByRobotId(int robotId)
+    {
+        return robotId < 100 ? 0 : 1;
+    }
+
+    //GM 指令：按格式生成后发给服务器
+    public static void SendGMOrder(string order, params object[] args)
+    {
+        order = string.Format(order, args);
+        GameMangerCommand req = new GameMangerCommand();
+        req.cmd = System.Text.Encoding.UTF8.GetBytes(order);
+        req.len = (byte)order.Length;
+        UINetManager.Instance.SendProto(ProtoDef.GMCommand, ProtoManager.StructToBytes(req));
+    }
+}
