@@ -393,6 +393,7 @@ public static class ProtoDef
     public const int UpdateSupplyDataSync = 3060;
     public const int WarningAck = 3061;
     public const int LoginClientReq = 3062;
+    public const int MapClickInfoNotify = 3063;
 
     //图传串口命令
     public const int CMD_ID_QUERY_COUNTRY_CODE = 0x0101;

@@ -50,6 +50,53 @@ static class Harness
         return false;
     }
 
+    /// <summary>Runs frames for the given game time (0.02 s a frame).</summary>
+    public static void RunFrames(float seconds)
+    {
+        for (float t = 0; t < seconds; t += 0.02f)
+        {
+            EngineHost.RunFrame(0.02f);
+        }
+    }
+
+    /// <summary>Holds a key for one frame, then lets it go.</summary>
+    public static void Press(KeyCode key)
+    {
+        EngineHost.SetKey(key, true);
+        EngineHost.RunFrame(0.02f);
+        EngineHost.SetKey(key, false);
+        EngineHost.RunFrame(0.02f);
+    }
+
+    /// <summary>
+    /// Logs the client in as robot id against a new server connection (through UILoginManager, as
+    /// the start does) and returns the server's side.
+    /// </summary>
+    public static TcpClient LoginAs(byte id)
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        UILoginManager.Instance.loginID = id;
+        ClientDataManager.Instance.LoginStatus = 0;
+        TcpClient server = Connect(listener);
+        listener.Stop();
+        ReadFrame(server);
+        Send(server, ProtoDef.LoginClientAck, new ClientLoginAck { result = 1 });
+        PumpUntil(() => ClientDataManager.Instance.LoginStatus == 1);
+        return server;
+    }
+
+    /// <summary>Sends a proto as the server does and runs frames until the client has it.</summary>
+    public static void Send(TcpClient server, int protoid, object proto)
+    {
+        bool handled = false;
+        Action<RecvProtoEvent> seen = ev => handled = true;
+        ThreadPool.MainLoop.AddEvent(protoid, seen);
+        server.GetStream().Write(Frame(protoid, ProtoManager.StructToBytes(proto) ?? new byte[0]));
+        PumpUntil(() => handled);
+        ThreadPool.MainLoop.RemoveEvent(protoid, seen);
+    }
+
     /// <summary>Connects the client to listener; returns the server's side once the login request is there.</summary>
     public static TcpClient Connect(TcpListener listener)
     {
