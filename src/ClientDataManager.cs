@@ -45,19 +45,19 @@ public class ClientDataManager
             robotsData[i] = new RobotData { robotID = i, robotType = m_robotTypes[i] };
             robotsData[i + 100] = new RobotData { robotID = (byte)(i + 100), robotType = m_robotTypes[i] };
         }
+        //工程客户端 42（红）与 52（蓝）
+        robotsData[42] = new RobotData { robotID = 42, robotType = 3 };
+        robotsData[52] = new RobotData { robotID = 52, robotType = 3 };
     }
 
     /// <summary>
-    /// The robots of both teams.
+    /// The 22 robots of the two teams, in the order of the protocols' robot arrays.
     /// </summary>
     public IEnumerable<RobotData> GetRobotDataIterator()
     {
-        foreach (RobotData robot in robotsData)
+        for (int i = 0; i < 22; i++)
         {
-            if (robot != null)
-            {
-                yield return robot;
-            }
+            yield return robotsData[UserIDConvertor.GetRobotIDByIndex(i)];
         }
     }
 
