@@ -139,6 +139,11 @@ public static class Program
                     line.Append(" [").Append(c.GetType().Name).Append(']');
                     break;
             }
+            //a Graphic's colour, when not plain white
+            if (c is Graphic graphic && graphic.color != Color.white)
+            {
+                line.Append(" color=").Append(graphic.color);
+            }
         }
         Console.WriteLine(line);
         for (int i = 0; i < go.transform.childCount; i++)

@@ -431,6 +431,15 @@ public static class ProtoDef
         { TeamControlZoneInfoNotify, typeof(TeamControlZoneInfoSync) },
         { TeamSupplyInfoSyncNotify, typeof(TeamSupplyInfoSync) },
         { UpdateSupplyDataSync, typeof(SupplySync) },
+        //战斗消息、消息中心与遮罩
+        { WarningAck, typeof(WarningNotify) },
+        { RobotDeathNotify, typeof(global::RobotDeathNotify) },
+        { CurGameProgressAck, typeof(CurrentProgress) },
+        { ShowMessage, typeof(global::ShowMessage) },
+        { S2C_中心增益点_Notify_添加血包, typeof(global::S2C_中心增益点_Notify_添加血包) },
+        { S2C_中心增益点_Notify_状态切换, typeof(global::S2C_中心增益点_Notify_状态切换) },
+        { RobotResurgenceNotify, typeof(global::RobotResurgenceNotify) },
+        { RobotStatusNotifiy, typeof(RobotStatusNotify) },
     };
 
     /// <summary>

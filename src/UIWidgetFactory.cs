@@ -237,4 +237,61 @@ public class UIWidgetFactory
     {
         return Create("ValidateAnimationTermination", null);
     }
+
+    //遮罩与弹窗（MaskManager）：未给父节点的放在 BattlePanel 的 panel_2 层
+    public GameObject CreateDeath()
+    {
+        return Create("Death", BattlePanel.Instance.panel_2);
+    }
+
+    public GameObject CreateServerKill()
+    {
+        return Create("ServerKill", BattlePanel.Instance.panel_2);
+    }
+
+    public GameObject CreateReborn()
+    {
+        return Create("Reborn", BattlePanel.Instance.panel_2);
+    }
+
+    public GameObject CreateHPReduceMask(Transform parent)
+    {
+        return Create("HPReduceMask", parent);
+    }
+
+    public GameObject CreateHitEffectMask(Transform parent)
+    {
+        return Create("HitEffectMask", parent);
+    }
+
+    public GameObject CreateMissleTipItem()
+    {
+        return Create("MissleTipItem", BattlePanel.Instance.panel_2);
+    }
+
+    public GameObject CreateMissleMaskItem()
+    {
+        return Create("MissleMaskItem", BattlePanel.Instance.panel_2);
+    }
+
+    public GameObject CreateMissleBlockMask()
+    {
+        return Create("MissleBlockMask", BattlePanel.Instance.panel_2);
+    }
+
+    //YELLOW、RED、ORANGE 各一个界面：WarningMask_YELLOW ...
+    public GameObject CreateWarningMask(WaringType type)
+    {
+        return Create("WarningMask_" + type, BattlePanel.Instance.panel_2);
+    }
+
+    public GameObject CreateMask()
+    {
+        return Create("Mask", BattlePanel.Instance.panel_2);
+    }
+
+    public GameObject CreateBigRuneItem()
+    {
+        return Create("BigRuneItem", BattlePanel.Instance.panel_2);
+    }
 }

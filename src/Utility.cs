@@ -34,4 +34,35 @@ public static class Utility
         req.len = (byte)order.Length;
         UINetManager.Instance.SendProto(ProtoDef.GMCommand, ProtoManager.StructToBytes(req));
     }
+
+    //消息与遮罩
+    public static bool BelongSameTeam(int robotIdA, int robotIdB)
+    {
+        return GetTeamByRobotId(robotIdA) == GetTeamByRobotId(robotIdB);
+    }
+
+    //如 "红方3号步兵"；不是 1..7 号机器人时为空串
+    public static string GetRobotNameFromRobotID(int robotId)
+    {
+        string[] names = { "Robot_Hero", "Robot_Engineer", "Robot_Standard", "Robot_Standard", "Robot_Standard", "Message_RobotAir", "Message_RobotGuard" };
+        int no = robotId % 100;
+        if (no < 1 || no > 7 || robotId > 107)
+        {
+            return "";
+        }
+        return LanguageManager.GetString(robotId < 100 ? "Message_Red" : "Message_Blue") + no + "号" + LanguageManager.GetString(names[no - 1]);
+    }
+
+    //机器人身上某类 buff，没有时为 null
+    public static BuffData GetBuffByRobotID(int robotId, int buffType)
+    {
+        foreach (BuffData buff in ClientDataManager.Instance.robotsData[robotId].buffSlots)
+        {
+            if (buff.buff_tid == buffType)
+            {
+                return buff;
+            }
+        }
+        return null;
+    }
 }

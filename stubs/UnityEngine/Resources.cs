@@ -3,7 +3,8 @@
 // a line, children indented by two spaces:
 //   name: Component Component...      (class names from UnityEngine, UnityEngine.UI or the scripts)
 //   field = Other/Prefab/Path         (a serialized field of the object above: another prefab,
-//                                      or a plain value for a field that is not an engine object)
+//                                      or a plain value for a field that is not an engine object;
+//                                      a Color as "r g b a")
 // '#' starts a comment.
 using System;
 using System.Collections.Generic;
@@ -86,7 +87,7 @@ namespace UnityEngine
                     }
                     else if (f != null)
                     {
-                        f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, path) : Convert.ChangeType(path, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                        f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, path) : f.FieldType == typeof(Color) ? ParseColor(path) : Convert.ChangeType(path, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                     }
                 }
             }
@@ -102,6 +103,13 @@ namespace UnityEngine
         {
             Type t = Type.GetType(name + ", Assembly-CSharp") ?? typeof(Object).Assembly.GetType("UnityEngine." + name) ?? typeof(Object).Assembly.GetType("UnityEngine.UI." + name);
             return t ?? throw new TypeLoadException("no component class " + name);
+        }
+
+        // A Color field's value: "r g b a", each 0..1.
+        static object ParseColor(string value)
+        {
+            float[] v = value.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            return new Color(v[0], v[1], v[2], v[3]);
         }
     }
 }

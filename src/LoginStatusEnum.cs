@@ -1,0 +1,5 @@
+//ClientDataManager.LoginStatus：1 已登录
+public enum LoginStatusEnum
+{
+    LOGIN = 1,
+}
