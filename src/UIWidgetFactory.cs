@@ -279,7 +279,7 @@ public class UIWidgetFactory
         return Create("MissleBlockMask", BattlePanel.Instance.panel_2);
     }
 
-    //YELLOW、RED、ORANGE 各一个界面：WarningMask_YELLOW ...
+    //界面 WarningMask_YELLOW、WarningMask_RED（ORANGE 只有未被调用的代码用到）
     public GameObject CreateWarningMask(WaringType type)
     {
         return Create("WarningMask_" + type, BattlePanel.Instance.panel_2);
