@@ -457,6 +457,11 @@ public static class ProtoDef
         { SiloSyncAck, typeof(SiloDevStatusSyncData) },
         { StudentPCToClient, typeof(CommunicationByteData) },
         { TeamNameAndLogoAck, typeof(S1ProtoTeamInfoNotify) },
+        //战斗消息、消息中心与遮罩
+        { WarningAck, typeof(WarningNotify) },
+        { ShowMessage, typeof(global::ShowMessage) },
+        { S2C_中心增益点_Notify_添加血包, typeof(global::S2C_中心增益点_Notify_添加血包) },
+        { S2C_中心增益点_Notify_状态切换, typeof(global::S2C_中心增益点_Notify_状态切换) },
     };
 
     /// <summary>

@@ -178,6 +178,7 @@ public class HudTests : IDisposable
     {
         using TcpClient server = Harness.LoginAs(3);
         m_data.rdata.curHP = 99;
+        Harness.Send(server, ProtoDef.ClientHeartBeatAck, new ClientHeartBeatDataAck());
         Harness.RunFrames(2.5f);
         Assert.Equal(1, m_data.LoginStatus);
         Assert.True(Harness.PumpUntil(() => m_data.LoginStatus == 0));
