@@ -121,6 +121,7 @@ public class BattlePanel : MonoBehaviour
         // widgets as they are.
         if (ev.msg == "登录成功")
         {
+            robotStatusbar?.GetComponentInChildren<RobotBuffGrid>().InitId(m_data.rdata.robotID);
             // 当前机器人是工程时，显示导电气块数量
             if ((m_data.ClientUserID == 42) || (m_data.ClientUserID == 52))
             {
@@ -1077,6 +1078,7 @@ public class BattlePanel : MonoBehaviour
                 robotStatusbar = m_uiFactory.CreateStatusbar(panel_0);
                 // Moving the bar to first sibling draws it beneath the other panel_0 widgets.
                 robotStatusbar.transform.SetAsFirstSibling();
+                robotStatusbar.GetComponentInChildren<RobotBuffGrid>().InitId(m_data.rdata.robotID);
             }
         }
     }

@@ -125,4 +125,8 @@ public class ClientDataManager
     //冗余链路速率，字节每秒
     public UInt32 vtm_down_speed;
     public UInt32 vtm_up_speed;
+
+    //校徽：收到的图片或默认图，0 红方，1 蓝方
+    public UnityEngine.Sprite redSchoolIcon;
+    public UnityEngine.Sprite blueSchoolIcon;
 }

@@ -17,7 +17,7 @@ public class EnerySlider : MonoBehaviour
     private float cachePowerUnrecoverableThreshold;
     private float m_energy;
     private float m_power;
-    public Color red;
+    public Color red = Color.red;
     public Color green = new Color(0.534f, 1, 0.153f, 1);
     // Start is called before the first frame update
     void Start()

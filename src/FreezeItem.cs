@@ -23,6 +23,7 @@ public class FreezeItem : MonoBehaviour
         spriteArr[2] = SpriteManager.Get("freeze_3");
         spriteArr[3] = SpriteManager.Get("freeze_2");
         spriteArr[4] = SpriteManager.Get("freeze_1");
+        img.sprite = spriteArr[0];   //预制件的初始图
     }
 
     // Update is called once per frame

@@ -303,6 +303,7 @@ public class MapPanelItem : MonoBehaviour
 
         UpdateRedStatus();
         UpdateBlueStatus();
+        UpdateBaseAnimation();
 
         UpdateGuardPathStatus();
 
@@ -686,6 +687,7 @@ public class MapPanelItem : MonoBehaviour
 			// events while disabled.
 			notifier.RemoveEvent(2505, OnUIBaseBeHit);
             notifier.RemoveEvent(ProtoDef.GuardPathPlanInfoToClient, UpdateGuardPath);
+            notifier.RemoveEvent(ProtoDef.MapClickInfoNotify, OnMapClickInfo);
         }
         Debuger.LogFormat(DebugLogEnum.GAMESERVICE,"OnMapClickInfo 回调被释放");
     }
@@ -737,6 +739,7 @@ public class MapPanelItem : MonoBehaviour
         {
 			notifier.RemoveEvent(2505, OnUIBaseBeHit);
             notifier.RemoveEvent(ProtoDef.GuardPathPlanInfoToClient, UpdateGuardPath);
+            notifier.RemoveEvent(ProtoDef.MapClickInfoNotify, OnMapClickInfo);
         }
     }
     public void OnEnable()
@@ -749,6 +752,7 @@ public class MapPanelItem : MonoBehaviour
         // does not register them twice.
         notifier.AddEvent(2505, OnUIBaseBeHit);
         notifier.AddEvent(ProtoDef.GuardPathPlanInfoToClient, UpdateGuardPath);
+        notifier.AddEvent(ProtoDef.MapClickInfoNotify, OnMapClickInfo);
     }
 
     // 绘制哨兵的巡逻路线，只显示机器人自己队伍的（先处理本队的机器人是否在线）

@@ -431,6 +431,17 @@ public static class ProtoDef
         { TeamControlZoneInfoNotify, typeof(TeamControlZoneInfoSync) },
         { TeamSupplyInfoSyncNotify, typeof(TeamSupplyInfoSync) },
         { UpdateSupplyDataSync, typeof(SupplySync) },
+        //小地图、基地血条、buff 与冻结倒计时（issue 8）
+        { GuardPathPlanInfoToClient, typeof(global::GuardPathPlanInfoToClient) },
+        { RaderInfoToClient, typeof(global::RaderInfoToClient) },
+        { MapClickInfoNotify, typeof(global::MapClickInfoNotify) },
+        { TeamLogoNotify, typeof(S1ProtoTeamLogoNotify) },
+        { TeamNameAndLogoAck, typeof(S1ProtoTeamInfoNotify) },
+        { RFIDSync, typeof(global::RFIDSync) },
+        { ShieldData, typeof(SHIELDDATA) },
+        { BuffDataSync, typeof(global::BuffDataSync) },
+        { RobotStatusNotifiy, typeof(RobotStatusNotify) },
+        { CurGameProgressAck, typeof(CurrentProgress) },
     };
 
     /// <summary>

@@ -10,6 +10,10 @@ public static class SpriteManager
 
     public static Sprite Get(string name)
     {
+        if (string.IsNullOrEmpty(name))
+        {
+            return null;    //没有图标名（如 buff 无对应图标）
+        }
         if (!m_sprites.TryGetValue(name, out Sprite sprite))
         {
             sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);

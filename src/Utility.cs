@@ -34,4 +34,23 @@ public static class Utility
         req.len = (byte)order.Length;
         UINetManager.Instance.SendProto(ProtoDef.GMCommand, ProtoManager.StructToBytes(req));
     }
+
+    //去掉名字首尾的空白，空名为 ""
+    public static string TrimString(string str)
+    {
+        return str == null ? string.Empty : str.Trim();
+    }
+
+    //机器人身上有无敌 buff：防御加成（tid 10017）达到 100%
+    public static bool CheckInvincibleBuffExist(int robotId)
+    {
+        foreach (BuffData buff in ClientDataManager.Instance.robotsData[robotId].buffSlots)
+        {
+            if (buff.buff_tid == 10017 && buff.msg_params != null && float.TryParse(buff.msg_params.Split(',')[0], out float percent) && percent >= 100)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
 }
