@@ -462,6 +462,11 @@ public static class ProtoDef
         { ShowMessage, typeof(global::ShowMessage) },
         { S2C_中心增益点_Notify_添加血包, typeof(global::S2C_中心增益点_Notify_添加血包) },
         { S2C_中心增益点_Notify_状态切换, typeof(global::S2C_中心增益点_Notify_状态切换) },
+        //小地图、基地血条、buff 与冻结倒计时（issue 8）
+        { GuardPathPlanInfoToClient, typeof(global::GuardPathPlanInfoToClient) },
+        { RaderInfoToClient, typeof(global::RaderInfoToClient) },
+        { MapClickInfoNotify, typeof(global::MapClickInfoNotify) },
+        { TeamLogoNotify, typeof(S1ProtoTeamLogoNotify) },
     };
 
     /// <summary>
