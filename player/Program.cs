@@ -2,6 +2,7 @@
 // objects, runs frames at a steady rate and reads commands on standard input:
 //   press <KeyCode> | release <KeyCode>     hold or let go a key (Unity's KeyCode names)
 //   click <path>                            click the button at that scene path
+//   select <path> <index>                   choose an option of the dropdown at that scene path
 //   run <seconds>                           let the frames run before the next command
 //   tree                                    print the scene tree with the state of its UI
 //   quit
@@ -25,6 +26,11 @@ public static class Program
     public static void BuildScene()
     {
         foreach (string root in new[] { "GameManager", "MainCanvas", "BattlePanel" })
+        {
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/" + root)).name = root;
+        }
+        // the custom UI's vector canvas and the robot input (issue 9)
+        foreach (string root in new[] { "CustomUICtl", "RobotInput" })
         {
             UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/" + root)).name = root;
         }
@@ -87,6 +93,18 @@ public static class Program
                             UnityEngine.Object.DestroyImmediate(root);
                         }
                         return;
+                    case "select":
+                        int at = words[1].LastIndexOf(' ');
+                        Dropdown dropdown = at > 0 ? GameObject.Find(words[1].Substring(0, at))?.GetComponent<Dropdown>() : null;
+                        if (dropdown == null)
+                        {
+                            Console.WriteLine("no dropdown at " + words[1]);
+                        }
+                        else
+                        {
+                            dropdown.value = int.Parse(words[1].Substring(at + 1));
+                        }
+                        break;
                     case "":
                         break;
                     default:
@@ -132,6 +150,9 @@ public static class Program
                     break;
                 case InputField input:
                     line.Append(" input=\"").Append(input.text).Append('"');
+                    break;
+                case Vectrosity.VectorObject2D v when v.vectorLine != null:
+                    line.Append(" points=").Append(v.vectorLine.points2.Count).Append(" width=").Append(v.vectorLine.lineWidth).Append(" text=\"").Append(v.vectorLine.text).Append('"');
                     break;
                 case Transform _:
                     break;

@@ -213,6 +213,7 @@ public class BattlePanel : MonoBehaviour
         sundryItem.SetActive(false);
         performance_tip = m_uiFactory.CreatePerformanceTip(panel_0);
         performance_tip.SetActive(false);
+        skillupItem = m_uiFactory.CreateSkillUpItem(panel_0);
         kickoff_byserver = m_uiFactory.CreateKickOffByServerWidget(panel_0);
         kickoff_byserver.SetActive(false);
         kickoff_byjudge = m_uiFactory.CreateKickOffByJudgeWidget(panel_0);

@@ -125,4 +125,10 @@ public class ClientDataManager
     //冗余链路速率，字节每秒
     public UInt32 vtm_down_speed;
     public UInt32 vtm_up_speed;
+
+    //客户端自定义数据（服务器下发，#9 自定义界面）
+    public float data1;
+    public float data2;
+    public float data3;
+    public byte mask;
 }

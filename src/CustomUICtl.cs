@@ -218,7 +218,7 @@ public class CustomUICtl : MonoBehaviour
             case 1:
                 // A duplicate name in the same layer is ignored. The same name in another layer is
                 // accepted, but Del_UI finds by name on the canvas, so the two can collide.
-                if (!Custom_UI[layer].ContainsKey(name) && m_customUINum <= Max_CustomUINum)
+                if (!Custom_UI[layer].ContainsKey(name) && m_customUINum < Max_CustomUINum)
                 {
                     Custom_UI[layer].Add(name, UI_data);
                     Add_UI(name, UI_data, text);

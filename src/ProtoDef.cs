@@ -431,6 +431,14 @@ public static class ProtoDef
         { TeamControlZoneInfoNotify, typeof(TeamControlZoneInfoSync) },
         { TeamSupplyInfoSyncNotify, typeof(TeamSupplyInfoSync) },
         { UpdateSupplyDataSync, typeof(SupplySync) },
+        //自定义界面、性能设置、复活、飞镖发射站（#9）
+        { ServerToClient, typeof(CommunicationByteData) },
+        { S2C_性能体系_Ack_设置底盘类型, typeof(S2C_性能体系_Ack_设置性能类型) },
+        { S2C_性能体系_Notify_数据, typeof(global::S2C_性能体系_Notify_数据) },
+        { BuyRevivalAck, typeof(BuyRevivalTypeAck) },
+        { CurGameProgressAck, typeof(CurrentProgress) },
+        { SiloSyncAck, typeof(SiloDevStatusSyncData) },
+        { RobotStatusNotifiy, typeof(RobotStatusNotify) },
     };
 
     /// <summary>

@@ -21,7 +21,7 @@ public class Reborn : MonoBehaviour {
     public GameObject bg;
     public GameObject revive_interactive;
     public GameObject percent;
-    private ClientDataManager m_data;
+    private ClientDataManager m_data = ClientDataManager.Instance;  //MaskManager 在 Start 之前调用 Reviving
     int showBuyRevivalCount = 0;
     bool isPause;
     INotifier notifier;

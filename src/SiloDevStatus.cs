@@ -10,4 +10,5 @@ public struct SiloDevStatus
     public UInt16 speed;
     public byte missileCount;
     public byte opened_time_count;
+    public float countdown_time;
 }

@@ -55,6 +55,7 @@ public class SiloItem : MonoBehaviour
         if (updateTimeSpan > 0.1f)
         {
             DoUpdate();
+            CheckDartSentof();
         }
 
         // The state object can be null until DoUpdate has read silo data at least once.
@@ -179,9 +180,7 @@ public class SiloItem : MonoBehaviour
 
         }
 
-        // If speed is an integer type, the division drops the fraction before formatting, so a
-        // speed of 157 shows as "15.0m/s".
-        speed.text = string.Format("{0:F1}m/s", silo.speed / 10);
+        speed.text = string.Format("{0:F1}m/s", silo.speed / 10f);
         count.text = "" + silo.missileCount;
     }
 

@@ -237,4 +237,10 @@ public class UIWidgetFactory
     {
         return Create("ValidateAnimationTermination", null);
     }
+
+    //技能点（#9）
+    public GameObject CreateSkillUpItem(Transform parent)
+    {
+        return Create("SkillUpItem", parent);
+    }
 }

@@ -4,6 +4,7 @@
 //   name: Component Component...      (class names from UnityEngine, UnityEngine.UI or the scripts)
 //   field = Other/Prefab/Path         (a serialized field of the object above: another prefab,
 //                                      or a plain value for a field that is not an engine object)
+//   field = . | ./child/path          (an object of this view: the one above, or its descendant)
 // '#' starts a comment.
 using System;
 using System.Collections.Generic;
@@ -82,7 +83,7 @@ namespace UnityEngine
                     System.Reflection.FieldInfo f = c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
                     if (f != null && typeof(Object).IsAssignableFrom(f.FieldType))
                     {
-                        f.SetValue(c, Serialization.As((GameObject)Load(path), f.FieldType));
+                        f.SetValue(c, Serialization.As(path.StartsWith(".") ? InView(go, path) : (GameObject)Load(path), f.FieldType));
                     }
                     else if (f != null)
                     {
@@ -102,6 +103,12 @@ namespace UnityEngine
         {
             Type t = Type.GetType(name + ", Assembly-CSharp") ?? typeof(Object).Assembly.GetType("UnityEngine." + name) ?? typeof(Object).Assembly.GetType("UnityEngine.UI." + name);
             return t ?? throw new TypeLoadException("no component class " + name);
+        }
+
+        // "." is the object holding the field, "./a/b" its descendant, as an inspector could point them.
+        static GameObject InView(GameObject go, string path)
+        {
+            return path == "." ? go : go.transform.Find(path.Substring(2)).gameObject;
         }
     }
 }

@@ -23,11 +23,14 @@ public class DeviceLinkTests : IDisposable
     {
         Harness.Start();
         m_notifier = new Notifier(ThreadPool.MainLoop);
+        RobotInput.Instance.enabled = false;    // its statuses would go to the same ports
     }
 
     public void Dispose()
     {
         m_notifier.Clear();
+        ThreadPool.PortLoop.PostEvent(new OpenSerialPortEvent { portname = GameManager.ReadSetting("SerialPort") });   // lets go of the pty
+        RobotInput.Instance.enabled = true;
         if (m_socat != null)
         {
             m_socat.Kill();

@@ -1,0 +1,5 @@
+//登录状态（与 ClientDataManager.LoginStatus 同号）
+public enum LoginStatusEnum
+{
+    LoginOK = 1,
+}

@@ -1,0 +1,8 @@
+//飞镖发射站面板状态
+public enum SiloSatusType
+{
+    Freeze,
+    Close,
+    Opend,
+    Running,
+}
