@@ -32,6 +32,7 @@ public class PanelsInputTests : IDisposable
             EngineHost.SetKey(k, false);
         }
         GameManager.Instance.bReadUserInput = true;
+        ThreadPool.MainLoop.SendEvent(new RecvProtoEvent(ProtoDef.ClientHeartBeatAck));   // the next tests get the full heartbeat timeout
         m_data.robotsData[8].robotStatus.deathSubState = 0;
         if (m_ptys.Count > 0)
         {
@@ -48,12 +49,11 @@ public class PanelsInputTests : IDisposable
 
     static T Find<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
 
-    // Logs in as id; the heartbeat ack keeps the session from timing out during the test.
+    // Logs in as id with the heartbeat timeout restarted (3 s of frames), so the session lasts the test.
     static TcpClient Login(byte id)
     {
-        TcpClient server = Harness.LoginAs(id);
-        Harness.Send(server, ProtoDef.ClientHeartBeatAck, new ClientHeartBeatDataAck());
-        return server;
+        ThreadPool.MainLoop.SendEvent(new RecvProtoEvent(ProtoDef.ClientHeartBeatAck));
+        return Harness.LoginAs(id);
     }
 
     // The payload of the next frame the client sends with this id (others are skipped).
