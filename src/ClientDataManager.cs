@@ -129,4 +129,10 @@ public class ClientDataManager
     //校徽：收到的图片或默认图，0 红方，1 蓝方
     public UnityEngine.Sprite redSchoolIcon;
     public UnityEngine.Sprite blueSchoolIcon;
+
+    //客户端自定义数据（服务器下发，#9 自定义界面）
+    public float data1;
+    public float data2;
+    public float data3;
+    public byte mask;
 }

@@ -2,4 +2,5 @@
 public enum LoginStatusEnum
 {
     LOGIN = 1,
+    LoginOK = 1,
 }

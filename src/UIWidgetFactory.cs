@@ -294,4 +294,10 @@ public class UIWidgetFactory
     {
         return Create("BigRuneItem", BattlePanel.Instance.panel_2);
     }
+
+    //技能点（#9）
+    public GameObject CreateSkillUpItem(Transform parent)
+    {
+        return Create("SkillUpItem", parent);
+    }
 }

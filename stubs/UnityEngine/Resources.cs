@@ -5,6 +5,7 @@
 //   field = Other/Prefab/Path         (a serialized field of the object above: another prefab,
 //                                      or a plain value for a field that is not an engine object;
 //                                      a Color as "r g b a")
+//   field = . | ./child/path          (an object of this view: the one above, or its descendant)
 // '#' starts a comment.
 using System;
 using System.Collections.Generic;
@@ -83,7 +84,7 @@ namespace UnityEngine
                     System.Reflection.FieldInfo f = c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
                     if (f != null && typeof(Object).IsAssignableFrom(f.FieldType))
                     {
-                        f.SetValue(c, Serialization.As((GameObject)Load(path), f.FieldType));
+                        f.SetValue(c, Serialization.As(path.StartsWith(".") ? InView(go, path) : (GameObject)Load(path), f.FieldType));
                     }
                     else if (f != null)
                     {
@@ -110,6 +111,12 @@ namespace UnityEngine
         {
             float[] v = value.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
             return new Color(v[0], v[1], v[2], v[3]);
+        }
+
+        // "." is the object holding the field, "./a/b" its descendant, as an inspector could point them.
+        static GameObject InView(GameObject go, string path)
+        {
+            return path == "." ? go : go.transform.Find(path.Substring(2)).gameObject;
         }
     }
 }

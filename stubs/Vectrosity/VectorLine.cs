@@ -1,46 +1,30 @@
 // Stand-in for Vectrosity (see README.md): a line keeps its points, colour, width and canvas;
-// nothing is drawn.
+// nothing is drawn. The line lives on a GameObject named after it, under its canvas.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Vectrosity
 {
-    // --- MapPanelItem (issue 8): a continuous line with welded joins, on a canvas ---
-    public enum LineType
+    public partial class VectorLine
     {
-        Continuous,
-    }
+        public List<Vector2> points2;
+        public float lineWidth;
+        public Color color = Color.white;
+        readonly GameObject m_gameObject;
 
-    public enum Joins
-    {
-        Weld,
-    }
-
-    public class VectorLine
-    {
-        readonly GameObject m_gameObject;   // named after the line, under its canvas once set
-
-        public VectorLine(string name, List<Vector2> points, float width, LineType lineType, Joins joins)
+        public VectorLine(string name, List<Vector2> points, float width, LineType lineType, Joins joins = Joins.None)
         {
-            m_gameObject = new GameObject(name);
             points2 = points;
             lineWidth = width;
+            m_gameObject = new GameObject(name);
+            m_gameObject.AddComponent<VectorObject2D>().vectorLine = this;
         }
 
-        public string name { get { return m_gameObject.name; } }
-        public List<Vector2> points2 { get; private set; }
-        public float lineWidth { get; private set; }
-        public Color color { get; private set; } = Color.white;
-        public Canvas canvas { get; private set; }
         public RectTransform rectTransform { get { return (RectTransform)m_gameObject.transform; } }
 
-        public void SetColor(Color color) { this.color = color; }
+        public void SetColor(Color c) { color = c; }
 
-        public void SetCanvas(Canvas canvas)
-        {
-            this.canvas = canvas;
-            m_gameObject.transform.SetParent(canvas.transform, false);
-        }
+        public void SetCanvas(Canvas canvas) { m_gameObject.transform.SetParent(canvas.transform, false); }
 
         public void Draw() { }
 
@@ -53,5 +37,4 @@ namespace Vectrosity
             }
         }
     }
-    // --- end issue 8 ---
 }

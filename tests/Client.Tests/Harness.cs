@@ -81,6 +81,8 @@ static class Harness
         TcpClient server = Connect(listener);
         listener.Stop();
         ReadFrame(server);
+        // A heartbeat first: the HUD's 3 s watchdog counts the frames of every earlier login.
+        server.GetStream().Write(Frame(ProtoDef.ClientHeartBeatAck, new byte[1]));
         Send(server, ProtoDef.LoginClientAck, new ClientLoginAck { result = 1 });
         PumpUntil(() => ClientDataManager.Instance.LoginStatus == 1);
         return server;
