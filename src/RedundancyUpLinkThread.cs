@@ -1,51 +1,25 @@
 using System;
-using System.Threading;
 
 /// <summary>
 /// 冗余上行链路：机器人回传的数据装进能放下它的最小 ClientTransferRobotProto，经 TCP 发往服务器
 /// </summary>
-public class RedundancyUpLinkThread : WorkerThread
+public class RedundancyUpLinkThread : RedundancyLinkThread
 {
     // ClientTransferRobotProto32..512 的容量，依次对应协议号 502..506
     static readonly int[] PROTO_SIZES = { 32, 64, 128, 256, 512 };
-
-    UInt32 m_bytes;      //本秒转发的字节数
-    long m_speedTime;    //上次写入速率的时刻（毫秒）
 
     public RedundancyUpLinkThread(EventLoop loop) : base(loop)
     {
     }
 
-    protected override void WorkerProc()
+    protected override void RegisterEvents(EventLoop eventloop)
     {
-        Debuger.Log(DebugLogEnum.GAMESERVICE, "RedundancyUpLinkThread Start");
-        EventLoop eventloop = ThreadPool.RedundancyUpLinkLoop;
         eventloop.AddEvent((int)VideoEventEnum.REDUNDANCY_UP_REPLY_PROTO, OnUpLink);
-        m_speedTime = Environment.TickCount64;
+    }
 
-        while (true)
-        {
-            // 每秒写一次上行速率
-            if (Environment.TickCount64 - m_speedTime >= 1000)
-            {
-                ClientDataManager.Instance.vtm_up_speed = m_bytes;
-                m_bytes = 0;
-                m_speedTime = Environment.TickCount64;
-            }
-
-            BaseEvent ev = eventloop.GetEvent();
-            if (ev == null)
-            {
-                Thread.Sleep(1);
-                continue;
-            }
-            if (ev.id == EventDef.QuitAllThread)
-            {
-                break;
-            }
-            eventloop.SendEvent(ev);
-        }
-        Debuger.Log(DebugLogEnum.GAMESERVICE, "Exit RedundancyUpLinkThread");
+    protected override void SetSpeed(UInt32 bytesPerSecond)
+    {
+        ClientDataManager.Instance.vtm_up_speed = bytesPerSecond;
     }
 
     void OnUpLink(RedundancyUpLinkEvent ev)
