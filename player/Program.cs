@@ -154,6 +154,9 @@ public static class Program
                 case Vectrosity.VectorObject2D v when v.vectorLine != null:
                     line.Append(" points=").Append(v.vectorLine.points2.Count).Append(" width=").Append(v.vectorLine.lineWidth).Append(" text=\"").Append(v.vectorLine.text).Append('"');
                     break;
+                case CanvasGroup group:
+                    line.Append(" alpha=").Append(group.alpha);
+                    break;
                 case Transform _:
                     break;
                 default:

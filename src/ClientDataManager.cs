@@ -45,9 +45,9 @@ public class ClientDataManager
             robotsData[i] = new RobotData { robotID = i, robotType = m_robotTypes[i] };
             robotsData[i + 100] = new RobotData { robotID = (byte)(i + 100), robotType = m_robotTypes[i] };
         }
-        //工程客户端 42（红）与 52（蓝）
-        robotsData[42] = new RobotData { robotID = 42, robotType = 3 };
-        robotsData[52] = new RobotData { robotID = 52, robotType = 3 };
+        //工程客户端 42（红）与 52（蓝）：工程机器人 2 与 102 的数据（血量、在线由同步协议写入）
+        robotsData[42] = robotsData[2];
+        robotsData[52] = robotsData[102];
     }
 
     /// <summary>

@@ -470,6 +470,8 @@ public static class ProtoDef
         //自定义界面、性能设置、复活、飞镖发射站（#9）
         { S2C_性能体系_Ack_设置底盘类型, typeof(S2C_性能体系_Ack_设置性能类型) },
         { BuyRevivalAck, typeof(BuyRevivalTypeAck) },
+        //兑换站
+        { MineralExchangeNotify, typeof(global::MineralExchangeNotify) },
     };
 
     /// <summary>

@@ -9,6 +9,12 @@ using Vectrosity;
 /// state object created from a type.
 /// </summary>
 public class RemoteExchange : MonoBehaviour {
+    //兑换项：1 远程补血，2 17mm 弹丸，3 42mm 弹丸（即 CheckCanRemoteExchange 的编号）
+    public enum ExchangeMode {
+        QyErjiAndXiaoyaoManyin = 1,
+        SmallBullet = 2,
+        BigBullet = 3,
+    }
     private GameObject tab1;
     private GameObject tab2;
     private GameObject tab3;
@@ -34,6 +40,7 @@ public class RemoteExchange : MonoBehaviour {
         // Event 327 carries exchange results and is also removed in OnDestroy.
         notifier.AddEvent(327, OnShowMessage);
         notifier.AddEvent(ProtoDef.CurGameProgressAck, OnCurGameProgress);
+        notifier.AddEvent(2503, new Action<UILoginStatusEvent>(OnLoginStatus));
         tab1 = transform.Find("Tab1").gameObject;
         tab2 = transform.Find("Tab2").gameObject;
         tab3 = transform.Find("Tab3").gameObject;
@@ -166,6 +173,7 @@ public class RemoteExchange : MonoBehaviour {
         if (notifier == null)
             return;
         notifier.RemoveEvent(327, OnShowMessage);
+        notifier.RemoveEvent(2503, new Action<UILoginStatusEvent>(OnLoginStatus));
     }
     /// <summary>
     /// Index 1 is healing, 2 is small ammunition and any other index is big ammunition. Every

@@ -4,7 +4,8 @@
 //   name: Component Component...      (class names from UnityEngine, UnityEngine.UI or the scripts)
 //   field = Other/Prefab/Path         (a serialized field of the object above: another prefab,
 //                                      or a plain value for a field that is not an engine object;
-//                                      a Color as "r g b a")
+//                                      a Color as "r g b a"; for a property of an engine
+//                                      component: alpha = 0)
 //   field = . | ./child/path          (an object of this view: the one above, or its descendant)
 // '#' starts a comment.
 using System;
@@ -89,6 +90,11 @@ namespace UnityEngine
                     else if (f != null)
                     {
                         f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, path) : f.FieldType == typeof(Color) ? ParseColor(path) : Convert.ChangeType(path, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                    }
+                    // a serialized value an engine component keeps in a property (CanvasGroup.alpha...)
+                    else if (c.GetType().GetProperty(field) is System.Reflection.PropertyInfo p && p.CanWrite)
+                    {
+                        p.SetValue(c, Convert.ChangeType(path, p.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
                     }
                 }
             }
