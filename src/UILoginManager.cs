@@ -57,8 +57,8 @@ public class UILoginManager
             return;
         }
         m_data.ClientUserID = loginID;
-        m_data.ClientTeamID = (byte)(loginID < 100 ? 0 : 1);
         m_data.rdata = m_data.robotsData[loginID];
+        m_data.ClientTeamID = (byte)(m_data.rdata.robotID < 100 ? 0 : 1);
         m_data.LoginStatus = (int)LoginState.ESTABLISHED;
         Debuger.Log(DebugLogEnum.GAMESERVICE, "登录成功 {0}", loginID);
         ThreadPool.MainLoop.PostEvent(new UILoginStatusEvent("登录成功"));

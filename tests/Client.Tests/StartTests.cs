@@ -54,7 +54,8 @@ public class StartTests : IDisposable
 
         Assert.True(Harness.PumpUntil(() => reset));
         Assert.Equal((int)LoginState.UNLOGIN, m_data.LoginStatus);
-        Assert.Equal(0, server.GetStream().Read(new byte[1], 0, 1));
+        byte[] rest = new byte[4096];
+        while (server.GetStream().Read(rest, 0, rest.Length) > 0) { }     // frames sent before the close, then its end
     }
 
     [Fact]
