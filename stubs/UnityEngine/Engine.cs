@@ -218,9 +218,5 @@ namespace UnityEngine
         public static void RunFrame(float deltaTime) { Engine.RunFrame(deltaTime); }
 
         public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
-
-        public static void SetAxis(string axis, float value) { Input.SetAxis(axis, value); }
-
-        public static void SetMousePosition(Vector3 position) { Input.mousePosition = position; }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine (see README.md): answers from the key, axis and mouse state the host
-// sets before each frame; a key's Down and Up hold for that one frame.
+// Stand-in for UnityEngine (see README.md): answers from the key state the host sets before each
+// frame (mouse buttons are keys too); a key's Down and Up hold for that one frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,9 +9,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
-
-        public static Vector3 mousePosition { get; internal set; }
 
         public static bool anyKey { get { return s_held.Count > 0; } }
 
@@ -21,7 +18,8 @@ namespace UnityEngine
 
         public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
 
-        public static float GetAxis(string axisName) { return s_axes.TryGetValue(axisName, out float v) ? v : 0f; }
+        /// <summary>The host feeds no mouse movement: every axis stays at rest.</summary>
+        public static float GetAxis(string axisName) { return 0f; }
 
         internal static void SetKey(KeyCode key, bool down)
         {
@@ -34,8 +32,6 @@ namespace UnityEngine
                 s_up.Add(key);
             }
         }
-
-        internal static void SetAxis(string axisName, float value) { s_axes[axisName] = value; }
 
         internal static void EndFrame()
         {

@@ -68,20 +68,5 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Transform parent) { return Instantiate<Object>(original, parent); }
 
         public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Instantiate<Object>(original, parent); }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (GameObject go in Engine.AllSceneObjects())
-            {
-                T c = go.GetComponent<T>();
-                if (c != null && go.activeInHierarchy)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public static void DontDestroyOnLoad(Object target) { }
     }
 }

@@ -21,8 +21,6 @@ namespace UnityEngine.UI
             set { m_Material = value; }
         }
 
-        public bool raycastTarget { get; set; } = true;
-
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
 
         /// <summary>Fades at once: the alpha the fade ends on is the one kept.</summary>
@@ -47,7 +45,6 @@ namespace UnityEngine.UI
             set { m_Text = value ?? ""; }
         }
 
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : MaskableGraphic
@@ -101,8 +98,6 @@ namespace UnityEngine.UI
     public class GridLayoutGroup : LayoutGroup { }
 
     public class VerticalLayoutGroup : LayoutGroup { }
-
-    public class HorizontalLayoutGroup : LayoutGroup { }
 
     public static class LayoutRebuilder
     {

@@ -185,8 +185,6 @@ namespace UnityEngine.UI
 
         public OnChangeEvent onValueChanged = new OnChangeEvent();
 
-        public bool isFocused { get; private set; }
-
         public string text
         {
             get { return m_Text; }
@@ -201,6 +199,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public void ActivateInputField() { isFocused = true; }
+        public void ActivateInputField() { }
     }
 }
