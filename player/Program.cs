@@ -25,12 +25,7 @@ public static class Program
     /// </summary>
     public static void BuildScene()
     {
-        foreach (string root in new[] { "GameManager", "MainCanvas", "BattlePanel" })
-        {
-            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/" + root)).name = root;
-        }
-        // the custom UI's vector canvas and the robot input (issue 9)
-        foreach (string root in new[] { "CustomUICtl", "RobotInput" })
+        foreach (string root in new[] { "GameManager", "MainCanvas", "BattlePanel", "CustomUICtl", "RobotInput" })
         {
             UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scene/" + root)).name = root;
         }

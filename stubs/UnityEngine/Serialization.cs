@@ -24,12 +24,18 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
-                    if (!f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    if (IsSerializedField(f))
                     {
                         yield return f;
                     }
                 }
             }
+        }
+
+        // Public or [SerializeField], and neither readonly, const nor [NonSerialized].
+        static bool IsSerializedField(FieldInfo f)
+        {
+            return !f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
         }
 
         /// <summary>
@@ -46,13 +52,9 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (t.IsArray && IsSerializable(t.GetElementType()))
+                if (IsSerializableCollection(t))
                 {
-                    f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
-                }
-                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && IsSerializable(t.GetGenericArguments()[0]))
-                {
-                    f.SetValue(c, Activator.CreateInstance(t));
+                    f.SetValue(c, t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : Activator.CreateInstance(t));
                 }
                 else if (typeof(Object).IsAssignableFrom(t))
                 {
@@ -182,7 +184,7 @@ namespace UnityEngine
                 bool engine = IsEngineType(t);
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
-                    bool copy = engine ? !f.IsNotSerialized && !f.IsInitOnly : !f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)));
+                    bool copy = engine ? !f.IsNotSerialized && !f.IsInitOnly : IsSerializedField(f);
                     if (copy && (engine || IsSerializable(f.FieldType) || f.FieldType.IsValueType || IsSerializableCollection(f.FieldType)))
                     {
                         f.SetValue(to, CopyValue(f.GetValue(from), map));

@@ -158,8 +158,7 @@ public class DeviceLinkTests : IDisposable
 
         // Robot to server: 40 bytes go up in the smallest proto that holds them, under its id.
         robot.Send(robotData, robotData.Length, new IPEndPoint(IPAddress.Loopback, 60000));
-        byte[] up;
-        while (BitConverter.ToUInt16(up = Harness.ReadFrame(server), 3) != 503) { }   // the HUD's 2 Hz reports skipped
+        byte[] up = Harness.ReadFrame(server, 503);
         Assert.Equal(body, up.Skip(7).ToArray());
 
         bool down = false, upSeen = false;

@@ -84,14 +84,8 @@ public class ExchangeTests : IDisposable
     /// <summary>The next GM order the client sent.</summary>
     string Gm()
     {
-        while (true)
-        {
-            byte[] f = Harness.ReadFrame(m_server);
-            if (BitConverter.ToUInt16(f, 3) == ProtoDef.GMCommand)
-            {
-                return Encoding.UTF8.GetString(f, 8, f[7]);
-            }
-        }
+        byte[] f = Harness.ReadFrame(m_server, ProtoDef.GMCommand);
+        return Encoding.UTF8.GetString(f, 8, f[7]);
     }
 
     static void Hold(params KeyCode[] keys)

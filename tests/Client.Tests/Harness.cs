@@ -118,6 +118,14 @@ static class Harness
         return frame;
     }
 
+    /// <summary>The next whole frame the client sends with this id; others (the 2 Hz reports) skipped.</summary>
+    public static byte[] ReadFrame(TcpClient client, int protoid)
+    {
+        byte[] frame;
+        while (BitConverter.ToUInt16(frame = ReadFrame(client), 3) != protoid) { }
+        return frame;
+    }
+
     /// <summary>One whole client frame, header included.</summary>
     public static byte[] ReadFrame(TcpClient client)
     {

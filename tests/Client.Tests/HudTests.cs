@@ -33,14 +33,6 @@ public class HudTests : IDisposable
         return Encoding.GetEncoding("gb2312").GetBytes(text);
     }
 
-    // The next frame the client sends with that protocol id (others, like the 2 Hz reports, skipped).
-    static byte[] Expect(TcpClient server, int protoid)
-    {
-        byte[] frame;
-        while (BitConverter.ToUInt16(frame = Harness.ReadFrame(server), 3) != protoid) { }
-        return frame;
-    }
-
     static void SetPhase(TcpClient server, GameProgressStatus phase)
     {
         Harness.Send(server, ProtoDef.CurGameProgressAck, new CurrentProgress { curProgress = (byte)phase });
@@ -194,12 +186,12 @@ public class HudTests : IDisposable
         Assert.Equal(ProtoDef.ClientVTMRongYuLinkInfo, BitConverter.ToUInt16(Harness.ReadFrame(server), 3));
 
         Harness.Send(server, ProtoDef.ClientVersionQuery, null);
-        byte[] ack = Expect(server, ProtoDef.ClientVersionAck);
+        byte[] ack = Harness.ReadFrame(server, ProtoDef.ClientVersionAck);
         Assert.Equal(new[] { 1, 0, 0, 0 }, ((ClientVersion)ProtoManager.BytesToStruct(ack, 7, typeof(ClientVersion))).version);
 
         CommunicationByteData talk = new CommunicationByteData { data = ProtoManager.StructToBytes(new Communication { dataid = 0x200, senderid = 999, receiverid = 0 }) };
         Harness.Send(server, ProtoDef.StudentPCToClient, talk);
-        byte[] relayed = Expect(server, ProtoDef.ClientToServer);
+        byte[] relayed = Harness.ReadFrame(server, ProtoDef.ClientToServer);
         Assert.Equal(0x100 + 3, ((Communication)ProtoManager.BytesToStruct(relayed, 7, typeof(Communication))).senderid);
     }
 
@@ -232,7 +224,7 @@ public class HudTests : IDisposable
         Harness.Press(KeyCode.F10);
         canvas.Find("GMGround(Clone)/input").GetComponent<InputField>().text = "-reset";
         canvas.Find("GMGround(Clone)/send").GetComponent<Button>().OnPointerClick(null);
-        Assert.Equal("-reset", Encoding.UTF8.GetString(Expect(server, ProtoDef.GMCommand), 8, 6));
+        Assert.Equal("-reset", Encoding.UTF8.GetString(Harness.ReadFrame(server, ProtoDef.GMCommand), 8, 6));
         Harness.RunFrames(0.04f);
         Assert.Null(canvas.Find("GMGround(Clone)"));
     }

@@ -59,14 +59,7 @@ public class PanelsInputTests : IDisposable
     // The payload of the next frame the client sends with this id (others are skipped).
     static byte[] ReadProto(TcpClient server, int protoid)
     {
-        while (true)
-        {
-            byte[] f = Harness.ReadFrame(server);
-            if (BitConverter.ToUInt16(f, 3) == protoid)
-            {
-                return f.Skip(7).ToArray();
-            }
-        }
+        return Harness.ReadFrame(server, protoid).Skip(7).ToArray();
     }
 
     // A server-to-client communication to this client: the header, then the body.
