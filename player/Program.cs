@@ -3,6 +3,9 @@
 //   press <KeyCode> | release <KeyCode>     hold or let go a key (Unity's KeyCode names)
 //   click <path>                            click the button at that scene path
 //   select <path> <index>                   choose an option of the dropdown at that scene path
+//   type <path> <text>                      set the text of the input field at that scene path
+//   hover [<path>]                          move the pointer onto the object at that path (none: off)
+//   mouse <x> <y> [wheel]                   hold the mouse axes at these values
 //   run <seconds>                           let the frames run before the next command
 //   tree                                    print the scene tree with the state of its UI
 //   quit
@@ -12,6 +15,7 @@ using System.Diagnostics;
 using System.Text;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -49,6 +53,7 @@ public static class Program
 
         Stopwatch clock = Stopwatch.StartNew();
         double nextFrame = 0, runUntil = 0;
+        GameObject hovered = null;
         while (true)
         {
             string command;
@@ -99,6 +104,35 @@ public static class Program
                         {
                             dropdown.value = int.Parse(words[1].Substring(at + 1));
                         }
+                        break;
+                    case "type":
+                        int cut = words[1].IndexOf(' ');
+                        InputField field = GameObject.Find(cut > 0 ? words[1].Substring(0, cut) : words[1])?.GetComponent<InputField>();
+                        if (field == null)
+                        {
+                            Console.WriteLine("no input field at " + words[1]);
+                        }
+                        else
+                        {
+                            field.text = cut > 0 ? words[1].Substring(cut + 1) : "";
+                        }
+                        break;
+                    case "hover":
+                        foreach (Component c in hovered != null ? hovered.GetComponents<Component>() : new Component[0])
+                        {
+                            (c as IPointerExitHandler)?.OnPointerExit(null);
+                        }
+                        hovered = words.Length > 1 ? GameObject.Find(words[1]) : null;
+                        foreach (Component c in hovered != null ? hovered.GetComponents<Component>() : new Component[0])
+                        {
+                            (c as IPointerEnterHandler)?.OnPointerEnter(null);
+                        }
+                        break;
+                    case "mouse":
+                        string[] axes = words[1].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                        EngineHost.SetAxis("Mouse X", float.Parse(axes[0]));
+                        EngineHost.SetAxis("Mouse Y", float.Parse(axes[1]));
+                        EngineHost.SetAxis("Mouse ScrollWheel", axes.Length > 2 ? float.Parse(axes[2]) : 0f);
                         break;
                     case "":
                         break;

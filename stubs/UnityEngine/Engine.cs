@@ -218,5 +218,7 @@ namespace UnityEngine
         public static void RunFrame(float deltaTime) { Engine.RunFrame(deltaTime); }
 
         public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
+
+        public static void SetAxis(string axisName, float value) { Input.SetAxis(axisName, value); }
     }
 }

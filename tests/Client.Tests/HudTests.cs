@@ -141,6 +141,12 @@ public class HudTests : IDisposable
         Harness.Send(server, ProtoDef.RobotStatusNotifiy, new RobotStatusNotify { robotUserId = 3, connState = 1, survivalState = 1 });
         Harness.Press(KeyCode.O);
         Assert.True(Hud("panel_1/StandSupplyItem2021(Clone)").activeSelf);
+        Harness.RunFrames(0.04f);
+        ButtonControl mode = Hud("panel_1/StandSupplyItem2021(Clone)/rightmode").GetComponent<ButtonControl>();
+        mode.OnPointerEnter(null);
+        Assert.Equal("supply_rightmode_light", mode.GetComponent<Image>().sprite.name);
+        mode.OnPointerExit(null);
+        Assert.Equal("supply_rightmode_dark", mode.GetComponent<Image>().sprite.name);
         Harness.Press(KeyCode.M);       // the map is the aerial robot's
         Assert.False(Hud("panel_1/MapPanel(Clone)").activeSelf);
 

@@ -31,6 +31,10 @@ public class PanelsInputTests : IDisposable
         {
             EngineHost.SetKey(k, false);
         }
+        foreach (string axis in new[] { "Mouse X", "Mouse Y", "Mouse ScrollWheel" })
+        {
+            EngineHost.SetAxis(axis, 0);
+        }
         GameManager.Instance.bReadUserInput = true;
         ThreadPool.MainLoop.SendEvent(new RecvProtoEvent(ProtoDef.ClientHeartBeatAck));   // the next tests get the full heartbeat timeout
         m_data.robotsData[8].robotStatus.deathSubState = 0;
@@ -281,9 +285,9 @@ public class PanelsInputTests : IDisposable
         return buf;
     }
 
-    // The transmitters' frame of a status with W and the left button.
+    // The transmitters' frame of a status with W, the left button and the mouse at (2, -1, 0.1).
     static readonly byte[] WLeftFrame = CommunicationCompiler.Encoder_A5_WithTail(new byte[] { 4, 3 }.Concat(
-        ProtoManager.StructToBytes(new Input_Device_Status_RC { left_button_down = 1, keyboard_value = 1 })).ToArray());
+        ProtoManager.StructToBytes(new Input_Device_Status_RC { mouse_x = 120, mouse_y = 60, mouse_z = 10, left_button_down = 1, keyboard_value = 1 })).ToArray());
 
     [Fact]
     public void Input_display_shows_the_local_keys_and_the_status_sent_to_the_robot()
@@ -293,8 +297,11 @@ public class PanelsInputTests : IDisposable
         {
             EngineHost.SetKey(KeyCode.W, true);
             EngineHost.SetKey(KeyCode.Mouse0, true);
+            EngineHost.SetAxis("Mouse X", 2);
+            EngineHost.SetAxis("Mouse ScrollWheel", -0.1f);
             string panel = "BattlePanel/panel_0/InputRecordPanel(Clone)/";
             Assert.True(Harness.PumpUntil(() => Find<Text>(panel + "controlText").text == "W"));
+            Assert.Equal(new[] { false, false, false, true, false, true }, new[] { "TriggerMouse/Up", "TriggerMouse/Down", "TriggerMouse/Left", "TriggerMouse/Right", "TriggerScrollwheel/Up", "TriggerScrollwheel/Down" }.Select(a => GameObject.Find(panel.TrimEnd('/')).transform.Find(a).gameObject.activeSelf));
             Assert.Equal("W", Find<Text>(panel + "triggerText").text);
             Assert.Equal("leftbutton_active", Find<Image>(panel + "TriggerMouse/LeftButton").sprite.name);
             Assert.Equal("leftbutton_active", Find<Image>(panel + "ControlMouse/LeftButton").sprite.name);
@@ -312,6 +319,9 @@ public class PanelsInputTests : IDisposable
             Assert.True(Harness.PumpUntil(() => VideoSerialPortManager.Instance.IsConnected));
             EngineHost.SetKey(KeyCode.W, true);
             EngineHost.SetKey(KeyCode.Mouse0, true);
+            EngineHost.SetAxis("Mouse X", 2);
+            EngineHost.SetAxis("Mouse Y", -1);
+            EngineHost.SetAxis("Mouse ScrollWheel", 0.1f);
             rc.DiscardInBuffer();
             tc.DiscardInBuffer();
             Assert.True(Harness.PumpUntil(() => rc.BytesToRead >= 42 && tc.BytesToRead >= 42));
