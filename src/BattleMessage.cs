@@ -21,7 +21,7 @@ public class BattleMessage : MonoBehaviour
     ClientDataManager data;
     float updateTimeSpan;
     byte ShooterModuleFlag;
-    byte ArmorModuleFlag;
+    ushort ArmorModuleFlag;
     byte UwbModuleFlag;
     byte CapModuleFlag;
     byte PMModuleFlag;
@@ -338,6 +338,13 @@ public class BattleMessage : MonoBehaviour
 
         if (proto.curProgress == (int)GameProgress.Battle)
         {
+            // Entering Battle resets every module flag to "assumed online" so that state from an
+            // earlier match raises no false notices.
+            InitModuleOfflineFlag();
+        }
+
+        if (proto.curProgress == (int)GameProgress.Battle)
+        {
             // The performance check applies only to robot types 1 and 2 and needs performance
             // data. It reads entries 0 and 1, plus entry 2 when there is an extra shooter.
             if (data.rdata.robotType != 2 && data.rdata.robotType != 1)
@@ -349,13 +356,6 @@ public class BattleMessage : MonoBehaviour
                 AppendMessage(LanguageManager.GetString("Message_PerformanceTypeTip"), MessageColorType.Red);
             else if (data.rdata.robotModule.hasExShooter && UserIDConvertor.GetGB2312FromBase64(data.rdata.performance.data[2].性能类型) == "初始设置")
                 AppendMessage(LanguageManager.GetString("Message_PerformanceTypeTip"), MessageColorType.Red);
-        }
-
-        if (proto.curProgress == (int)GameProgress.Battle)
-        {
-            // Entering Battle resets every module flag to "assumed online" so that state from an
-            // earlier match raises no false notices.
-            InitModuleOfflineFlag();
         }
     }
     void OnShowMessage(RecvProtoEvent ev)
@@ -781,8 +781,7 @@ public class BattleMessage : MonoBehaviour
         bool flag;
         bool check;
 
-        // The loop runs over strikeNum entries, but the flag is a byte, so only bits 0 to 7 can be
-        // tracked.
+        // The loop runs over strikeNum entries; the flag has a bit for each of the ten armours.
         for (int i = 0; i < data.rdata.robotModule.strikeNum; ++i)
         {
             // A set bit in ArmorModuleFlag means armour i was last reported online, so a message
@@ -793,7 +792,7 @@ public class BattleMessage : MonoBehaviour
             flag = data.rdata.robotModule.strike[i];
             if (flag && check)
             {
-                ArmorModuleFlag |= (byte)(1 << i);
+                ArmorModuleFlag |= (ushort)(1 << i);
                 tip = string.Format(LanguageManager.GetString("Message_RobotArmorOnline"), i);
                 AppendMessage(tip, MessageColorType.Green);
             }
@@ -802,7 +801,7 @@ public class BattleMessage : MonoBehaviour
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "模块" + i + "离线前：" + ArmorModuleFlag);
                 // Subtracting clears bit i only because the else-branch runs when that bit is
                 // known to be set. Done on a clear bit, it would borrow into higher bits.
-                ArmorModuleFlag -= (byte)(1 << i);
+                ArmorModuleFlag -= (ushort)(1 << i);
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "模块" + i + "离线后：" + ArmorModuleFlag);
                 tip = string.Format(LanguageManager.GetString("Message_RobotArmorOffline"), i);
                 AppendMessage(tip, MessageColorType.Red);

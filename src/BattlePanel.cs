@@ -122,6 +122,7 @@ public class BattlePanel : MonoBehaviour
         if (ev.msg == "登录成功")
         {
             robotStatusbar?.GetComponentInChildren<RobotBuffGrid>().InitId(m_data.rdata.robotID);
+            tabItem.GetComponentInChildren<RemoteExchangeOnTab>(true).SetTeamID((TeamType)m_data.ClientTeamID);
             // 当前机器人是工程时，显示导电气块数量
             if ((m_data.ClientUserID == 42) || (m_data.ClientUserID == 52))
             {
@@ -1113,13 +1114,12 @@ public class BattlePanel : MonoBehaviour
         // animation until a phase change destroys it.
         if (validateAnimation == null)
         {
-            // The winning animation shown depends on this client's team, not on WinTeamID; any
-            // WinTeamID other than 3 shows the animation for the client's own side.
-            if (m_data.ClientTeamID == 0 && m_data.WinTeamID != 3)
+            // The winning animation shown is the winner's: 0 red, 1 blue, 3 a draw or termination.
+            if (m_data.WinTeamID == 0)
             {
                 validateAnimation = m_uiFactory.CreateValidateAnimationRedWin();
             }
-            else if (m_data.ClientTeamID == 1 && m_data.WinTeamID != 3)
+            else if (m_data.WinTeamID == 1)
             {
                 validateAnimation = m_uiFactory.CreateValidateAnimationBlueWin();
             }

@@ -503,6 +503,7 @@ public class ExchangePanel2023 : MonoBehaviour
 
     public void InitDifficultyPanel()
     {
+        cur_selected = -1;
         for (int i = 0; i < choose_items.Count; i++)
         {
             choose_items[i].Init();

@@ -70,9 +70,7 @@ public class MainCanvas : MonoBehaviour
             }
             else if(VideoConfig.Instance.video_version == 1)//CPU回传视频
             {
-                // Only this branch stores a RawImage, and SetBlackTex writes only to this image,
-                // so versions 0 and 2 or a non-RM client hit a null when the black image is
-                // switched on.
+                // Only this branch stores a RawImage, the one image SetBlackTex turns black.
                 videoPanel2019CPU_obj = Instantiate(videoPanel2019CPU, transform, false);
                 videoPanel2019CPU_img = videoPanel2019CPU_obj.GetComponentInChildren<RawImage>();
             }
@@ -231,8 +229,9 @@ public class MainCanvas : MonoBehaviour
     /// <param name="value"></param>
     public void SetBlackTex(bool value)
     {
-        // Guarded so the material is assigned once per change, not every frame.
-        if (isBlackTex != value)
+        // Guarded so the material is assigned once per change, not every frame, and only where
+        // there is a CPU video image (version 1).
+        if (isBlackTex != value && videoPanel2019CPU_img != null)
         {
             isBlackTex = value;
 

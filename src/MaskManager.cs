@@ -51,7 +51,7 @@ public class MaskManager : MonoBehaviour {
     private void Update () {
         this.updateTimeSpan += Time.deltaTime;
         // The timer is capped just below 100 so it can't grow without bound while the robot stays
-        // alive; only comparisons against small values like 2 seconds matter.
+        // dead; only comparisons against small values like 2 seconds matter.
         if (this.death_timer < 100.0f) {
             this.death_timer += Time.deltaTime;
         }
@@ -88,6 +88,7 @@ public class MaskManager : MonoBehaviour {
         // While alive, death overlays go away and warnings return to their normal position; the
         // 0,-210 offset is only needed while the revive countdown is on screen.
         if ( status.survivalState == true ) {
+            this.death_timer = 0f;
             this.DestroyDeathMask ();
             if (grayShader.IsActive () == true) {
                 grayShader.gameObject.SetActive (false);
@@ -198,8 +199,8 @@ public class MaskManager : MonoBehaviour {
 
         if ( this.death == null &&  this.data.rdata.robotStatus.joinState == true ) {
             // The death overlay appears only after the robot has been dead for more than 2
-            // seconds; death_timer is reset when a revive popup closes, so that delay starts
-            // again.
+            // seconds; death_timer restarts while the robot is alive and when a revive popup
+            // closes, so that delay starts again.
             if ( this.death_timer > 2.0f ) {
                 this.death = UIWidgetFactory.Instance.CreateDeath ();
             }

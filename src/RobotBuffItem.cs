@@ -27,10 +27,10 @@ public class RobotBuffItem : MonoBehaviour
     float max_time;
 
     /// <summary>
-    /// Starts false while the object is active, so SetVisible(true) on a new item returns early and
+    /// Starts true, as a new item is active: SetVisible(true) on it returns early and
     /// SetVisible(false) really hides it.
     /// </summary>
-    bool visible = false;
+    bool visible = true;
 
     public void Init(int _id, int _tid, float _time, float _max_time, int _level, string sp)
     {

@@ -139,10 +139,11 @@ public class SiloItem : MonoBehaviour
         }
 
         // While the silo is offline this returns before the speed and count labels are refreshed,
-        // so they keep their last values.
+        // so they keep their last values; no state runs, so the offline title stays.
         if (silo.online == 2)
         {
             title.text = LanguageManager.GetString("DartState_DartSilosOffline");
+            siloStatus = null;
             return;
         }
         else if (silo.door_status == gate_closed)

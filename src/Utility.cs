@@ -6,12 +6,14 @@ using UnityEngine;
 public static class Utility
 {
     /// <summary>
-    /// Shows and frees the cursor for a popup, or hides and locks it.
+    /// Shows and frees the cursor for a popup, or hides and locks it; the robot takes no user
+    /// input while the cursor is shown.
     /// </summary>
     public static void SetCursorVisible(PopType type, bool visible)
     {
         Cursor.visible = visible;
         Cursor.lockState = visible ? CursorLockMode.None : CursorLockMode.Locked;
+        GameManager.Instance.bReadUserInput = !visible;
     }
 
     public static string GetGB2312FromBase64(string base64)

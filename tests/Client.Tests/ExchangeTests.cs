@@ -109,6 +109,10 @@ public class ExchangeTests : IDisposable
         Assert.Equal(1, Alpha(Station + "Difficulty"));
         Transform grid = GameObject.Find(Station + "Difficulty/panel/grid").transform;
         Assert.Equal("二级", grid.GetChild(1).Find("level").GetComponent<Text>().text);
+        grid.GetChild(2).GetComponent<Button>().OnPointerClick(null);
+        Harness.Press(KeyCode.Escape);
+        Harness.Press(KeyCode.H);      // the choice is cleared: confirming now sends nothing
+        GameObject.Find(Station + "Difficulty/Button").GetComponent<Button>().OnPointerClick(null);
         grid.GetChild(1).GetComponent<Button>().OnPointerClick(null);
         GameObject.Find(Station + "Difficulty/Button").GetComponent<Button>().OnPointerClick(null);
         Assert.Equal("-exchangeproaction 13 1 1", Gm());

@@ -117,6 +117,7 @@ public class HudTests : IDisposable
 
     [Theory]
     [InlineData(0, 0, "ValidateAnimationRedWin(Clone)")]
+    [InlineData(1, 0, "ValidateAnimationBlueWin(Clone)")]
     [InlineData(3, 8, "ValidateAnimationTermination(Clone)")]
     [InlineData(3, 0, "ValidateAnimationDraw(Clone)")]
     public void The_result_message_shows_its_animation(byte winner, byte reason, string animation)

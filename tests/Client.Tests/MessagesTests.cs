@@ -32,6 +32,7 @@ public class MessagesTests : IDisposable
             robot.fixHP = robot.curHP = 500;
         }
         m_data.rdata.robotStatus = new RobotData.RobotStatusData { connState = true, joinState = true, survivalState = true };
+        m_data.rdata.robotModule.powerModule = true;   // entering the battle reports each module offline
         m_data.GameProgressStatus = 0;
         Run(0.4f);
         // entering the battle clears the feed and the middle queue, and builds the status bar
@@ -285,6 +286,9 @@ public class MessagesTests : IDisposable
     {
         GameObject gray = GameObject.Find(Masks).GetComponent<MaskManager>().grayShader.gameObject;
         (byte relive, byte sub, string overlay)[] states = { (0, 0, "Death"), (1, 0, "Reborn"), (1, 10, "ServerKill") };
+        Send(ProtoDef.RobotStatusNotifiy, new RobotStatusNotify { robotUserId = 3, connState = 1, joinState = 1 });
+        Run(1.5f);
+        Assert.Equal(0, GameObject.Find(Layer).transform.childCount);   // the death overlay waits 2 s
         foreach ((byte relive, byte sub, string overlay) in states)
         {
             Send(ProtoDef.RobotStatusNotifiy, new RobotStatusNotify { robotUserId = 3, connState = 1, joinState = 1, isCanReliveByClient = relive, deathSubState = sub });

@@ -250,7 +250,10 @@ public class PanelsInputTests : IDisposable
     public void An_offline_silo_is_shown_as_offline()
     {
         using TcpClient server = Login(6);
-        Assert.Equal("飞镖发射站离线", SiloPanel(server, Silo(2, 1)).title.text);
+        SiloItem item = SiloPanel(server, Silo(1, 1));
+        Harness.Send(server, ProtoDef.SiloSyncAck, Silo(2, 1));
+        Harness.RunFrames(0.1f);
+        Assert.Equal("飞镖发射站离线", item.title.text);
     }
 
     [Fact]
@@ -328,7 +331,7 @@ public class PanelsInputTests : IDisposable
             Assert.Equal(WLeftFrame, Read(rc, 42).Skip(21).ToArray());
             Assert.Equal(WLeftFrame, Read(tc, 42).Skip(21).ToArray());
 
-            GameManager.Instance.bReadUserInput = false;
+            Harness.Press(KeyCode.P);      // the settings panel shows the cursor: no user input
             Harness.RunFrames(0.1f);
             Thread.Sleep(200);
             rc.DiscardInBuffer();
@@ -337,6 +340,7 @@ public class PanelsInputTests : IDisposable
             Thread.Sleep(200);
             Assert.Equal((0, 0), (rc.BytesToRead, tc.BytesToRead));
             Assert.Equal("", Find<Text>("BattlePanel/panel_0/InputRecordPanel(Clone)/controlText").text);
+            Harness.Press(KeyCode.Escape);
             VideoSerialPortManager.Instance.ClosePort();
         }
     }
