@@ -341,10 +341,7 @@ public class BattleMessage : MonoBehaviour
             // Entering Battle resets every module flag to "assumed online" so that state from an
             // earlier match raises no false notices.
             InitModuleOfflineFlag();
-        }
 
-        if (proto.curProgress == (int)GameProgress.Battle)
-        {
             // The performance check applies only to robot types 1 and 2 and needs performance
             // data. It reads entries 0 and 1, plus entry 2 when there is an extra shooter.
             if (data.rdata.robotType != 2 && data.rdata.robotType != 1)
