@@ -30,11 +30,7 @@ public class EventDef
     //TCP网络相关Event
     public const int StartClientTcpConnect = 1501;
     public const int SendClientTcpProto = 1502;
-    public const int ReceiveClientProto = 1503;
-    /// <summary>
-    /// Shares its value with ReceiveClientProto, so listeners for either identifier also get events
-    /// raised with the other.
-    /// </summary>
+    public const int ReceiveClientProto = 1509;
     public const int CloseClientTcp = 1503;
     public const int ConnectClientTcpSuccess = 1504;
     public const int DisconnectClientTcpSuccess = 1505;

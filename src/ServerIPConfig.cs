@@ -39,9 +39,9 @@ public class ServerIPConfig
             throw new Exception("ServerIP.txt does not exist");
         }
         
-        // Whole file text is taken as-is, so trailing newlines or spaces stay in the address.
-        // Decoded as GB2312, which needs that code page to be available at runtime.
-        ServerIP = File.ReadAllText(path, Encoding.GetEncoding("gb2312"));
+        // Decoded as GB2312, which needs that code page to be available at runtime; a trailing
+        // newline or spaces are not part of the address.
+        ServerIP = File.ReadAllText(path, Encoding.GetEncoding("gb2312")).Trim();
 
         Debuger.Log(DebugLogEnum.GAMESERVICE, string.Format("serverip {0}", ServerIP));
     }

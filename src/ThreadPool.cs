@@ -124,7 +124,10 @@ public class ThreadPool
     /// </summary>
     public EventLoop GetEventLoop(string _name)
     {
-        return m_dic[_name];
+        lock (m_lockDic)
+        {
+            return m_dic[_name];
+        }
     }
 
 

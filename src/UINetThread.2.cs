@@ -41,7 +41,7 @@ public class UINetThread : WorkerThread
                 try
                 {
                     bool bNoData = false;
-                    if (OnReceiveTCPProto() == false)
+                    if (OnReceiveTCPProto() == false & OnReceiveUDPProto() == false)
                     {
                         bNoData = true;
                     }
@@ -172,8 +172,12 @@ public class UINetThread : WorkerThread
         {
             if (m_tcpclient != null)
             {
-                m_tcpclient.Client.Disconnect(false);
-                m_tcpstream.Close();
+                // After a failed or pending connect there is no connection to end and no stream.
+                if (m_tcpclient.Connected)
+                {
+                    m_tcpclient.Client.Disconnect(false);
+                }
+                m_tcpstream?.Close();
                 m_tcpclient.Close();
                 m_tcpstream = null;
                 m_tcpclient = null;
@@ -424,15 +428,16 @@ public class UINetThread : WorkerThread
             RecvProtoEvent ev = new RecvProtoEvent((int)h.protoid);
             ev.header = h;
             ev.proto = proto;
+            ThreadPool.MainLoop.PostEvent(ev);
 
-            if (m_udpcacheLen == data.Length)
+            if (m_udpcacheLen == data.Length + headerLen)
             {
                 m_udpcacheLen = 0;
                 return;
             }
 
-            Array.Copy(m_udpcache, data.Length, m_udpcache, 0, m_udpcacheLen - data.Length);
-            m_udpcacheLen -= data.Length;
+            Array.Copy(m_udpcache, headerLen + data.Length, m_udpcache, 0, m_udpcacheLen - data.Length - headerLen);
+            m_udpcacheLen -= data.Length + headerLen;
         }
     }
 

@@ -137,7 +137,7 @@ public class VideoSerialPortManager
                 channel_info[proto.heart_beat_data[i]] = valueTemp;
             }
         }
-        if (channel_info[15] == 0)
+        if (!channel_info.ContainsKey(15) || channel_info[15] == 0)
         {
             frequency_id = 0;
         }
@@ -161,12 +161,12 @@ public class VideoSerialPortManager
             m_data.current_freq = frequency_id;
         }
 
-        if (channel_info[6] != m_data.tx_connect)
+        if (channel_info.ContainsKey(6) && channel_info[6] != m_data.tx_connect)
         {
             m_data.tx_connect = channel_info[6];
         }
 
-        if (channel_info[7] != m_data.current_speed_rate)
+        if (channel_info.ContainsKey(7) && channel_info[7] != m_data.current_speed_rate)
         {
             m_data.current_speed_rate = channel_info[7];
         }

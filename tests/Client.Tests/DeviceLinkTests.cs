@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using Xunit;
 
@@ -186,11 +188,18 @@ public class DeviceLinkTests : IDisposable
     }
 
     [Fact]
-    public void A_bad_CRC_frame_is_dropped_and_a_heartbeat_without_channel_12_keeps_the_temperature()
+    public void A_bad_CRC_frame_is_dropped_and_heartbeats_without_some_channels_keep_the_others()
     {
         using SerialPort dev = Pty("vrule");
         OpenVideoPort();
         ClientDataManager data = ClientDataManager.Instance;
+
+        // The first heartbeat since the start may carry channel 12 alone.
+        typeof(VideoSerialPortManager).GetField("channel_info", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(VideoSerialPortManager.Instance, new Dictionary<int, ushort>());
+        byte[] first = HeartBeat(12, 30).Concat(Frame(ProtoDef.CMD_ID_QUERY_COUNTRY_CODE, new byte[] { 7 })).ToArray();
+        dev.Write(first, 0, first.Length);
+        Assert.True(Harness.PumpUntil(() => data.current_country_code == 7));
+        Assert.Equal(30, data.current_tx_temperature);
 
         byte[] bad = HeartBeat(6, 4, 7, 8, 12, 99, 15, 5775);
         bad[bad.Length - 1] ^= 0xFF;
