@@ -13,7 +13,6 @@ public class BaseRobotAnimation : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        m_count = 0;
         tickTiming = 1;
         imgs = GetComponentsInChildren<Image>();
         foreach (var img in imgs)

@@ -79,8 +79,8 @@ public class BattleMessage : MonoBehaviour
         };
         UIElementInit();
         InitModuleOfflineFlag();
-        // Clearing right after creating the queues has nothing to remove, since they start empty.
-        messageQueue = new Queue<Text>(QueueSize);
+        // Messages still shown from before the panel was disabled are cleared.
+        messageQueue = messageQueue ?? new Queue<Text>(QueueSize);
         strQueue = new Queue<String>(QueueSize);
         ClearMessage();
 

@@ -144,9 +144,8 @@ public class MainCanvas : MonoBehaviour
         // The box is cleared before the bytes are built; str keeps the text.
         m_field.text = "";
         gmc.cmd = Encoding.UTF8.GetBytes(str);
-        // len counts UTF-16 chars, not the encoded bytes, so it is smaller than cmd.Length for
-        // multi-byte text, and it wraps past 255 chars.
-        gmc.len = (byte)str.Length;
+        // len counts the encoded bytes.
+        gmc.len = (byte)gmc.cmd.Length;
         UINetManager.Instance.SendProto(ProtoDef.GMCommand, ProtoManager.StructToBytes(gmc));
 
         OnCloseGMGround();

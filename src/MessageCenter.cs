@@ -62,7 +62,7 @@ public class MessageCenter : MonoBehaviour {
     void Update() {
         // Only one central message is on screen at a time; the next one is dequeued once the
         // current object has been destroyed and so compares equal to null.
-        if (middleMsgShowing == null && middleQue.Count > 0) {
+        if (middleMsgShowing == null && middleQue.Count > 0 && progress == data.GameProgressStatus) {
             CreateMsgInfo(middleQue.Dequeue());
         }
 

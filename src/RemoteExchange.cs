@@ -173,6 +173,7 @@ public class RemoteExchange : MonoBehaviour {
         if (notifier == null)
             return;
         notifier.RemoveEvent(327, OnShowMessage);
+        notifier.RemoveEvent(ProtoDef.CurGameProgressAck, OnCurGameProgress);
         notifier.RemoveEvent(2503, new Action<UILoginStatusEvent>(OnLoginStatus));
     }
     /// <summary>

@@ -42,6 +42,7 @@ public class RemoteExchangeStatusCheck : RemoteExchangeBaseStatus
         if (!parent.CanExchange())
         {
             parent.SetStatus(typeof(RemoteExchangeStatusInit));// 不在服务器环境进入失效状态
+            return;
         }
         
         if (Input.GetKeyDown(KeyCode.Y))

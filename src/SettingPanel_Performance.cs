@@ -486,8 +486,8 @@ public class SettingPanel_Performance : MonoBehaviour
 
     /// <summary>
     /// Polled every frame. m_active makes sure the grey-out or re-enable only happens on a change
-    /// of login state, not every frame. Re-enabling only restores interactable and text colour; the
-    /// option lists are rebuilt by SetPerformance.
+    /// of login state, not every frame. Re-enabling restores interactable and text colour, then
+    /// SetPerformance rebuilds the option lists from the stored server state.
     /// </summary>
     private void Update()
     {
@@ -512,6 +512,7 @@ public class SettingPanel_Performance : MonoBehaviour
                 Chassis.interactable = true;
                 Shoot1.interactable = true;
                 Shoot2.interactable = true;
+                SetPerformance();
             }
 		}
         else

@@ -177,6 +177,15 @@ public class ExchangeTests : IDisposable
         Assert.Equal(("1", "2", "1"), (Text(tab + "TipHPCount"), Text(tab + "Tip17MMCount"), Text(tab + "Tip42MMCount")));
         EngineHost.SetKey(KeyCode.Tab, false);
         Harness.RunFrames(0.04f);
+
+        // a panel that is gone no longer follows the progress
+        GameObject copy = UnityEngine.Object.Instantiate(GameObject.Find(Remote.TrimEnd('/')), GameObject.Find("BattlePanel/panel_0").transform, false);
+        Harness.RunFrames(0.04f);
+        copy.GetComponent<RemoteExchange>().SetPanel(2);
+        GameObject tab1 = copy.transform.Find("Tab1").gameObject;
+        UnityEngine.Object.DestroyImmediate(copy);
+        Send(ProtoDef.CurGameProgressAck, new CurrentProgress { curProgress = 5 });
+        Assert.False(tab1.activeSelf);
     }
 
     [Fact]

@@ -131,6 +131,12 @@ public class MessagesTests : IDisposable
         Assert.Equal(5, Lines().Length);
         Assert.Equal("敌方4号机器人已复活", Lines()[0].text);
 
+        // hidden and shown again, the feed starts empty and still keeps five
+        feed.gameObject.SetActive(false);
+        feed.gameObject.SetActive(true);
+        Send(ProtoDef.RobotResurgenceNotify, new RobotResurgenceNotify { robotId = 4 });
+        Assert.Single(Lines());
+
         using (Harness.LoginAs(3))
         {
             Assert.True(Harness.PumpUntil(() => Lines().Length == 0));

@@ -157,6 +157,10 @@ public class PanelsInputTests : IDisposable
 
         Harness.Send(server, ProtoDef.CurGameProgressAck, new CurrentProgress { curProgress = 5 });
         Assert.Equal((1, "血量优先", false), (chassis.options.Count, chassis.captionText.text, chassis.interactable));
+        using (Login(3))    // logged out, then in again: the lock is shown again
+        {
+            Assert.Equal((1, "血量优先", false), (chassis.options.Count, chassis.captionText.text, chassis.interactable));
+        }
         Harness.Press(KeyCode.P);
     }
 
