@@ -131,7 +131,7 @@ public class MessagesTests : IDisposable
         Assert.Equal(5, Lines().Length);
         Assert.Equal("敌方4号机器人已复活", Lines()[0].text);
 
-        // hidden and shown again, the feed starts empty and still keeps five
+        // hidden and shown again, the feed starts empty
         feed.gameObject.SetActive(false);
         feed.gameObject.SetActive(true);
         Send(ProtoDef.RobotResurgenceNotify, new RobotResurgenceNotify { robotId = 4 });
