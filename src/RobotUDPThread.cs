@@ -182,6 +182,7 @@ public class RobotUDPThread : WorkerThread
         {
             // With the client left null, both receiving and sending become no-ops for the rest of
             // the thread's life.
+            m_udpclient?.Close();
             m_udpclient = null;
 
             Debuger.Log("RobotUDPThread", e.Message);

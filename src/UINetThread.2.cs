@@ -114,13 +114,20 @@ public class UINetThread : WorkerThread
             if (m_bConnecting)
             {
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "TCP为连接状态");
-                ThreadPool.MainLoop.PostEvent(new ConnectClientTcpSuccssEvent(m_tcpclient));
+                // A pending connect reports its own result when it completes.
+                if (m_tcpclient != null && m_tcpclient.Connected)
+                {
+                    ThreadPool.MainLoop.PostEvent(new ConnectClientTcpSuccssEvent(m_tcpclient));
+                }
                 return;
             }
 
-            if (m_tcpclient != null && m_tcpclient.Connected)
+            if (m_tcpclient != null)
             {
-                m_tcpclient.Client.Disconnect(false);
+                if (m_tcpclient.Connected)
+                {
+                    m_tcpclient.Client.Disconnect(false);
+                }
                 m_tcpclient.Close();
                 m_tcpclient = null;
                 m_tcpstream = null;
@@ -134,7 +141,11 @@ public class UINetThread : WorkerThread
         {
             if (m_tcpclient != null)
             {
-                m_tcpclient.Client.Disconnect(false);
+                if (m_tcpclient.Connected)
+                {
+                    m_tcpclient.Client.Disconnect(false);
+                }
+                m_tcpclient.Close();
                 m_tcpclient = null;
                 m_tcpstream = null;
             }
@@ -146,7 +157,11 @@ public class UINetThread : WorkerThread
         {
             if (m_tcpclient != null)
             {
-                m_tcpclient.Client.Disconnect(false);
+                if (m_tcpclient.Connected)
+                {
+                    m_tcpclient.Client.Disconnect(false);
+                }
+                m_tcpclient.Close();
                 m_tcpclient = null;
                 m_tcpstream = null;
             }

@@ -130,6 +130,7 @@ public class VideoRecordThread : WorkerThread
         }
         catch (Exception e)
         {
+            m_udpclient?.Close();
             m_udpclient = null;
             Debuger.Log(DebugLogEnum.GAMESERVICE, e.Message);
         }
@@ -158,6 +159,7 @@ public class VideoRecordThread : WorkerThread
         }
         catch (Exception e)
         {
+            m_udpclient?.Close();
             m_udpclient = null;
             Debuger.Error(DebugLogEnum.GAMESERVICE, e.Message);
         }
