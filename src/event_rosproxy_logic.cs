@@ -9,9 +9,9 @@ public class ResetAllModuleEvent : BaseEvent
     /// <summary>
     /// Must stay equal to the id passed to the base constructor.
     /// </summary>
-    public readonly int protoid = 321;
+    public readonly int protoid = EventDef.ResetAllModule;
     public ResetAllModuleEvent()
-        : base(321)
+        : base(EventDef.ResetAllModule)
     {
     }
 }
@@ -23,10 +23,10 @@ public class VideoCaptureEvent : BaseEvent
     /// Only 0 (off) and 1 (on) have meaning.
     /// </summary>
     public int status = 0;  //0,关闭；1，开启
-    public readonly int protoid = 322;
+    public readonly int protoid = EventDef.VideoCapture;
 
     public VideoCaptureEvent()
-        : base(322)
+        : base(EventDef.VideoCapture)
     {
     }
 
@@ -41,7 +41,7 @@ public class StudentPcTcpConnectionEvent : BaseEvent
     public TcpClient tcp;
 
     public StudentPcTcpConnectionEvent()
-        : base(323)
+        : base(EventDef.StudentPcTcpConnection)
     {
     }
 }
@@ -52,7 +52,7 @@ public class SendStudentPcProtoEvent:BaseEvent
     public byte[] data;
 
     public SendStudentPcProtoEvent()
-        : base(324)
+        : base(EventDef.SendStudentPcProto)
     {
     }
 
@@ -60,7 +60,7 @@ public class SendStudentPcProtoEvent:BaseEvent
     /// Keeps the caller's array, so later changes to it show up in the event.
     /// </summary>
     public SendStudentPcProtoEvent(byte[] _data)
-        : base(324)
+        : base(EventDef.SendStudentPcProto)
     {
         this.data = _data;
     }
@@ -71,7 +71,7 @@ public class RightClieckMapEvent : BaseEvent
 {
     public int robotid = 0;
     public RightClieckMapEvent()
-        : base(325)
+        : base(EventDef.RightClickMap)
     {
     }
 }
@@ -86,7 +86,7 @@ public class GameProgressNotifyEvent : BaseEvent
     public bool isPause = false;  //是否暂停了
 
     public GameProgressNotifyEvent()
-        : base(326)
+        : base(EventDef.GameProgressNotify)
     {
     }
 
@@ -103,7 +103,7 @@ public class ExchangeResultNotifyEvent : BaseEvent
     /// </summary>
     public int result = 0;  //全分，parts  ;小球，balls  ；方块，cubes
     public ExchangeResultNotifyEvent()
-        : base(327)
+        : base(EventDef.ExchangeResultNotify)
     {
     }
 

@@ -1,14 +1,13 @@
 /// <summary>
-/// Each event passes its id to BaseEvent and repeats the same number in protoid, so the two must be
-/// changed together.
+/// Each event passes its EventDef id to BaseEvent and repeats the same id in protoid.
 /// </summary>
 public class UIShowMessageEvent : BaseEvent
 {
 	public string msg;
-	public readonly int protoid = 2502;
+	public readonly int protoid = EventDef.UIShowMessage;
 
-	public UIShowMessageEvent() : base(2502) { }
-	public UIShowMessageEvent(string _msg) : base(2502)
+	public UIShowMessageEvent() : base(EventDef.UIShowMessage) { }
+	public UIShowMessageEvent(string _msg) : base(EventDef.UIShowMessage)
 	{
 		msg = _msg;
 	}
@@ -20,10 +19,10 @@ public class UIShowMessageEvent : BaseEvent
 public class UILoginStatusEvent : BaseEvent
 {
 	public string msg;
-	public readonly int protoid = 2503;
-	public UILoginStatusEvent() : base(2503) { }
+	public readonly int protoid = EventDef.UILoginStatus;
+	public UILoginStatusEvent() : base(EventDef.UILoginStatus) { }
 
-	public UILoginStatusEvent(string _msg) : base(2503)
+	public UILoginStatusEvent(string _msg) : base(EventDef.UILoginStatus)
 	{
 		msg = _msg;
 	}
@@ -36,9 +35,9 @@ public class UIBaseDefenceStatusEvent : BaseEvent
 {
 	public int shieldTeamID;          // 护盾队伍Id
 	public int isShield;              // 是否开启护盾
-	public readonly int protoid = 2504;
+	public readonly int protoid = EventDef.UIBaseDefenceStatus;
 
-	public UIBaseDefenceStatusEvent() : base(2504) { }
+	public UIBaseDefenceStatusEvent() : base(EventDef.UIBaseDefenceStatus) { }
 }
 
 /// <summary>
@@ -47,10 +46,10 @@ public class UIBaseDefenceStatusEvent : BaseEvent
 public class UIBaseBeHitEvent : BaseEvent
 {
 	public int teamid;                // 被击中的队伍ID
-	public readonly int protoid = 2505;
+	public readonly int protoid = EventDef.UIBaseBeHit;
 
-	public UIBaseBeHitEvent() : base(2505) { }
-	public UIBaseBeHitEvent(int _teamid) : base(2505)
+	public UIBaseBeHitEvent() : base(EventDef.UIBaseBeHit) { }
+	public UIBaseBeHitEvent(int _teamid) : base(EventDef.UIBaseBeHit)
 	{
 		teamid = _teamid;
 	}
@@ -64,13 +63,13 @@ public class UIBuffChangeEvent : BaseEvent
 	public int robotid;               // 机器人ID
 	public int op;                    // 操作码
 	public BuffData buffdata;
-	public readonly int protoid = 2506;
+	public readonly int protoid = EventDef.UIBuffChange;
 
 	/// <summary>
 	/// The parameterless constructor leaves buffdata null and robotid and op at 0.
 	/// </summary>
-	public UIBuffChangeEvent() : base(2506) { }
-	public UIBuffChangeEvent(BuffData _buffdata) : base(2506)
+	public UIBuffChangeEvent() : base(EventDef.UIBuffChange) { }
+	public UIBuffChangeEvent(BuffData _buffdata) : base(EventDef.UIBuffChange)
 	{
 		buffdata = _buffdata;
 	}
