@@ -462,12 +462,12 @@ public static class ProtoDef
         { ShowMessage, typeof(global::ShowMessage) },
         { S2C_中心增益点_Notify_添加血包, typeof(global::S2C_中心增益点_Notify_添加血包) },
         { S2C_中心增益点_Notify_状态切换, typeof(global::S2C_中心增益点_Notify_状态切换) },
-        //小地图、基地血条、buff 与冻结倒计时（issue 8）
+        //小地图、基地血条、buff 与冻结倒计时
         { GuardPathPlanInfoToClient, typeof(global::GuardPathPlanInfoToClient) },
         { RaderInfoToClient, typeof(global::RaderInfoToClient) },
         { MapClickInfoNotify, typeof(global::MapClickInfoNotify) },
         { TeamLogoNotify, typeof(S1ProtoTeamLogoNotify) },
-        //自定义界面、性能设置、复活、飞镖发射站（#9）
+        //自定义界面、性能设置、复活、飞镖发射站
         { S2C_性能体系_Ack_设置底盘类型, typeof(S2C_性能体系_Ack_设置性能类型) },
         { BuyRevivalAck, typeof(BuyRevivalTypeAck) },
         //兑换站
