@@ -89,7 +89,7 @@ public class RobotUDPThread : WorkerThread
 
     bool OnReceiveUDPProto()
     {
-        if (null == m_udpclient || null == m_udpclient)
+        if (null == m_udpclient)
         {
             return false;
         }

@@ -371,7 +371,7 @@ public class UINetThread : WorkerThread
 
     bool OnReceiveUDPProto()
     {
-        if (m_udpclient == null || m_udpclient == null)
+        if (m_udpclient == null)
         {
             return false;
         }

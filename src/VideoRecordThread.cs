@@ -168,7 +168,7 @@ public class VideoRecordThread : WorkerThread
     // udp package to main thread
     bool OnReceiveUDPProto()
     {
-        if (m_udpclient == null || m_udpclient == null)
+        if (m_udpclient == null)
         {
             return false;
         }
