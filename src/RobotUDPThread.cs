@@ -149,7 +149,7 @@ public class RobotUDPThread : WorkerThread
         }
         catch (Exception e)
         {
-            Debuger.Log("RobotUDPThread", string.Format("发送UDP包异常"));
+            Debuger.Log("RobotUDPThread", "发送UDP包异常");
             Debuger.Log("RobotUDPThread", e.Message + e.StackTrace);
         }
     }

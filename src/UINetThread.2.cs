@@ -224,7 +224,7 @@ public class UINetThread : WorkerThread
         catch (Exception e)
         {
             CloseTcpConnection();
-            Debuger.LogError(DebugLogEnum.GAMESERVICE, string.Format("[func OnSendProto]TCP 写入失败导致手动关闭tcp 连接"));
+            Debuger.LogError(DebugLogEnum.GAMESERVICE, "[func OnSendProto]TCP 写入失败导致手动关闭tcp 连接");
             Debuger.LogError(DebugLogEnum.GAMESERVICE, e.Message + e.StackTrace);
         }
     }
@@ -302,7 +302,7 @@ public class UINetThread : WorkerThread
                 proto = ProtoManager.BytesToStruct(data, 0, proto_type);
             }
 
-            RecvProtoEvent ev = new RecvProtoEvent((int)h.protoid);
+            RecvProtoEvent ev = new RecvProtoEvent(h.protoid);
             ev.header = h;
             ev.proto = proto;
 
@@ -440,7 +440,7 @@ public class UINetThread : WorkerThread
                 proto = ProtoManager.BytesToStruct(data, 0, proto_type);
             }
 
-            RecvProtoEvent ev = new RecvProtoEvent((int)h.protoid);
+            RecvProtoEvent ev = new RecvProtoEvent(h.protoid);
             ev.header = h;
             ev.proto = proto;
             ThreadPool.MainLoop.PostEvent(ev);

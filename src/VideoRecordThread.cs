@@ -103,7 +103,7 @@ public class VideoRecordThread : WorkerThread
         }
         catch (Exception e)
         {
-            Debuger.Log("VideoRecordThread", string.Format("发送UDP包异常"));
+            Debuger.Log("VideoRecordThread", "发送UDP包异常");
             Debuger.Log("VideoRecordThread", e.Message + e.StackTrace);
         }
     }
@@ -239,7 +239,7 @@ public class VideoRecordThread : WorkerThread
                 proto = ProtoManager.BytesToStruct(data, 0, proto_type);
             }
 
-            RecvProtoEvent ev = new RecvProtoEvent((int)h.protoid);
+            RecvProtoEvent ev = new RecvProtoEvent(h.protoid);
             ev.header = h;
             ev.proto = proto;
             ThreadPool.MainLoop.PostEvent(ev);
