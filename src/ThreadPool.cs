@@ -51,21 +51,21 @@ public class ThreadPool
         EventLoop loop = CreateEventLoop("main");
         loop.name = "main";
 
-        EventLoop loop2 = CreateEventLoop("videorecord");
-        loop2.name = "videorecord";
-        m_videorecordThread = new VideoRecordThread(loop2);
+        EventLoop loopVideoRecord = CreateEventLoop("videorecord");
+        loopVideoRecord.name = "videorecord";
+        m_videorecordThread = new VideoRecordThread(loopVideoRecord);
 
-        EventLoop loop5 = CreateEventLoop("uiNet");
-        loop5.name = "uiNet";
-        m_uiNetThread = new UINetThread(loop5);
+        EventLoop loopUINet = CreateEventLoop("uiNet");
+        loopUINet.name = "uiNet";
+        m_uiNetThread = new UINetThread(loopUINet);
 
-        EventLoop loop7 = CreateEventLoop("redundancyUpLinkLoop");
-        loop7.name = "redundancyUpLinkLoop";
-        m_redundancyUpLinkThread = new RedundancyUpLinkThread(loop7);
+        EventLoop loopRedundancyUpLink = CreateEventLoop("redundancyUpLinkLoop");
+        loopRedundancyUpLink.name = "redundancyUpLinkLoop";
+        m_redundancyUpLinkThread = new RedundancyUpLinkThread(loopRedundancyUpLink);
 
-        EventLoop loop9 = CreateEventLoop("robotUDPLoop");
-        loop9.name = "robotUDPLoop";
-        m_robotUDPThread = new RobotUDPThread(loop9);
+        EventLoop loopRobotUDP = CreateEventLoop("robotUDPLoop");
+        loopRobotUDP.name = "robotUDPLoop";
+        m_robotUDPThread = new RobotUDPThread(loopRobotUDP);
     }
 
     /// <summary>
@@ -75,23 +75,23 @@ public class ThreadPool
     /// </summary>
     public void InitSeriralThread()
     {
-        EventLoop loop4 = CreateEventLoop("port");
-        loop4.name = "port";
-        m_portThread = new SerialPortThread(loop4);
+        EventLoop loopPort = CreateEventLoop("port");
+        loopPort.name = "port";
+        m_portThread = new SerialPortThread(loopPort);
     }
 
     public void InitRongyuDownLinkThread()
     {
-        EventLoop loop8 = CreateEventLoop("redundancyDownLinkLoop");
-        loop8.name = "redundancyDownLinkLoop";
-        m_redundancyDownLinkThread = new RedundancyDownLinkThread(loop8);
+        EventLoop loopRedundancyDownLink = CreateEventLoop("redundancyDownLinkLoop");
+        loopRedundancyDownLink.name = "redundancyDownLinkLoop";
+        m_redundancyDownLinkThread = new RedundancyDownLinkThread(loopRedundancyDownLink);
     }
 
     public void InitVideoSeriralThread()
     {
-        EventLoop loop11 = CreateEventLoop("videoPort");
-        loop11.name = "videoPort";
-        m_videoPortThread = new VideoSerialPortThread(loop11);
+        EventLoop loopVideoPort = CreateEventLoop("videoPort");
+        loopVideoPort.name = "videoPort";
+        m_videoPortThread = new VideoSerialPortThread(loopVideoPort);
     }
     
     public void InitCCSSeriralThread()
