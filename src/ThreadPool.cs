@@ -240,7 +240,7 @@ public class ThreadPool
     }
 
     private static EventLoop m_VideoRecordLoop;
-    public static EventLoop VideoRecord
+    public static EventLoop VideoRecordLoop
     {
         get
         {

@@ -46,7 +46,7 @@ public class VideoRecordManager
         SendClientUDPProtoEvent sendEvent = new SendClientUDPProtoEvent();
         sendEvent.data = package;
 
-        ThreadPool.VideoRecord.PostEvent(sendEvent);
+        ThreadPool.VideoRecordLoop.PostEvent(sendEvent);
     }
     public void SendProto(int msgid, byte[] data, int length)
     {
@@ -68,7 +68,7 @@ public class VideoRecordManager
         SendClientUDPProtoEvent sendEvent = new SendClientUDPProtoEvent();
         sendEvent.data = package;
 
-        ThreadPool.VideoRecord.PostEvent(sendEvent);
+        ThreadPool.VideoRecordLoop.PostEvent(sendEvent);
     }
 
     /// <summary>

@@ -23,7 +23,7 @@ public class VideoRecordThread : WorkerThread
     protected override void WorkerProc()
     {
         Debuger.Log(DebugLogEnum.GAMESERVICE, "VideoRecordThread Start");
-        EventLoop eventloop = ThreadPool.VideoRecord;
+        EventLoop eventloop = ThreadPool.VideoRecordLoop;
 
         eventloop.AddEvent((int)EventEnum.SEND_UDP_PROTO, OnSendProto);
 
