@@ -49,12 +49,7 @@ public class RobotUDPThread : WorkerThread
             {
                 try
                 {
-                    bool bRet = false;
-                    if (OnReceiveUDPProto())
-                    {
-                        bRet = true;
-                    }
-                    if (!bRet)
+                    if (!OnReceiveUDPProto())
                     {
                         // Sleeps only when nothing was received, so a burst of datagrams drains
                         // back to back while an idle thread does not spin.

@@ -40,13 +40,7 @@ public class UINetThread : WorkerThread
             {
                 try
                 {
-                    bool bNoData = false;
                     if (OnReceiveTCPProto() == false & OnReceiveUDPProto() == false)
-                    {
-                        bNoData = true;
-                    }
-
-                    if (bNoData)
                     {
                         Thread.Sleep(1);
                     }

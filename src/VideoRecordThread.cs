@@ -37,13 +37,7 @@ public class VideoRecordThread : WorkerThread
             {
                 try
                 {
-                    bool bNoData = false;
                     if (OnReceiveUDPProto() == false)
-                    {
-                        bNoData = true;
-                    }
-
-                    if (bNoData)
                     {
                         Thread.Sleep(1);
                     }
