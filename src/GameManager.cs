@@ -17,10 +17,10 @@ public class GameManager : MonoBehaviour
         // The robot thread reads the server address as soon as the pool starts.
         ServerIPConfig.Instance.LoadConfig();
         ThreadPool pool = ThreadPool.Instance;
-        pool.InitSeriralThread();
+        pool.InitSerialThread();
         pool.InitRongyuDownLinkThread();
-        pool.InitVideoSeriralThread();
-        pool.InitCCSSeriralThread();
+        pool.InitVideoSerialThread();
+        pool.InitCCSSerialThread();
         VideoSerialPortManager.Instance.OpenPort(ReadSetting("VideoSerialPort"));
         ThreadPool.PortLoop.PostEvent(new OpenSerialPortEvent { portname = ReadSetting("SerialPort") });
     }

@@ -73,7 +73,7 @@ public class ThreadPool
     /// VideoPortLoop or RedundancyDownLinkLoop earlier throws KeyNotFoundException. Calling an Init
     /// method twice makes CreateEventLoop return null, so setting the name then throws.
     /// </summary>
-    public void InitSeriralThread()
+    public void InitSerialThread()
     {
         EventLoop loopPort = CreateEventLoop("port");
         loopPort.name = "port";
@@ -87,14 +87,14 @@ public class ThreadPool
         m_redundancyDownLinkThread = new RedundancyDownLinkThread(loopRedundancyDownLink);
     }
 
-    public void InitVideoSeriralThread()
+    public void InitVideoSerialThread()
     {
         EventLoop loopVideoPort = CreateEventLoop("videoPort");
         loopVideoPort.name = "videoPort";
         m_videoPortThread = new VideoSerialPortThread(loopVideoPort);
     }
     
-    public void InitCCSSeriralThread()
+    public void InitCCSSerialThread()
     {
         EventLoop loopCCSPort = CreateEventLoop("ccsPort");
         loopCCSPort.name = "ccsPort";
