@@ -40,7 +40,7 @@ public class VideoSerialPortManager
         notifier.AddEvent(ProtoDef.CMD_ID_SET_COUNTRY_CODE, OnSetCountryCodeAck);
         notifier.AddEvent(ProtoDef.CMD_ID_SET_FREQ_ID, OnSetFreqAck);
         notifier.AddEvent(ProtoDef.CMD_ID_RESTART, OnRestart);
-        notifier.AddEvent(ProtoDef.CMD_ID_HEART_BEAT, OnHeatBeat);
+        notifier.AddEvent(ProtoDef.CMD_ID_HEART_BEAT, OnHeartBeat);
         notifier.AddEvent(ProtoDef.CMD_ID_RECV_CUSTOM_DATA, OnRecvCustomData);
         notifier.AddEvent((int)VideoEventEnum.VIDEO_UPDATE_SERIAL_STATUS, OnUpdatePortStatus);
     }
@@ -124,7 +124,7 @@ public class VideoSerialPortManager
     void OnRestart(RecvProtoEvent ev)
     {
     }
-    void OnHeatBeat(RecvProtoEvent ev)
+    void OnHeartBeat(RecvProtoEvent ev)
     {
         int frequency_id = 0;
         VideoHeartBeat proto = (VideoHeartBeat)ev.proto;  
@@ -133,8 +133,7 @@ public class VideoSerialPortManager
         {
             if (proto.heart_beat_data[i] != 0xFF && proto.heart_beat_data[i] >= 1 && proto.heart_beat_data[i] <= 18)
             {
-                ushort valueTemp = BitConverter.ToUInt16(new byte[] { proto.heart_beat_data[i + 1], proto.heart_beat_data[i + 2] }, 0);
-                channel_info[proto.heart_beat_data[i]] = valueTemp;
+                channel_info[proto.heart_beat_data[i]] = BitConverter.ToUInt16(new byte[] { proto.heart_beat_data[i + 1], proto.heart_beat_data[i + 2] }, 0);
             }
         }
         if (!channel_info.ContainsKey(15) || channel_info[15] == 0)
