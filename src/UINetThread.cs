@@ -100,8 +100,6 @@ public class UINetThread : WorkerThread
     void OnStartConnect(StartTcpConnectEvent ev)
     {
         Debuger.Log(DebugLogEnum.GAMESERVICE, "发起tcp连接，当前连接状态为{0}", m_bConnecting == true ? "连接" : "未连接");
-        string strIp = ev.ip;
-        int iPort = ev.port;
 
         try
         {
@@ -128,7 +126,7 @@ public class UINetThread : WorkerThread
                 Debuger.LogError(DebugLogEnum.GAMESERVICE, "开始连接，tcp不为空，主动断开连接");
             }
             m_tcpclient = new TcpClient();
-            m_tcpclient.BeginConnect(strIp, iPort, OnConnectCallback, null);
+            m_tcpclient.BeginConnect(ev.ip, ev.port, OnConnectCallback, null);
             m_bConnecting = true;
         }
         catch (ArgumentNullException e)
