@@ -47,7 +47,7 @@ public class UINetManager
         IPHostEntry ipEntry = Dns.GetHostEntry(Dns.GetHostName());
         foreach (IPAddress addrIP in ipEntry.AddressList)
         {
-            if (addrIP.AddressFamily.ToString() == "InterNetwork")
+            if (addrIP.AddressFamily == AddressFamily.InterNetwork)
             {
                 res = addrIP.ToString();
             }
