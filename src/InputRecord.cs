@@ -106,7 +106,7 @@ public class InputRecord : MonoBehaviour
 		controlScrollDown = ControlScrollwheel.transform.Find("Down").GetComponent<Image>();
 
 		// The same id and handler must be passed to RemoveEvent in OnDestroy.
-		ThreadPool.MainLoop.AddEvent(1556, OnInputDeviceRecordRC);
+		ThreadPool.MainLoop.AddEvent(EventDef.InputDeviceRecordRC, OnInputDeviceRecordRC);
 	}
 
 	private void Update()
@@ -314,7 +314,7 @@ public class InputRecord : MonoBehaviour
 		triggerText.text = null;
 		controlText.text = null;
 
-		ThreadPool.MainLoop.RemoveEvent(1556, OnInputDeviceRecordRC);
+		ThreadPool.MainLoop.RemoveEvent(EventDef.InputDeviceRecordRC, OnInputDeviceRecordRC);
 	}
 
 }

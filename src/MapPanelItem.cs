@@ -685,7 +685,7 @@ public class MapPanelItem : MonoBehaviour
         {
 			// The handlers are removed in OnDisable as well as here, so the panel receives no
 			// events while disabled.
-			notifier.RemoveEvent(2505, OnUIBaseBeHit);
+			notifier.RemoveEvent(EventDef.UIBaseBeHit, OnUIBaseBeHit);
             notifier.RemoveEvent(ProtoDef.GuardPathPlanInfoToClient, UpdateGuardPath);
             notifier.RemoveEvent(ProtoDef.MapClickInfoNotify, OnMapClickInfo);
         }
@@ -737,7 +737,7 @@ public class MapPanelItem : MonoBehaviour
         ClearUI();
         if (notifier != null)
         {
-			notifier.RemoveEvent(2505, OnUIBaseBeHit);
+			notifier.RemoveEvent(EventDef.UIBaseBeHit, OnUIBaseBeHit);
             notifier.RemoveEvent(ProtoDef.GuardPathPlanInfoToClient, UpdateGuardPath);
             notifier.RemoveEvent(ProtoDef.MapClickInfoNotify, OnMapClickInfo);
         }
@@ -750,7 +750,7 @@ public class MapPanelItem : MonoBehaviour
         }
         // Handlers are added on every enable and removed on every disable, so repeated toggling
         // does not register them twice.
-        notifier.AddEvent(2505, OnUIBaseBeHit);
+        notifier.AddEvent(EventDef.UIBaseBeHit, OnUIBaseBeHit);
         notifier.AddEvent(ProtoDef.GuardPathPlanInfoToClient, UpdateGuardPath);
         notifier.AddEvent(ProtoDef.MapClickInfoNotify, OnMapClickInfo);
     }
