@@ -84,7 +84,7 @@ public class MapEnemyRobot : MonoBehaviour
 		{
 			Hide();
 		}
-		if(data.LoginStatus == 1)
+		if(data.LoginStatus == (int)LoginState.ESTABLISHED)
 		{
 			// Rebuilds the marker when the client's team changes or before the first mapping, so
 			// sprites follow the viewer's side.

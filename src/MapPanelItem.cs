@@ -292,7 +292,7 @@ public class MapPanelItem : MonoBehaviour
 
         // Any login status other than 1 wipes the minimap, including destroying the friendly robot
         // icons, so they are rebuilt once the client is logged in again.
-        if (data.LoginStatus != 1)
+        if (data.LoginStatus != (int)LoginState.ESTABLISHED)
         {
             ClearUI();
             return;
@@ -518,7 +518,7 @@ public class MapPanelItem : MonoBehaviour
 			{
 				if (redcurhp > curhp || redShield > data.baseShield.redShield)
 				{
-					if (redBaseAnimationTick == 0 && data.ClientTeamID == 0 && data.GameProgressStatus == 5)
+					if (redBaseAnimationTick == 0 && data.ClientTeamID == 0 && data.GameProgressStatus == (byte)GameProgressStatus.Gaming)
 					{
 						redBaseAnimationTick = 30;
 						redbaseAnimation.Start(5);
@@ -535,7 +535,7 @@ public class MapPanelItem : MonoBehaviour
 	        {
 	            if (bluecurhp > curhp || blueShield > data.baseShield.blueShield)
 	            {
-	                if (blueBaseAnimationTick == 0 && data.ClientTeamID == 1 && data.GameProgressStatus == 5)
+	                if (blueBaseAnimationTick == 0 && data.ClientTeamID == 1 && data.GameProgressStatus == (byte)GameProgressStatus.Gaming)
 	                {
 						blueBaseAnimationTick = 30;
 	                    bluebaseAnimation.Start(5);

@@ -45,7 +45,7 @@ public class SiloItem : MonoBehaviour
     {
         // Once LoginStatus is anything but 1, the panel destroys itself, so nothing below runs
         // after logout.
-        if (data.LoginStatus != 1)
+        if (data.LoginStatus != (int)LoginState.ESTABLISHED)
         {
             Destroy(gameObject);
             return;
@@ -86,7 +86,7 @@ public class SiloItem : MonoBehaviour
         // The server-kill notice is only shown while GameProgressStatus is 5. Team 0 checks robot
         // slot 8 and other teams check slot 108, and a dead state needs both deathSubState 10 and
         // HP at or below zero.
-        if (data.GameProgressStatus == 5)
+        if (data.GameProgressStatus == (byte)GameProgressStatus.Gaming)
         {
             if (data.ClientTeamID == 0)
             {

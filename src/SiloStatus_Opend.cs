@@ -18,7 +18,7 @@ public class SiloStatus_Opend : SiloStatus
 
         // The gate-opened message only appears while GameProgressStatus is 5. Team 0 gets it in
         // red and other teams in blue.
-        if(data.GameProgressStatus == 5)
+        if(data.GameProgressStatus == (byte)GameProgressStatus.Gaming)
         {
             if (parent.data.ClientTeamID == 0)
             {
