@@ -197,7 +197,7 @@ public class MapPanelItem : MonoBehaviour
 
         // Only mode 5 carries a character: the single ascii byte is shown as text, and every other
         // mode clears any text left from an earlier mark.
-        if (info.mode == 5)
+        if (info.mode == (byte)MarkMapMode.Other)
         {
             byte[] tmp = new byte[1];
             tmp[0] = info.ascii;
