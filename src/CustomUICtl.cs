@@ -463,7 +463,7 @@ public class CustomUICtl : MonoBehaviour
     {
         byte symbol = (byte)(value >> 31);                      // 符号位，最高位
         UInt16 exponent = (UInt16)((value & 0x7f800000) >> 23); // 8位指数位
-        float mantissa = (int)((value & 0x007fffff) + 0x00800000);  // 有效位
+        float mantissa = (value & 0x007fffff) + 0x00800000;  // 有效位
         if (exponent - 127 < 23)
         {
             for (int i = 0; i < 23 - (exponent - 127); i++)

@@ -20,7 +20,7 @@ public class InputRecord : MonoBehaviour
 	/// Built once. It keeps only codes below Mouse0, so mouse buttons and joystick codes never
 	/// reach the key text.
 	/// </summary>
-	private static readonly KeyCode[] keyCodes = System.Enum.GetValues(typeof(KeyCode)).Cast<KeyCode>().Where(k => (int)k < (int)KeyCode.Mouse0).ToArray();
+	private static readonly KeyCode[] keyCodes = System.Enum.GetValues(typeof(KeyCode)).Cast<KeyCode>().Where(k => k < KeyCode.Mouse0).ToArray();
 
 	public Text triggerText;
 	public Text controlText;

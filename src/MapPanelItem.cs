@@ -137,7 +137,7 @@ public class MapPanelItem : MonoBehaviour
             }
             // Only notifies of type 1 are drawn; all other types are dropped without touching the
             // marker.
-            if (notify.type != (byte)1)
+            if (notify.type != 1)
             {
                 return;
             }

@@ -61,7 +61,7 @@ public class Reborn : MonoBehaviour {
         if (!m_data.rdata.robotStatus.connState) {
             SetBuyReviveEnable(buy_revive,false);
             buytip.text = LanguageManager.GetString("Message_RobotOffline");
-        } else if (m_data.teamInfos[(int)m_data.ClientTeamID].coinNum < m_data.rdata.buyRevivalPrice) {
+        } else if (m_data.teamInfos[m_data.ClientTeamID].coinNum < m_data.rdata.buyRevivalPrice) {
             SetBuyReviveEnable(buy_revive, false);
             buytip.text = LanguageManager.GetString("Message_ReviveNoEnoughCoin");
         } else if (m_data.rdata.remaindBuyRevivalCount <= 0) {

@@ -51,7 +51,7 @@ public class RobotBuffGrid : MonoBehaviour
             if(ev.buffdata.buff_visible == 1)
             {
                 RobotBuffItem item = GameObject.Instantiate(buffItem, grid, false).GetComponent<RobotBuffItem>();
-                item.Init((int)buff.buff_uid, (int)buff.buff_tid, buff.buff_left_time, buff.buff_max_time, (int)buff.buff_level, GetBuffIcon(buff));
+                item.Init(buff.buff_uid, buff.buff_tid, buff.buff_left_time, buff.buff_max_time, buff.buff_level, GetBuffIcon(buff));
 
                 bufflist.Add(item);
             }
@@ -63,7 +63,7 @@ public class RobotBuffGrid : MonoBehaviour
                 RobotBuffItem item = bufflist[i];
                 if (item.id == buff.buff_uid)
                 {
-                    item.SetLevel((int)buff.buff_level);
+                    item.SetLevel(buff.buff_level);
                     item.SetMaxTime(buff.buff_max_time);
                     item.SetTime(buff.buff_left_time);
                     item.SetVisible(buff.buff_visible == 1);

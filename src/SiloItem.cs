@@ -158,7 +158,7 @@ public class SiloItem : MonoBehaviour
             }
             else
             {
-                if (siloStatus == null || (int)siloStatus.status != (int)SiloSatusType.Close)
+                if (siloStatus == null || siloStatus.status != SiloSatusType.Close)
                 {
                     SetStatus(typeof(SiloStatus_Close), new object[] { this });
                     // On entering Close, the panel snaps straight to the small size with no
@@ -291,7 +291,7 @@ public class SiloItem : MonoBehaviour
     public void ControlGate(int ctrl)
     {
         SiloCtrlReq req = new SiloCtrlReq();
-        req.teamid = (byte)data.ClientTeamID;
+        req.teamid = data.ClientTeamID;
         // controlCode is ctrl+2, so ControlGate(0) sends code 2. Code 0 is used for firing in
         // SiloStatus_Opend.
         req.controlCode = (byte)(ctrl+2);

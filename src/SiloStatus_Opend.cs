@@ -70,7 +70,7 @@ public class SiloStatus_Opend : SiloStatus
         if (Input.GetKeyDown(KeyCode.L))
         {
             SiloCtrlReq req = new SiloCtrlReq();
-            req.teamid = (byte)ClientDataManager.Instance.ClientTeamID;
+            req.teamid = ClientDataManager.Instance.ClientTeamID;
             req.controlCode = 0;
             req.target = (byte)parent.siloBottom.targetId;
             byte[] bytes = ProtoManager.StructToBytes(req);
