@@ -317,11 +317,10 @@ public class CustomUICtl : MonoBehaviour
             {
                 case 0:
                     // init VectorLine
-                    string lineName = name;
                     var line = new List<Vector2>();
                     line.Add(new Vector2(tmpUIData.start_x, tmpUIData.start_y));
                     line.Add(new Vector2(tmpUIData.end_x, tmpUIData.end_y));
-                    VectorLine ClU_Line = new VectorLine(lineName, line, width, LineType.Discrete, Joins.Weld);
+                    VectorLine ClU_Line = new VectorLine(name, line, width, LineType.Discrete, Joins.Weld);
                     ClU_Line.SetColor(UI_Color[color]);
                     ClU_Line.SetCanvas(VectorLine_Canvas_ins);
                     ClU_Line.Draw();
@@ -379,9 +378,8 @@ public class CustomUICtl : MonoBehaviour
                     VectorLine ClU_Text = new VectorLine(name, new List<Vector2>(3), width, LineType.Discrete, Joins.Weld);
                     // innerData3 is shown divided by 1000. For example, 12345 displays as
                     // "12.345".
-                    float font_size_f = (int)tmpUIData.innerData3 / 1000f;
-                    string font_size = font_size_f.ToString();
-                    ClU_Text.MakeText(font_size, new Vector2(tmpUIData.start_x, tmpUIData.start_y), tmpUIData.start_angle);
+                    string floatText = ((int)tmpUIData.innerData3 / 1000f).ToString();
+                    ClU_Text.MakeText(floatText, new Vector2(tmpUIData.start_x, tmpUIData.start_y), tmpUIData.start_angle);
                     ClU_Text.SetColor(UI_Color[color]);
                     ClU_Text.SetCanvas(VectorLine_Canvas_ins);
                     ClU_Text.Draw();
@@ -392,8 +390,7 @@ public class CustomUICtl : MonoBehaviour
 
                 case 6:
                     VectorLine ClU_Int = new VectorLine(name, new List<Vector2>(3), width, LineType.Discrete, Joins.Weld);
-                        int inttmp = (int)tmpUIData.innerData3;
-                    var str = inttmp.ToString();
+                    var str = ((int)tmpUIData.innerData3).ToString();
                     ClU_Int.MakeText(str, new Vector2(tmpUIData.start_x, tmpUIData.start_y), tmpUIData.start_angle);
                     ClU_Int.SetColor(UI_Color[color]);
                     ClU_Int.SetCanvas(VectorLine_Canvas_ins);
@@ -503,8 +500,7 @@ public class CustomUICtl : MonoBehaviour
 
     private void OnCommunication(CommunicationByteData proto, Communication comm)
     {
-        string str1 = byteToHexStr(proto.data);
-        Debuger.Log(DebugLogEnum.GAMESERVICE, string.Format("[{0}] get customUI data:{1}", ClientDataManager.Instance.GameLeftTime, str1));
+        Debuger.Log(DebugLogEnum.GAMESERVICE, string.Format("[{0}] get customUI data:{1}", ClientDataManager.Instance.GameLeftTime, byteToHexStr(proto.data)));
 
 
         if (comm.dataid == 53632)

@@ -81,8 +81,7 @@ public class RobotBuffItem : MonoBehaviour
     }
     Sprite GetSprite(string sp)
     {
-        Sprite sprite = SpriteManager.Get(sp);
-        return sprite;
+        return SpriteManager.Get(sp);
     }
     void Update()
     {
