@@ -144,8 +144,8 @@ public class SettingPanel_Performance : MonoBehaviour
         {
             // Mode strings arrive Base64 encoded and are compared after GB2312 decoding; the case
             // labels must match the server text exactly.
-            string performancedata0 = UserIDConvertor.GetGB2312FromBase64(m_data.rdata.performance.data[0].性能类型);
-            switch (performancedata0)
+            string chassisMode = UserIDConvertor.GetGB2312FromBase64(m_data.rdata.performance.data[0].性能类型);
+            switch (chassisMode)
 
             {
                 case("初始设置"):
@@ -170,8 +170,8 @@ public class SettingPanel_Performance : MonoBehaviour
                     break;
             }
 
-            string performancedata1 = UserIDConvertor.GetGB2312FromBase64(m_data.rdata.performance.data[1].性能类型);
-            switch (performancedata1)
+            string shoot1Mode = UserIDConvertor.GetGB2312FromBase64(m_data.rdata.performance.data[1].性能类型);
+            switch (shoot1Mode)
             {
                 case ("初始设置"):
                     EnableDropDownShoot(Shoot1);
@@ -198,8 +198,8 @@ public class SettingPanel_Performance : MonoBehaviour
             //对英雄机器人设置property
             if (m_data.rdata.robotModule.hasExShooter)
             {
-                string performancedata2 = UserIDConvertor.GetGB2312FromBase64(m_data.rdata.performance.data[2].性能类型);
-                switch (performancedata2)
+                string shoot2Mode = UserIDConvertor.GetGB2312FromBase64(m_data.rdata.performance.data[2].性能类型);
+                switch (shoot2Mode)
 
                 {
                     case ("初始设置"):
@@ -240,8 +240,8 @@ public class SettingPanel_Performance : MonoBehaviour
             // Before a match every dropdown stays editable and the server mode is shown by its
             // index, e.g. 功率优先 selects index 2. For a hero chassis only indices 0 to 2 exist, so
             // 平衡底盘 or 自动底盘 would point past the three options.
-            string performancedata0 = UserIDConvertor.GetGB2312FromBase64(m_data.rdata.performance.data[0].性能类型);
-            switch (performancedata0)
+            string chassisMode = UserIDConvertor.GetGB2312FromBase64(m_data.rdata.performance.data[0].性能类型);
+            switch (chassisMode)
 
             {
                 case ("初始设置"):
@@ -266,8 +266,8 @@ public class SettingPanel_Performance : MonoBehaviour
                 break;
             }
 
-            string performancedata1 = UserIDConvertor.GetGB2312FromBase64(m_data.rdata.performance.data[1].性能类型);
-            switch (performancedata1)
+            string shoot1Mode = UserIDConvertor.GetGB2312FromBase64(m_data.rdata.performance.data[1].性能类型);
+            switch (shoot1Mode)
 
             {
                 case ("初始设置"):
@@ -294,8 +294,8 @@ public class SettingPanel_Performance : MonoBehaviour
             //对英雄机器人设置property
             if (m_data.rdata.robotModule.hasExShooter)
             {
-                string performancedata2 = UserIDConvertor.GetGB2312FromBase64(m_data.rdata.performance.data[2].性能类型);
-                switch (performancedata2)
+                string shoot2Mode = UserIDConvertor.GetGB2312FromBase64(m_data.rdata.performance.data[2].性能类型);
+                switch (shoot2Mode)
 
                 {
                     case ("初始设置"):
@@ -332,7 +332,7 @@ public class SettingPanel_Performance : MonoBehaviour
     /// Handles user changes to shooter 1. The dropdown index is turned into the mode string at the
     /// same position: 0 初始设置, 1 爆发优先, 2 弹速优先, 3 冷却优先, 4 自动模式. An index outside 0 to 4 keeps 初始设置.
     /// </summary>
-    void OnChangeShoot1(int arg0)
+    void OnChangeShoot1(int index)
     {
 
         if (m_data.rdata.robotType != (int)RobotTypeEnum.ROBOTTYPE_INFANTRY && m_data.rdata.robotType != (int)RobotTypeEnum.ROBOTTYPE_HERO)
@@ -341,34 +341,34 @@ public class SettingPanel_Performance : MonoBehaviour
             return;
         }
 
-        string index = "初始设置";
-        switch (arg0)
+        string mode = "初始设置";
+        switch (index)
         {
             case 0:
-                index = "初始设置";
+                mode = "初始设置";
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "[发射机构1设置]  初始设置");
                 break;
             case 1:
-                index = "爆发优先";
+                mode = "爆发优先";
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "[发射机构1设置]  爆发优先");
                 break;
             case 2:
-                index = "弹速优先";
+                mode = "弹速优先";
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "[发射机构1设置]  弹速优先");
                 break;
             case 3:
-                index = "冷却优先";
+                mode = "冷却优先";
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "[发射机构1设置]  冷却优先");
                 break;
             case 4:
-                index = "自动模式";
+                mode = "自动模式";
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "[发射机构1设置]  自动步兵");
                 break;
         }
 
         C2S_性能体系_Req_设置性能类型 data = new C2S_性能体系_Req_设置性能类型();
         data.clientid = m_data.rdata.robotID;
-        data.性能类型 = UserIDConvertor.GetBase64FromStr(index);
+        data.性能类型 = UserIDConvertor.GetBase64FromStr(mode);
 
         // The target type selects the main weapon calibre by robot type: 42mm for hero, 17mm for
         // infantry. 是否设置副武器 = 0 marks this as the main shooter.
@@ -391,7 +391,7 @@ public class SettingPanel_Performance : MonoBehaviour
     /// Handles user changes to shooter 2, which is always sent as 17mm with 是否设置副武器 = 1, whatever
     /// the robot type.
     /// </summary>
-    void OnChangeShoot2(int arg0)
+    void OnChangeShoot2(int index)
     {
 
         if (m_data.rdata.robotType != (int)RobotTypeEnum.ROBOTTYPE_INFANTRY && m_data.rdata.robotType != (int)RobotTypeEnum.ROBOTTYPE_HERO)
@@ -400,27 +400,27 @@ public class SettingPanel_Performance : MonoBehaviour
             return;
         }
 
-        string index = "初始设置";
-        switch (arg0)
+        string mode = "初始设置";
+        switch (index)
         {
             case 0:
-                index = "初始设置";
+                mode = "初始设置";
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "[发射机构2设置]  初始设置");
                 break;
             case 1:
-                index = "爆发优先";
+                mode = "爆发优先";
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "[发射机构2设置]  爆发优先");
                 break;
             case 2:
-                index = "弹速优先";
+                mode = "弹速优先";
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "[发射机构2设置]  弹速优先");
                 break;
             case 3:
-                index = "冷却优先";
+                mode = "冷却优先";
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "[发射机构2设置]  冷却优先");
                 break;
             case 4:
-                index = "自动模式";
+                mode = "自动模式";
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "[发射机构2设置]  自动步兵");
                 break;
         }
@@ -428,7 +428,7 @@ public class SettingPanel_Performance : MonoBehaviour
         C2S_性能体系_Req_设置性能类型 data = new C2S_性能体系_Req_设置性能类型();
         data.clientid = m_data.rdata.robotID;
         data.目标类型 = UserIDConvertor.GetBase64FromStr("17mm");
-        data.性能类型 = UserIDConvertor.GetBase64FromStr(index);
+        data.性能类型 = UserIDConvertor.GetBase64FromStr(mode);
         data.是否设置副武器 = 1;
         UINetManager.Instance.SendProto(ProtoDef.C2S_性能体系_Req_设置底盘类型, ProtoManager.StructToBytes(data));
     }
@@ -437,41 +437,41 @@ public class SettingPanel_Performance : MonoBehaviour
     /// Handles user changes to the chassis. Index-to-string mapping: 0 初始设置, 1 血量优先, 2 功率优先, 3
     /// 平衡底盘, 4 自动底盘. The target type is the robot type name instead of a calibre.
     /// </summary>
-    void OnChangeChassis(int arg0)
+    void OnChangeChassis(int index)
     {
         if (m_data.rdata.robotType != (int)RobotTypeEnum.ROBOTTYPE_INFANTRY && m_data.rdata.robotType != (int)RobotTypeEnum.ROBOTTYPE_HERO)
         {
             Debuger.LogFormat(DebugLogEnum.GAMESERVICE, "该机器人类型无法设置底盘 机器人类型{0}", m_data.rdata.robotType);
             return;
         }
-        string index = "初始设置";
-        switch (arg0)
+        string mode = "初始设置";
+        switch (index)
         {
             case 0:
-                index = "初始设置";
+                mode = "初始设置";
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "[底盘设置]  初始设置");
                 break;
             case 1:
-                index = "血量优先";
+                mode = "血量优先";
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "[底盘设置]  血量优先");
                 break;
             case 2:
-                index = "功率优先";
+                mode = "功率优先";
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "[底盘设置]  功率优先");
                 break;
             case 3:
-                index = "平衡底盘";
+                mode = "平衡底盘";
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "[底盘设置]  平衡底盘");
                 break;
             case 4:
-                index = "自动底盘";
+                mode = "自动底盘";
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "[底盘设置]  自动底盘");
                 break;
         }
 
         C2S_性能体系_Req_设置性能类型 data = new C2S_性能体系_Req_设置性能类型();
         data.clientid = m_data.rdata.robotID;
-        data.性能类型 = UserIDConvertor.GetBase64FromStr(index);
+        data.性能类型 = UserIDConvertor.GetBase64FromStr(mode);
 
 		if (m_data.rdata.robotType == (int)RobotTypeEnum.ROBOTTYPE_HERO)
 		{
