@@ -215,18 +215,18 @@ public class Reborn : MonoBehaviour {
     /// failure code.
     /// </summary>
     void OnBuyRevivalAckLog(RecvProtoEvent ev) {
-        BuyRevivalTypeAck log = ev.proto as BuyRevivalTypeAck;
-        if (log.robotId == m_data.rdata.robotID) {
-            if (log.type == 0) {
-                if (log.result == 1)
+        BuyRevivalTypeAck ack = ev.proto as BuyRevivalTypeAck;
+        if (ack.robotId == m_data.rdata.robotID) {
+            if (ack.type == 0) {
+                if (ack.result == 1)
                     Debuger.Log(DebugLogEnum.GAMESERVICE, "免费复活成功!");
                 else
-                    Debuger.Log(DebugLogEnum.GAMESERVICE, "免费复活失败!失败码:" + log.result);
-            } else if(log.type==1) {
-                if (log.result == 1)
+                    Debuger.Log(DebugLogEnum.GAMESERVICE, "免费复活失败!失败码:" + ack.result);
+            } else if(ack.type==1) {
+                if (ack.result == 1)
                     Debuger.Log(DebugLogEnum.GAMESERVICE, "金币复活成功!");
                 else
-                    Debuger.Log(DebugLogEnum.GAMESERVICE, "金币复活失败!失败码:" + log.result);
+                    Debuger.Log(DebugLogEnum.GAMESERVICE, "金币复活失败!失败码:" + ack.result);
             }
         }
     }
