@@ -176,7 +176,7 @@ public class CustomUICtl : MonoBehaviour
         init_CustomUI.width = 20;
         init_CustomUI.end_x = 1;
         init_CustomUI.end_y = 1;
-        init_CustomUI.graphic_name = new byte[3]; ;
+        init_CustomUI.graphic_name = new byte[3];
         DrawCustomUI(init_CustomUI);
 
         if (VectorLine_Canvas == null)
@@ -588,7 +588,7 @@ public class CustomUICtl : MonoBehaviour
             int endOffset = Marshal.SizeOf(typeof(Communication));
             // Unknown data ids are decoded as UTF-8 up to the first NUL, and the result is not
             // used.
-            string tmpData = Encoding.UTF8.GetString(proto.data, endOffset, proto.data.Length - endOffset); ;
+            string tmpData = Encoding.UTF8.GetString(proto.data, endOffset, proto.data.Length - endOffset);
             int index = tmpData.IndexOf('\0');
             if (index != -1)
             {

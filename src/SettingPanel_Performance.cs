@@ -135,7 +135,6 @@ public class SettingPanel_Performance : MonoBehaviour
 		if (m_data.rdata.performance.data == null) return; 
         if (m_data.LoginStatus != (int)LoginStatusEnum.LoginOK) return;
         if (m_data.rdata.robotType != (int)RobotTypeEnum.ROBOTTYPE_HERO && m_data.rdata.robotType != (int)RobotTypeEnum.ROBOTTYPE_INFANTRY) return;
-        ;
 
         // During a match any chosen mode replaces the dropdown with a single non-interactable
         // entry showing that mode, so the value is set to 0, the only index. The default mode
