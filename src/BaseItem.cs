@@ -223,7 +223,7 @@ public class BaseItem : MonoBehaviour
     }
     private void UpdateRedInvincibleEffect()
     {
-        if (Utility.CheckInvincibleBuffExist(10) || Utility.CheckInvincibleBuffExist(10))
+        if (Utility.CheckInvincibleBuffExist(10))
         {
             this.bloodInvincible.gameObject.SetActive(true);
         }
@@ -408,7 +408,7 @@ public class BaseItem : MonoBehaviour
     }
     private void UpdateBlueInvincibleEffect()
     {
-        if (Utility.CheckInvincibleBuffExist(110) || Utility.CheckInvincibleBuffExist(110))
+        if (Utility.CheckInvincibleBuffExist(110))
         {
             this.bloodInvincible.gameObject.SetActive(true);
         }
