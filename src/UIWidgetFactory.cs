@@ -295,7 +295,7 @@ public class UIWidgetFactory
         return Create("BigRuneItem", BattlePanel.Instance.panel_2);
     }
 
-    //技能点（#9）
+    //技能点
     public GameObject CreateSkillUpItem(Transform parent)
     {
         return Create("SkillUpItem", parent);
