@@ -178,7 +178,7 @@ public class BattleMessage : MonoBehaviour
         notifier.AddEvent(ProtoDef.CurGameProgressAck, OnCurGameProgress);
         notifier.AddEvent(ProtoDef.ShowMessage, OnShowMessage);
         // Event 2503 is the login-status event and is handled by OnLoginStatus.
-        notifier.AddEvent(2503, new Action<UILoginStatusEvent>(OnLoginStatus));
+        notifier.AddEvent(EventDef.UILoginStatus, new Action<UILoginStatusEvent>(OnLoginStatus));
         notifier.AddEvent(ProtoDef.S2C_中心增益点_Notify_添加血包, OnAddBloodPack);
         notifier.AddEvent(ProtoDef.S2C_中心增益点_Notify_状态切换, OnCenterPointActivated);
         notifier.AddEvent(ProtoDef.RobotResurgenceNotify, OnRobotResurgence);

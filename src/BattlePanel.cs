@@ -105,11 +105,11 @@ public class BattlePanel : MonoBehaviour
         notifier.AddEvent(ProtoDef.BuffDataSync, OnBuffDataSync);
         notifier.AddEvent(ProtoDef.ReLoginDataSync, OnReLoginDataSync);
         notifier.AddEvent(ProtoDef.RFIDNotify, OnRFIDNotify);
-        // Events 321 and 2503 are registered by number with typed handlers, unlike the protocol
-        // handlers above.
-        notifier.AddEvent(321, new Action<ResetAllModuleEvent>(OnLoginOut));
+        // The reset and login-status events are registered with typed handlers, unlike the
+        // protocol handlers above.
+        notifier.AddEvent(EventDef.ResetAllModule, new Action<ResetAllModuleEvent>(OnLoginOut));
         notifier.AddEvent(ProtoDef.ExchangeProStateNotify, this.OnExchangeProStateNotify);
-        notifier.AddEvent(2503, new Action<UILoginStatusEvent>(OnLoginStatus));
+        notifier.AddEvent(EventDef.UILoginStatus, new Action<UILoginStatusEvent>(OnLoginStatus));
         notifier.AddEvent(ProtoDef.TeamSupplyInfoSyncNotify, OnTeamSupplyInfoSyncNotify);
         notifier.AddEvent(ProtoDef.RobotBattleInfoNotify, OnRobotBattleInfoNotify);
         notifier.AddEvent(ProtoDef.TeamControlZoneInfoNotify, OnTeamControlZoneInfoNotify);

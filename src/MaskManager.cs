@@ -36,7 +36,7 @@ public class MaskManager : MonoBehaviour {
         this.notifier.AddEvent (ProtoDef.WarningAck, new Action<RecvProtoEvent> (this.OnWarningEvent));
         this.notifier.AddEvent (ProtoDef.HitNotify, new Action<RecvProtoEvent> (this.OnHitNotify));
         this.notifier.AddEvent (ProtoDef.RuneNotify, new Action<RecvProtoEvent> (this.OnRuneNotify));
-        this.notifier.AddEvent (326, new Action<GameProgressNotifyEvent> (this.OnGameProgressNotify));
+        this.notifier.AddEvent (EventDef.GameProgressNotify, new Action<GameProgressNotifyEvent> (this.OnGameProgressNotify));
         this.warning_queue = new Queue<WarningNotify> ();
         this.is_low_blood = false;
         this.death_timer = 0f;

@@ -38,9 +38,9 @@ public class RemoteExchange : MonoBehaviour {
         m_data = ClientDataManager.Instance;
         notifier = new Notifier(ThreadPool.MainLoop);
         // Event 327 carries exchange results and is also removed in OnDestroy.
-        notifier.AddEvent(327, OnShowMessage);
+        notifier.AddEvent(EventDef.ExchangeResultNotify, OnShowMessage);
         notifier.AddEvent(ProtoDef.CurGameProgressAck, OnCurGameProgress);
-        notifier.AddEvent(2503, new Action<UILoginStatusEvent>(OnLoginStatus));
+        notifier.AddEvent(EventDef.UILoginStatus, new Action<UILoginStatusEvent>(OnLoginStatus));
         tab1 = transform.Find("Tab1").gameObject;
         tab2 = transform.Find("Tab2").gameObject;
         tab3 = transform.Find("Tab3").gameObject;
@@ -172,9 +172,9 @@ public class RemoteExchange : MonoBehaviour {
     public void OnDestroy() {
         if (notifier == null)
             return;
-        notifier.RemoveEvent(327, OnShowMessage);
+        notifier.RemoveEvent(EventDef.ExchangeResultNotify, OnShowMessage);
         notifier.RemoveEvent(ProtoDef.CurGameProgressAck, OnCurGameProgress);
-        notifier.RemoveEvent(2503, new Action<UILoginStatusEvent>(OnLoginStatus));
+        notifier.RemoveEvent(EventDef.UILoginStatus, new Action<UILoginStatusEvent>(OnLoginStatus));
     }
     /// <summary>
     /// Index 1 is healing, 2 is small ammunition and any other index is big ammunition. Every
