@@ -316,14 +316,14 @@ public class BattleMessage : MonoBehaviour
     void OnRobotResurgence(RecvProtoEvent ev)
     {
         RobotResurgenceNotify proto = ev.proto as RobotResurgenceNotify;
-        if (Utility.GetTeamByRobotId((int)proto.robotId) == Utility.GetTeamByRobotId(data.rdata.robotID))
+        if (Utility.GetTeamByRobotId(proto.robotId) == Utility.GetTeamByRobotId(data.rdata.robotID))
         {
             // The shown number drops the 100 offset, so ids 3 and 103 both show as 3.
-            AppendMessage(string.Format(LanguageManager.GetString("Message_OurRobotRevive"), (int)(proto.robotId > 100 ? proto.robotId - 100 : proto.robotId)), MessageColorType.Green);
+            AppendMessage(string.Format(LanguageManager.GetString("Message_OurRobotRevive"), proto.robotId > 100 ? proto.robotId - 100 : proto.robotId), MessageColorType.Green);
         }
         else
         {
-            AppendMessage(string.Format(LanguageManager.GetString("Message_EnemyRobotRevive"), (int)(proto.robotId > 100 ? proto.robotId - 100 : proto.robotId)), MessageColorType.Red);
+            AppendMessage(string.Format(LanguageManager.GetString("Message_EnemyRobotRevive"), proto.robotId > 100 ? proto.robotId - 100 : proto.robotId), MessageColorType.Red);
         }
     }
 
@@ -359,14 +359,14 @@ public class BattleMessage : MonoBehaviour
     {
         ShowMessage proto = (ev.proto as ShowMessage);
         // A teamid of 255 reaches both teams. Any other value must match this client's team.
-        if (proto.teamid != data.ClientTeamID && ((ShowMessage)proto).teamid != 255)
+        if (proto.teamid != data.ClientTeamID && proto.teamid != 255)
             return;
         string[] parms = new string[] { };
         // Parameters arrive as a gb2312 byte buffer padded with NULs. The NULs are trimmed, the
         // text is decoded, and it is split on commas. Each case below reads fixed indices and
         // parses them with int.Parse or float.Parse, which throw on missing or non-numeric fields.
         parms = UserIDConvertor.GetGB2312FromBase64(System.Text.Encoding.GetEncoding("gb2312").GetString(proto.msg_params).TrimEnd('\0')).TrimEnd('\0').Split(',');
-        MarqueeType type = (MarqueeType)(int)proto.msg_enum;
+        MarqueeType type = (MarqueeType)proto.msg_enum;
         switch (type)
         {
             case MarqueeType.AddGoldAuto:

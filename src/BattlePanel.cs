@@ -480,7 +480,7 @@ public class BattlePanel : MonoBehaviour
     private void CheckHardDiskFreeSpace()
     {
         // 开启视频回放
-        if ((int)m_data.IsRecordVideo == 0)
+        if (m_data.IsRecordVideo == 0)
         { return; }
         // The disk check runs only while recording is on and the phase is Randomize or Ready, and
         // only once every 30 seconds; the tip shows when DeviceInfo.GetDsik returns less than 10.
@@ -1247,14 +1247,14 @@ public class BattlePanel : MonoBehaviour
         }
         // Reason 1 always shows the server notice; reason 2 shows the judge notice only outside
         // Gaming, and other reasons are ignored.
-        if ((byte)notify.reason == 1)
+        if (notify.reason == 1)
         {
             if (kickoff_byserver.activeSelf == false)
             {
                 kickoff_byserver.SetActive(true);
             }
         }
-        else if ((byte)notify.reason == 2)
+        else if (notify.reason == 2)
         {
             if (m_data.GameProgressStatus != (byte)GameProgressStatus.Gaming)
             {
@@ -1418,7 +1418,7 @@ public class BattlePanel : MonoBehaviour
     private void OnBuffDataSync(RecvProtoEvent obj)
     {
         BuffDataSync msg = (BuffDataSync)obj.proto;
-        int robot_uid = (int)msg.role_uid;
+        int robot_uid = msg.role_uid;
         if (msg.operation == BuffData.Add)
         {
             bool has = false;
@@ -1541,7 +1541,7 @@ public class BattlePanel : MonoBehaviour
     {
         var msg = (ReLoginDataSync)ev.proto;
         // role_uid must be at least 1 and a valid index into robotsData.
-        if ((int)msg.role_uid >= m_data.robotsData.Length || msg.role_uid <= 0)
+        if (msg.role_uid >= m_data.robotsData.Length || msg.role_uid <= 0)
         {
             return;
         }
@@ -1553,7 +1553,7 @@ public class BattlePanel : MonoBehaviour
         if (msg.role_uid == m_data.rdata.robotID)
         {
             var e = new UIBuffChangeEvent();
-            e.robotid = (int)msg.role_uid;
+            e.robotid = msg.role_uid;
             e.op = -1;
             notifier.SendEvent(e);
         }
@@ -1579,7 +1579,7 @@ public class BattlePanel : MonoBehaviour
                 // Unlike live buff sync, reconnect events are sent for every robot, not only this
                 // client's own.
                 var e = new UIBuffChangeEvent(buff);
-                e.robotid = (int)msg.role_uid;
+                e.robotid = msg.role_uid;
                 e.op = 1;
                 notifier.SendEvent(e);
             }
@@ -1600,7 +1600,7 @@ public class BattlePanel : MonoBehaviour
         newdat.data4 = info.data4;
         newdat.data5 = info.data5;
 
-        if (m_data.robotsData[(int)info.s0id] == null)
+        if (m_data.robotsData[info.s0id] == null)
         {
             return;
         }
@@ -1608,13 +1608,13 @@ public class BattlePanel : MonoBehaviour
         // first match.
         if (info.flag == (byte)OptType.Remove)
         {
-            for (int i = 0; i < m_data.robotsData[(int)info.s0id].rfidSlots.Count; ++i)
+            for (int i = 0; i < m_data.robotsData[info.s0id].rfidSlots.Count; ++i)
             {
-                var rfid = m_data.robotsData[(int)info.s0id].rfidSlots[i];
+                var rfid = m_data.robotsData[info.s0id].rfidSlots[i];
                 bool judge = RFIDData.RFIDDataCompare(newdat, rfid);
                 if (judge)
                 {
-                    m_data.robotsData[(int)info.s0id].rfidSlots.RemoveAt(i);
+                    m_data.robotsData[info.s0id].rfidSlots.RemoveAt(i);
                     break;
                 }
             }
@@ -1623,16 +1623,16 @@ public class BattlePanel : MonoBehaviour
         {
             // Add is skipped when an equal record is already present, so each RFID record appears
             // at most once per robot.
-            for (int i = 0; i < m_data.robotsData[(int)info.s0id].rfidSlots.Count; ++i)
+            for (int i = 0; i < m_data.robotsData[info.s0id].rfidSlots.Count; ++i)
             {
-                var rfid = m_data.robotsData[(int)info.s0id].rfidSlots[i];
+                var rfid = m_data.robotsData[info.s0id].rfidSlots[i];
                 bool judge = RFIDData.RFIDDataCompare(newdat, rfid);
                 if (judge)
                 {
                     return;
                 }
             }
-            m_data.robotsData[(int)info.s0id].rfidSlots.Add(newdat);
+            m_data.robotsData[info.s0id].rfidSlots.Add(newdat);
         }
     }
 

@@ -98,7 +98,7 @@ public class MainCanvas : MonoBehaviour
             // Frames per real second over the last window; 30 frames in 0.5 s gives 60.
             // Time.realtimeSinceStartup ignores timeScale, so pausing the game does not change the
             // reading.
-            fps = (float)(frames / (timeNow - lastInterval));
+            fps = frames / (timeNow - lastInterval);
             frames = 0;
             lastInterval = timeNow;
         }

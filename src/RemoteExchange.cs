@@ -183,15 +183,15 @@ public class RemoteExchange : MonoBehaviour {
     public bool CheckCanRemoteExchange(int index) {
         bool b = true;
         if (index == 1) {
-            if (m_data.teamInfos[(int)m_data.ClientTeamID].exchangeRemoteHealCount < 1 || m_data.rdata.canRemoteHeal != 1)
+            if (m_data.teamInfos[m_data.ClientTeamID].exchangeRemoteHealCount < 1 || m_data.rdata.canRemoteHeal != 1)
                 b = false;
         } else if (index == 2) {
-            if (m_data.teamInfos[(int)m_data.ClientTeamID].exchangeSmallBulletPackageCount < 1 || m_data.rdata.canRemoteExchangeSmallBullet != 1)
+            if (m_data.teamInfos[m_data.ClientTeamID].exchangeSmallBulletPackageCount < 1 || m_data.rdata.canRemoteExchangeSmallBullet != 1)
                 b = false;
             // Type 2 robots also need an extra shooter to exchange small ammunition.
             if(m_data.rdata.robotType == 2) {
                 if (m_data.rdata.robotModule.hasExShooter) {
-                    if (m_data.teamInfos[(int)m_data.ClientTeamID].exchangeSmallBulletPackageCount < 1 || m_data.rdata.canRemoteExchangeSmallBullet != 1)
+                    if (m_data.teamInfos[m_data.ClientTeamID].exchangeSmallBulletPackageCount < 1 || m_data.rdata.canRemoteExchangeSmallBullet != 1)
                         b = false;
                 } else {
                     b = false;
@@ -199,20 +199,20 @@ public class RemoteExchange : MonoBehaviour {
             }
             // Small ammunition needs at least 200 coins and 100 quota; big ammunition needs 300
             // coins and 10 quota.
-            if(m_data.teamInfos[(int)m_data.ClientTeamID].coinNum < 200)
+            if(m_data.teamInfos[m_data.ClientTeamID].coinNum < 200)
                 b = false;
-            if(m_data.teamInfos[(int)m_data.ClientTeamID].SmallBulletQuotaNum < 100)
+            if(m_data.teamInfos[m_data.ClientTeamID].SmallBulletQuotaNum < 100)
                 b = false;
         } else {
-            if (m_data.teamInfos[(int)m_data.ClientTeamID].exchangeBigBulletPackageCount < 1 || m_data.rdata.canRemoteExchangeBigBullet != 1)
+            if (m_data.teamInfos[m_data.ClientTeamID].exchangeBigBulletPackageCount < 1 || m_data.rdata.canRemoteExchangeBigBullet != 1)
                 b = false;
             // Type 1 robots can never exchange big ammunition.
             if(m_data.rdata.robotType == 1) {
                 b = false;
             }
-            if(m_data.teamInfos[(int)m_data.ClientTeamID].coinNum < 300)
+            if(m_data.teamInfos[m_data.ClientTeamID].coinNum < 300)
                 b = false;
-            if(m_data.teamInfos[(int)m_data.ClientTeamID].BigBulletQuotaNum < 10)
+            if(m_data.teamInfos[m_data.ClientTeamID].BigBulletQuotaNum < 10)
                 b = false;
         }
         return b;
