@@ -464,9 +464,9 @@ public class BattleMessage : MonoBehaviour
                 {
                     int _team = int.Parse(parms[0]);
                     if (_team == (int)TeamType.Red)
-                        AppendMessage(string.Format(LanguageManager.GetString("Message_RedDartGateOpen")), MessageColorType.White);
+                        AppendMessage(LanguageManager.GetString("Message_RedDartGateOpen"), MessageColorType.White);
                     else if (_team == (int)TeamType.Blue)
-                        AppendMessage(string.Format(LanguageManager.GetString("Message_BlueDartGateOpen")), MessageColorType.White);
+                        AppendMessage(LanguageManager.GetString("Message_BlueDartGateOpen"), MessageColorType.White);
                     break;
                 }
             case MarqueeType.S0_WarningCretNofty:
@@ -479,11 +479,11 @@ public class BattleMessage : MonoBehaviour
                         // ignored.
                         if (count == 4)
                         {
-                            AppendMessage(string.Format("注意，违规记分已达4分，违规记分达8分则罚下机器人"), MessageColorType.Red);
+                            AppendMessage("注意，违规记分已达4分，违规记分达8分则罚下机器人", MessageColorType.Red);
                         }
                         else if (count == 2)
                         {
-                            AppendMessage(string.Format("注意，违规记分已达6分，再收到警告则罚下机器人"), MessageColorType.Red);
+                            AppendMessage("注意，违规记分已达6分，再收到警告则罚下机器人", MessageColorType.Red);
                         }
                     }
                     break;
@@ -503,15 +503,15 @@ public class BattleMessage : MonoBehaviour
                     int _team = int.Parse(parms[0]);
                     if (_team == (int)TeamType.Red)
                     {
-                        AppendMessage(string.Format(LanguageManager.GetString("Message_RedBaseGetsDefense")), MessageColorType.White);
+                        AppendMessage(LanguageManager.GetString("Message_RedBaseGetsDefense"), MessageColorType.White);
                         // When one base gets the defence buff, the other team's banner is shown,
                         // announcing that team's hero snipe.
-                        MessageCenter.ShowMiddleBlue(string.Format(LanguageManager.GetString("Message_BlueTeamHeroSnipeBase")));
+                        MessageCenter.ShowMiddleBlue(LanguageManager.GetString("Message_BlueTeamHeroSnipeBase"));
                     }
                     else if (_team == (int)TeamType.Blue)
                     {
-                        AppendMessage(string.Format(LanguageManager.GetString("Message_BlueBaseGetsDefense")), MessageColorType.White);
-                        MessageCenter.ShowMiddleRed(string.Format(LanguageManager.GetString("Message_RedTeamHeroSnipeBase")));
+                        AppendMessage(LanguageManager.GetString("Message_BlueBaseGetsDefense"), MessageColorType.White);
+                        MessageCenter.ShowMiddleRed(LanguageManager.GetString("Message_RedTeamHeroSnipeBase"));
                     }
 
                     break;
@@ -530,7 +530,7 @@ public class BattleMessage : MonoBehaviour
                 {
                     int _robotId = int.Parse(parms[0]);
                     if ((_robotId == 7 || _robotId == 107) && Utility.BelongSameTeam(_robotId, data.rdata.robotID))
-                        AppendMessage(string.Format(LanguageManager.GetString("Message_GuardProjectilesExhausted")), MessageColorType.Red);
+                        AppendMessage(LanguageManager.GetString("Message_GuardProjectilesExhausted"), MessageColorType.Red);
                     break;
                 }
             case MarqueeType.S0_AutoRobotUseBullets:
@@ -551,7 +551,7 @@ public class BattleMessage : MonoBehaviour
                     if (Utility.BelongSameTeam(int.Parse(parms[0]), data.rdata.robotID) && uav_overspeed_timer > TipFixTime)
                     {
                         uav_overspeed_timer = 0;
-                        AppendMessage(string.Format(LanguageManager.GetString("Message_AirSupportOvershoot")), MessageColorType.Red);
+                        AppendMessage(LanguageManager.GetString("Message_AirSupportOvershoot"), MessageColorType.Red);
                     }
                     break;
                 }
@@ -564,11 +564,11 @@ public class BattleMessage : MonoBehaviour
                     {
                         if (isPowerOff == 0)
                         {
-                            AppendMessage(string.Format(LanguageManager.GetString("Message_GuardChassisPoweredOff")), MessageColorType.Red);
+                            AppendMessage(LanguageManager.GetString("Message_GuardChassisPoweredOff"), MessageColorType.Red);
                         }
                         else
                         {
-                            AppendMessage(string.Format(LanguageManager.GetString("Message_GuardChassisPoweredUp")), MessageColorType.Green);
+                            AppendMessage(LanguageManager.GetString("Message_GuardChassisPoweredUp"), MessageColorType.Green);
                         }
                     }
                     break;
@@ -590,11 +590,11 @@ public class BattleMessage : MonoBehaviour
                         break;
                     if (count == 2)
                     {
-                        AppendMessage(string.Format(LanguageManager.GetString("Message_2YellowCardsInfo")), MessageColorType.Red);
+                        AppendMessage(LanguageManager.GetString("Message_2YellowCardsInfo"), MessageColorType.Red);
                     }
                     else if (count == 3)
                     {
-                        AppendMessage(string.Format(LanguageManager.GetString("Message_3YellowCardsInfo")), MessageColorType.Red);
+                        AppendMessage(LanguageManager.GetString("Message_3YellowCardsInfo"), MessageColorType.Red);
                     }
                     break;
                 }
