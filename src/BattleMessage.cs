@@ -361,13 +361,11 @@ public class BattleMessage : MonoBehaviour
         // A teamid of 255 reaches both teams. Any other value must match this client's team.
         if (proto.teamid != data.ClientTeamID && proto.teamid != 255)
             return;
-        string[] parms = new string[] { };
         // Parameters arrive as a gb2312 byte buffer padded with NULs. The NULs are trimmed, the
         // text is decoded, and it is split on commas. Each case below reads fixed indices and
         // parses them with int.Parse or float.Parse, which throw on missing or non-numeric fields.
-        parms = UserIDConvertor.GetGB2312FromBase64(System.Text.Encoding.GetEncoding("gb2312").GetString(proto.msg_params).TrimEnd('\0')).TrimEnd('\0').Split(',');
-        MarqueeType type = (MarqueeType)proto.msg_enum;
-        switch (type)
+        string[] parms = UserIDConvertor.GetGB2312FromBase64(System.Text.Encoding.GetEncoding("gb2312").GetString(proto.msg_params).TrimEnd('\0')).TrimEnd('\0').Split(',');
+        switch ((MarqueeType)proto.msg_enum)
         {
             case MarqueeType.AddGoldAuto:
                 {

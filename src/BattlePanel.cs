@@ -517,8 +517,7 @@ public class BattlePanel : MonoBehaviour
             teamid = m_data.ClientTeamID,
             controlCode = (byte)(ctrl + 2)
         };
-        byte[] sendData = ProtoManager.StructToBytes(dat);
-        UINetManager.Instance.SendProto(ProtoDef.SiloCtrlReq, sendData);
+        UINetManager.Instance.SendProto(ProtoDef.SiloCtrlReq, ProtoManager.StructToBytes(dat));
     }
 
     private void CheckSiloStatus()
@@ -1224,8 +1223,7 @@ public class BattlePanel : MonoBehaviour
         if (version.Length >= 4)
             Int32.TryParse(version[3], out ack.version[3]);
 
-        byte[] buf = ProtoManager.StructToBytes(ack);
-        UINetManager.Instance.SendProto(ProtoDef.ClientVersionAck, buf);
+        UINetManager.Instance.SendProto(ProtoDef.ClientVersionAck, ProtoManager.StructToBytes(ack));
     }
     private void OnSundrySync(RecvProtoEvent ev)
     {
@@ -1269,8 +1267,7 @@ public class BattlePanel : MonoBehaviour
     private void OnServerVersion(RecvProtoEvent ev)
     {
         var notify = (ServerVersion)ev.proto;
-        Encoding encoder = Encoding.UTF8;
-        String s = encoder.GetString(notify.version).Trim('\0');
+        String s = Encoding.UTF8.GetString(notify.version).Trim('\0');
         // A server version string containing 1v1 switches the mode; no other value changes
         // gamemode here.
         if (s.Contains("1v1"))
@@ -1290,8 +1287,7 @@ public class BattlePanel : MonoBehaviour
         var com = (Communication)ProtoManager.BytesToStruct(receive.data, 0, typeof(Communication));
         // All receiver types reach an empty branch, so server messages are decoded but have no
         // effect here.
-        var s = CommunicationUtility.GetReceiverType(com.receiverid);
-        switch (s)
+        switch (CommunicationUtility.GetReceiverType(com.receiverid))
         {
             case 0:
                 break;
@@ -1611,8 +1607,7 @@ public class BattlePanel : MonoBehaviour
             for (int i = 0; i < m_data.robotsData[info.s0id].rfidSlots.Count; ++i)
             {
                 var rfid = m_data.robotsData[info.s0id].rfidSlots[i];
-                bool judge = RFIDData.RFIDDataCompare(newdat, rfid);
-                if (judge)
+                if (RFIDData.RFIDDataCompare(newdat, rfid))
                 {
                     m_data.robotsData[info.s0id].rfidSlots.RemoveAt(i);
                     break;
@@ -1626,8 +1621,7 @@ public class BattlePanel : MonoBehaviour
             for (int i = 0; i < m_data.robotsData[info.s0id].rfidSlots.Count; ++i)
             {
                 var rfid = m_data.robotsData[info.s0id].rfidSlots[i];
-                bool judge = RFIDData.RFIDDataCompare(newdat, rfid);
-                if (judge)
+                if (RFIDData.RFIDDataCompare(newdat, rfid))
                 {
                     return;
                 }

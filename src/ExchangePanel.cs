@@ -47,8 +47,6 @@ public class ExchangePanel : MonoBehaviour {
     /// contents are not read.
     /// </summary>
     private void OnCurGameProgress(RecvProtoEvent ev) {
-        CurrentProgress proto = ev.proto as CurrentProgress;
-
         SetStatus(typeof(ExchangeStatusInit));
     }
 

@@ -247,8 +247,7 @@ public class ExchangePanel2023 : MonoBehaviour
             cur_status.OnDestroy();
         }
         cur_status = null;
-        object[] parameter = { this };
-        cur_status = Activator.CreateInstance(type, parameter) as ExchangeBaseStatus2023;
+        cur_status = Activator.CreateInstance(type, new object[] { this }) as ExchangeBaseStatus2023;
     }
 
     /// <summary>

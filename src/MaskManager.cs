@@ -84,10 +84,9 @@ public class MaskManager : MonoBehaviour {
             return;
         }
 
-        RobotData.RobotStatusData status = this.data.rdata.robotStatus;
         // While alive, death overlays go away and warnings return to their normal position; the
         // 0,-210 offset is only needed while the revive countdown is on screen.
-        if ( status.survivalState == true ) {
+        if ( this.data.rdata.robotStatus.survivalState == true ) {
             this.death_timer = 0f;
             this.DestroyDeathMask ();
             if (grayShader.IsActive () == true) {

@@ -66,8 +66,7 @@ public class RemoteExchange : MonoBehaviour {
     /// </summary>
     public void SetStatus(Type type) {
         cur_status = null;
-        object[] param = new object[] { this };
-        cur_status = Activator.CreateInstance(type,param) as RemoteExchangeBaseStatus;
+        cur_status = Activator.CreateInstance(type, new object[] { this }) as RemoteExchangeBaseStatus;
     }
     void OnLoginStatus(UILoginStatusEvent ev) {
         if (ev.msg == "登录成功") {
