@@ -545,7 +545,7 @@ public class BattlePanel : MonoBehaviour
             }
             else //判断30秒后供电站能否重新开启
             {
-                if (!(m_data.GamePassTime < 30) && m_data.LoginStatus == 1)
+                if (m_data.LoginStatus == 1)
                 {
                     // silotDevStatus is indexed by ClientTeamID, so it must hold an entry for each
                     // team ID used here.
