@@ -119,7 +119,7 @@ public class ExchangePanel2023 : MonoBehaviour
         notifier.AddEvent(ProtoDef.MineralExchangeNotify, OnMineralExchangeNotify);
         notifier.AddEvent(ProtoDef.CurGameProgressAck, OnCurGameProgress);
 
-        disable_grey = new Color(0.5019608f, 0.5019608f, 0.5019608f); ;
+        disable_grey = new Color(0.5019608f, 0.5019608f, 0.5019608f);
         able_green = new Color(0.23529412f, 0.9254902f, 0.57254905f);
 
         // Paths are fixed to the panel prefab's hierarchy; renaming any child breaks these Find

@@ -158,7 +158,7 @@ public class MessageCenter : MonoBehaviour {
             // other value leaves the prefab's outline as it is.
             if(info.outlineColor == 1)
             {
-                middleMsgShowing.GetComponentInChildren<Text>().GetComponent<Outline>().effectColor = new Color(0.38039216f, 0.019607844f, 0.18039216f, 0.78431374f); ;
+                middleMsgShowing.GetComponentInChildren<Text>().GetComponent<Outline>().effectColor = new Color(0.38039216f, 0.019607844f, 0.18039216f, 0.78431374f);
             }else if(info.outlineColor == 2)
             {
                 middleMsgShowing.GetComponentInChildren<Text>().GetComponent<Outline>().effectColor = new Color(0.03529412f, 0.27058825f, 0.4627451f, 0.78431374f);
