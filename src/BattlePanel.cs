@@ -873,46 +873,46 @@ public class BattlePanel : MonoBehaviour
     /// packet's robotsSyncData array; OnServerSync passes the robot ID first and the converted
     /// index second, so the two must not be swapped.
     /// </summary>
-    private void UpdateRobotSyncData(Int32 robotIndex, Int32 syncIndex, ServerSync syncpack)
+    private void UpdateRobotSyncData(Int32 robotID, Int32 syncIndex, ServerSync syncpack)
     {
-        m_data.robotsData[robotIndex].curHP = syncpack.robotsSyncData[syncIndex].curhp;
+        m_data.robotsData[robotID].curHP = syncpack.robotsSyncData[syncIndex].curhp;
         //curHP需要跨场景传值
-        m_data.robotsData[robotIndex].position.x = syncpack.robotsSyncData[syncIndex].x;
-        m_data.robotsData[robotIndex].position.y = syncpack.robotsSyncData[syncIndex].y;
-        m_data.robotsData[robotIndex].position.z = syncpack.robotsSyncData[syncIndex].z;
-        m_data.robotsData[robotIndex].position.w = syncpack.robotsSyncData[syncIndex].compass;
-        m_data.robotsData[robotIndex].smallSpeed = syncpack.robotsSyncData[syncIndex].curSmallSpeed1;
-        m_data.robotsData[robotIndex].smallCurHeat = syncpack.robotsSyncData[syncIndex].curSmallHeatEnergy1;
-        m_data.robotsData[robotIndex].bigSpeed = syncpack.robotsSyncData[syncIndex].curBigSpeed;
-        m_data.robotsData[robotIndex].bigCurHeat = syncpack.robotsSyncData[syncIndex].curBigHeatEnergy;
-        m_data.robotsData[robotIndex].smallFrequence = syncpack.robotsSyncData[syncIndex].curSmallFreq1;
-        m_data.robotsData[robotIndex].bigFrequence = syncpack.robotsSyncData[syncIndex].curBigFreq;
-        m_data.robotsData[robotIndex].smallSpeed2 = syncpack.robotsSyncData[syncIndex].curSmallSpeed2;
-        m_data.robotsData[robotIndex].smallCurHeat2 = syncpack.robotsSyncData[syncIndex].curSmallHeatEnergy2;
-        m_data.robotsData[robotIndex].smallFrequence2 = syncpack.robotsSyncData[syncIndex].curSmallFreq2;
+        m_data.robotsData[robotID].position.x = syncpack.robotsSyncData[syncIndex].x;
+        m_data.robotsData[robotID].position.y = syncpack.robotsSyncData[syncIndex].y;
+        m_data.robotsData[robotID].position.z = syncpack.robotsSyncData[syncIndex].z;
+        m_data.robotsData[robotID].position.w = syncpack.robotsSyncData[syncIndex].compass;
+        m_data.robotsData[robotID].smallSpeed = syncpack.robotsSyncData[syncIndex].curSmallSpeed1;
+        m_data.robotsData[robotID].smallCurHeat = syncpack.robotsSyncData[syncIndex].curSmallHeatEnergy1;
+        m_data.robotsData[robotID].bigSpeed = syncpack.robotsSyncData[syncIndex].curBigSpeed;
+        m_data.robotsData[robotID].bigCurHeat = syncpack.robotsSyncData[syncIndex].curBigHeatEnergy;
+        m_data.robotsData[robotID].smallFrequence = syncpack.robotsSyncData[syncIndex].curSmallFreq1;
+        m_data.robotsData[robotID].bigFrequence = syncpack.robotsSyncData[syncIndex].curBigFreq;
+        m_data.robotsData[robotID].smallSpeed2 = syncpack.robotsSyncData[syncIndex].curSmallSpeed2;
+        m_data.robotsData[robotID].smallCurHeat2 = syncpack.robotsSyncData[syncIndex].curSmallHeatEnergy2;
+        m_data.robotsData[robotID].smallFrequence2 = syncpack.robotsSyncData[syncIndex].curSmallFreq2;
 
-        m_data.robotsData[robotIndex].curPower = syncpack.robotsSyncData[syncIndex].curPower;
-        m_data.robotsData[robotIndex].cachePower = syncpack.robotsSyncData[syncIndex].cachePower;
-        m_data.robotsData[robotIndex].customData1 = syncpack.robotsSyncData[syncIndex].coustomData1;
-        m_data.robotsData[robotIndex].customData2 = syncpack.robotsSyncData[syncIndex].coustomData2;
-        m_data.robotsData[robotIndex].customData3 = syncpack.robotsSyncData[syncIndex].coustomData3;
-        m_data.robotsData[robotIndex].mask = syncpack.robotsSyncData[syncIndex].mask;
-        m_data.robotsData[robotIndex].exp = syncpack.robotsSyncData[syncIndex].curExp;
-        m_data.robotsData[robotIndex].RTSHpChangeVal = syncpack.robotsSyncData[syncIndex].rtsDmgData;
-        m_data.robotsData[robotIndex].byAttackTotal = syncpack.robotsSyncData[syncIndex].byAttackTotal;
-        m_data.robotsData[robotIndex].murderId = syncpack.robotsSyncData[syncIndex].murderId;
-        m_data.robotsData[robotIndex].warningCredit = syncpack.robotsSyncData[syncIndex].warningCredit;
-        m_data.robotsData[robotIndex].golfSum = syncpack.robotsSyncData[syncIndex].bigBulletsShootCnt;
-        m_data.robotsData[robotIndex].small_shooter1_sum = syncpack.robotsSyncData[syncIndex].smallShootNum1;
-        m_data.robotsData[robotIndex].small_shooter2_sum = syncpack.robotsSyncData[syncIndex].smallShootNum2;
-        m_data.robotsData[robotIndex].golf_left_sum = syncpack.robotsSyncData[syncIndex].bigLeftBulletCnt;
-        m_data.robotsData[robotIndex].small_shooter1_left_sum = syncpack.robotsSyncData[syncIndex].smallLeftBulletsNum1;
-        m_data.robotsData[robotIndex].small_shooter2_left_sum = syncpack.robotsSyncData[syncIndex].smallLeftBulletsNum2;
+        m_data.robotsData[robotID].curPower = syncpack.robotsSyncData[syncIndex].curPower;
+        m_data.robotsData[robotID].cachePower = syncpack.robotsSyncData[syncIndex].cachePower;
+        m_data.robotsData[robotID].customData1 = syncpack.robotsSyncData[syncIndex].coustomData1;
+        m_data.robotsData[robotID].customData2 = syncpack.robotsSyncData[syncIndex].coustomData2;
+        m_data.robotsData[robotID].customData3 = syncpack.robotsSyncData[syncIndex].coustomData3;
+        m_data.robotsData[robotID].mask = syncpack.robotsSyncData[syncIndex].mask;
+        m_data.robotsData[robotID].exp = syncpack.robotsSyncData[syncIndex].curExp;
+        m_data.robotsData[robotID].RTSHpChangeVal = syncpack.robotsSyncData[syncIndex].rtsDmgData;
+        m_data.robotsData[robotID].byAttackTotal = syncpack.robotsSyncData[syncIndex].byAttackTotal;
+        m_data.robotsData[robotID].murderId = syncpack.robotsSyncData[syncIndex].murderId;
+        m_data.robotsData[robotID].warningCredit = syncpack.robotsSyncData[syncIndex].warningCredit;
+        m_data.robotsData[robotID].golfSum = syncpack.robotsSyncData[syncIndex].bigBulletsShootCnt;
+        m_data.robotsData[robotID].small_shooter1_sum = syncpack.robotsSyncData[syncIndex].smallShootNum1;
+        m_data.robotsData[robotID].small_shooter2_sum = syncpack.robotsSyncData[syncIndex].smallShootNum2;
+        m_data.robotsData[robotID].golf_left_sum = syncpack.robotsSyncData[syncIndex].bigLeftBulletCnt;
+        m_data.robotsData[robotID].small_shooter1_left_sum = syncpack.robotsSyncData[syncIndex].smallLeftBulletsNum1;
+        m_data.robotsData[robotID].small_shooter2_left_sum = syncpack.robotsSyncData[syncIndex].smallLeftBulletsNum2;
         // 当前的性能体系分数
-        m_data.robotsData[robotIndex].current_performance_point = syncpack.robotsSyncData[syncIndex].current_performance_point;
-        m_data.robotsData[robotIndex].hpLevel = syncpack.robotsSyncData[syncIndex].hpLevel;
-        m_data.robotsData[robotIndex].chassisPowerLevel = syncpack.robotsSyncData[syncIndex].chassisPowerLevel;
-        m_data.robotsData[robotIndex].shootSpeedLevel = syncpack.robotsSyncData[syncIndex].shootSpeedLevel;
+        m_data.robotsData[robotID].current_performance_point = syncpack.robotsSyncData[syncIndex].current_performance_point;
+        m_data.robotsData[robotID].hpLevel = syncpack.robotsSyncData[syncIndex].hpLevel;
+        m_data.robotsData[robotID].chassisPowerLevel = syncpack.robotsSyncData[syncIndex].chassisPowerLevel;
+        m_data.robotsData[robotID].shootSpeedLevel = syncpack.robotsSyncData[syncIndex].shootSpeedLevel;
     }
     private void OnServerBaseSync(RecvProtoEvent ev)
     {
@@ -1267,10 +1267,10 @@ public class BattlePanel : MonoBehaviour
     private void OnServerVersion(RecvProtoEvent ev)
     {
         var notify = (ServerVersion)ev.proto;
-        String s = Encoding.UTF8.GetString(notify.version).Trim('\0');
+        String version = Encoding.UTF8.GetString(notify.version).Trim('\0');
         // A server version string containing 1v1 switches the mode; no other value changes
         // gamemode here.
-        if (s.Contains("1v1"))
+        if (version.Contains("1v1"))
         {
             m_data.gamemode = "Individual_MODE";
         }
