@@ -773,7 +773,7 @@ public class BattleMessage : MonoBehaviour
     {
         updateTimeSpan = 0;
         string tip;
-        bool flag;
+        bool isonline;
         bool check;
 
         // The loop runs over strikeNum entries; the flag has a bit for each of the ten armours.
@@ -784,14 +784,14 @@ public class BattleMessage : MonoBehaviour
             // and strike[2] false gives 15 - 4 = 11, with one offline notice; the next frames stay
             // quiet until strike[2] turns true again.
             check = ((ArmorModuleFlag & (1 << i)) == 0);
-            flag = data.rdata.robotModule.strike[i];
-            if (flag && check)
+            isonline = data.rdata.robotModule.strike[i];
+            if (isonline && check)
             {
                 ArmorModuleFlag |= (ushort)(1 << i);
                 tip = string.Format(LanguageManager.GetString("Message_RobotArmorOnline"), i);
                 AppendMessage(tip, MessageColorType.Green);
             }
-            else if (!flag && !check)
+            else if (!isonline && !check)
             {
                 Debuger.Log(DebugLogEnum.GAMESERVICE, "模块" + i + "离线前：" + ArmorModuleFlag);
                 // Subtracting clears bit i only because the else-branch runs when that bit is
@@ -808,13 +808,13 @@ public class BattleMessage : MonoBehaviour
             // while the displayed positions are 1 and 2. The role argument picks the bit and pos
             // is only the number shown in the text.
             check = ((ShooterModuleFlag & (1 << 1)) == 0);
-            flag = data.rdata.robotModule.bigShooterDetect;
-            ProcessShooterModule(flag, check, 1, 1);
+            isonline = data.rdata.robotModule.bigShooterDetect;
+            ProcessShooterModule(isonline, check, 1, 1);
             if (data.rdata.robotModule.hasExShooter)
             {
                 check = ((ShooterModuleFlag & (1)) == 0);
-                flag = data.rdata.robotModule.smallShooterDetect[0];
-                ProcessShooterModule(flag, check, 2, 0);
+                isonline = data.rdata.robotModule.smallShooterDetect[0];
+                ProcessShooterModule(isonline, check, 2, 0);
             }
         }
         else
@@ -822,16 +822,16 @@ public class BattleMessage : MonoBehaviour
             if (data.rdata.robotModule.smallShooterDetectNum >= 1)
             {
                 check = ((ShooterModuleFlag & 1) == 0);
-                flag = data.rdata.robotModule.smallShooterDetect[0];
-                ProcessShooterModule(flag, check, 1, 0);
+                isonline = data.rdata.robotModule.smallShooterDetect[0];
+                ProcessShooterModule(isonline, check, 1, 0);
             }
             if (data.rdata.robotModule.smallShooterDetectNum == 2)
             {
                 // The second small shooter is stored in bit 2, leaving bit 1 unused for non-hero
                 // robots. The display position is still 2.
                 check = ((ShooterModuleFlag & (1 << 2)) == 0);
-                flag = data.rdata.robotModule.smallShooterDetect[1];
-                ProcessShooterModule(flag, check, 2, 2);
+                isonline = data.rdata.robotModule.smallShooterDetect[1];
+                ProcessShooterModule(isonline, check, 2, 2);
 
             }
         }
@@ -847,10 +847,10 @@ public class BattleMessage : MonoBehaviour
 
     }
 
-    void ProcessShooterModule(bool result, bool check, int pos, int role)
+    void ProcessShooterModule(bool isonline, bool check, int pos, int role)
     {
         string tip;
-        if (result && check) //上线
+        if (isonline && check) //上线
         {
             Debuger.Log(DebugLogEnum.GAMESERVICE, "机器人射速模块" + pos + "上线前：" + ShooterModuleFlag);
             ShooterModuleFlag |= (byte)(1 << role);
@@ -858,7 +858,7 @@ public class BattleMessage : MonoBehaviour
             tip = string.Format(LanguageManager.GetString("Message_ShooterModuleOnline"), pos);
             AppendMessage(tip, MessageColorType.Green);
         }
-        else if (!result && !check)//离线
+        else if (!isonline && !check)//离线
         {
             Debuger.Log(DebugLogEnum.GAMESERVICE, "机器人射速模块" + pos + "离线前：" + ShooterModuleFlag);
             // As with armour, subtraction clears the role bit only because this branch requires
