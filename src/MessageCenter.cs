@@ -239,19 +239,19 @@ public class MessageCenter : MonoBehaviour {
         } else if((info.robotid_killer == 10) || (info.robotid_killer == 110) || (info.robotid_killer == 0) || (info.robotid_killer == info.robotid_death) || (info.robotid_killer == 8 || info.robotid_killer == 108))
         {
             middleMsgShowing = Instantiate(singleRobot, middlePos, false);
-            MiddleRobotDeathItem oneImg = middleMsgShowing.GetComponent<MiddleRobotDeathItem>();
+            MiddleRobotDeathItem deathItem = middleMsgShowing.GetComponent<MiddleRobotDeathItem>();
 
             if (info.outlineColor == 1)
             {
-                oneImg.GetComponentInChildren<Text>().GetComponent<Outline>().effectColor = new Color(0.38039216f, 0.019607844f, 0.18039216f, 0.78431374f);
+                deathItem.GetComponentInChildren<Text>().GetComponent<Outline>().effectColor = new Color(0.38039216f, 0.019607844f, 0.18039216f, 0.78431374f);
             }
             else if (info.outlineColor == 2)
             {
-                oneImg.GetComponentInChildren<Text>().GetComponent<Outline>().effectColor = new Color(0.03529412f, 0.27058825f, 0.4627451f, 0.78431374f);
+                deathItem.GetComponentInChildren<Text>().GetComponent<Outline>().effectColor = new Color(0.03529412f, 0.27058825f, 0.4627451f, 0.78431374f);
             }
             else if (info.outlineColor == 3)
             {
-                oneImg.GetComponentInChildren<Text>().GetComponent<Outline>().effectColor = new Color(0f, 0.44705883f, 0.4392157f, 0.78431374f);
+                deathItem.GetComponentInChildren<Text>().GetComponent<Outline>().effectColor = new Color(0f, 0.44705883f, 0.4392157f, 0.78431374f);
             }
 
             if (info.isFirstboold)
@@ -260,7 +260,7 @@ public class MessageCenter : MonoBehaviour {
                 // keeps its prefab text.
                 if(data.gamemode != "Individual_MODE")
                 {
-                    oneImg.SetSingle(LanguageManager.GetString("Message_FirstBloodDeath"), info.robotid_death);
+                    deathItem.SetSingle(LanguageManager.GetString("Message_FirstBloodDeath"), info.robotid_death);
                     AudioManager.GetInstance().PlayByName("firstblood", false);
                 }
                 AudioManager.GetInstance().PlayByName("4-机器人死亡", false);
@@ -270,36 +270,36 @@ public class MessageCenter : MonoBehaviour {
                 switch (info.deathReason)
                 {
                     case 8:
-                        oneImg.SetSingle(LanguageManager.GetString("Message_ModuleOfflineDeath"), info.robotid_death);
+                        deathItem.SetSingle(LanguageManager.GetString("Message_ModuleOfflineDeath"), info.robotid_death);
                         break;
                     case 3:
-                        oneImg.SetSingle(LanguageManager.GetString("Message_CollideDeath"), info.robotid_death);
+                        deathItem.SetSingle(LanguageManager.GetString("Message_CollideDeath"), info.robotid_death);
                         break;
                     case 9:
-                        oneImg.SetSingle(LanguageManager.GetString("Message_WifiOfflineDeath"), info.robotid_death);
+                        deathItem.SetSingle(LanguageManager.GetString("Message_WifiOfflineDeath"), info.robotid_death);
                         break;
                     case 10:
                         if (info.robotid_death == 8 || info.robotid_death == 108)
                         {
-                            oneImg.SetSingle(LanguageManager.GetString("Message_DartServerKillDeath"), info.robotid_death);
+                            deathItem.SetSingle(LanguageManager.GetString("Message_DartServerKillDeath"), info.robotid_death);
                         }
                         else
                         {
-                            oneImg.SetSingle(LanguageManager.GetString("Message_ServerKillDeath"), info.robotid_death);
+                            deathItem.SetSingle(LanguageManager.GetString("Message_ServerKillDeath"), info.robotid_death);
                         }
                         break;
                     case 5:
-                        oneImg.SetSingle(LanguageManager.GetString("Message_OverPowerDeath"), info.robotid_death);
+                        deathItem.SetSingle(LanguageManager.GetString("Message_OverPowerDeath"), info.robotid_death);
                         break;
                     case 6:
-                        oneImg.SetSingle(LanguageManager.GetString("Message_OverSpeedDeath"), info.robotid_death);
+                        deathItem.SetSingle(LanguageManager.GetString("Message_OverSpeedDeath"), info.robotid_death);
                         break;
                     case 7:
-                        oneImg.SetSingle(LanguageManager.GetString("Message_OverHeatDeath"), info.robotid_death);
+                        deathItem.SetSingle(LanguageManager.GetString("Message_OverHeatDeath"), info.robotid_death);
                         break;
                     default:
                         //展示机器人死亡-----被摧毁的
-                        oneImg.SetSingle(LanguageManager.GetString("Message_Destroyed"), info.robotid_death);
+                        deathItem.SetSingle(LanguageManager.GetString("Message_Destroyed"), info.robotid_death);
                         break;
 
                 }
@@ -324,23 +324,23 @@ public class MessageCenter : MonoBehaviour {
         else {
             // Any other killer is a robot, so the item shows both killer and victim.
             middleMsgShowing = Instantiate(doubleRobot, middlePos, false);
-            MiddleRobotDeathItem image = middleMsgShowing.GetComponent<MiddleRobotDeathItem>();
+            MiddleRobotDeathItem deathItem = middleMsgShowing.GetComponent<MiddleRobotDeathItem>();
 
             if (info.outlineColor == 1)
             {
-                image.GetComponentInChildren<Text>().GetComponent<Outline>().effectColor = new Color(0.38039216f, 0.019607844f, 0.18039216f, 0.78431374f);
+                deathItem.GetComponentInChildren<Text>().GetComponent<Outline>().effectColor = new Color(0.38039216f, 0.019607844f, 0.18039216f, 0.78431374f);
             }
             else if (info.outlineColor == 2)
             {
-                image.GetComponentInChildren<Text>().GetComponent<Outline>().effectColor = new Color(0.03529412f, 0.27058825f, 0.4627451f, 0.78431374f);
+                deathItem.GetComponentInChildren<Text>().GetComponent<Outline>().effectColor = new Color(0.03529412f, 0.27058825f, 0.4627451f, 0.78431374f);
             }
             else if (info.outlineColor == 3)
             {
-                image.GetComponentInChildren<Text>().GetComponent<Outline>().effectColor = new Color(0f, 0.44705883f, 0.4392157f, 0.78431374f);
+                deathItem.GetComponentInChildren<Text>().GetComponent<Outline>().effectColor = new Color(0f, 0.44705883f, 0.4392157f, 0.78431374f);
             }
 
             if (info.isFirstboold) {
-                image.SetDouble(LanguageManager.GetString("Message_FirstBlood"), info.robotid_killer, info.robotid_death);
+                deathItem.SetDouble(LanguageManager.GetString("Message_FirstBlood"), info.robotid_killer, info.robotid_death);
                 AudioManager.GetInstance().PlayByName("4-机器人死亡", false);
                 AudioManager.GetInstance().PlayByName("firstblood", false);
             } else {
@@ -349,27 +349,27 @@ public class MessageCenter : MonoBehaviour {
                 if (info.kill_count == 3)
                 {
                     AudioManager.GetInstance().PlayByName("triplekill", false);
-                    image.SetDouble(LanguageManager.GetString("Message_TripleKill"), info.robotid_killer, info.robotid_death);
+                    deathItem.SetDouble(LanguageManager.GetString("Message_TripleKill"), info.robotid_killer, info.robotid_death);
                 }
                 else if (info.kill_count == 2)
                 {
                     AudioManager.GetInstance().PlayByName("doublekill", false);
-                    image.SetDouble(LanguageManager.GetString("Message_DoubleKill"), info.robotid_killer, info.robotid_death);
+                    deathItem.SetDouble(LanguageManager.GetString("Message_DoubleKill"), info.robotid_killer, info.robotid_death);
                 }
                 else if (info.kill_count == 4)
                 {
                     AudioManager.GetInstance().PlayByName("quandrakill", false);
-                    image.SetDouble(LanguageManager.GetString("Message_QuadraKill"), info.robotid_killer, info.robotid_death);
+                    deathItem.SetDouble(LanguageManager.GetString("Message_QuadraKill"), info.robotid_killer, info.robotid_death);
                 }
                 else if (info.kill_count == 5)
                 {
                     AudioManager.GetInstance().PlayByName("pentakill", false);
-                    image.SetDouble(LanguageManager.GetString("Message_PentaKill"), info.robotid_killer, info.robotid_death);
+                    deathItem.SetDouble(LanguageManager.GetString("Message_PentaKill"), info.robotid_killer, info.robotid_death);
                 }
                 else
                 {//展示机器人死亡-----摧毁
 
-                    image.SetDouble(LanguageManager.GetString("Message_Destroy"), info.robotid_killer, info.robotid_death);
+                    deathItem.SetDouble(LanguageManager.GetString("Message_Destroy"), info.robotid_killer, info.robotid_death);
                     AudioManager.GetInstance().PlayByName("4-机器人死亡", false);
                     if (info.robotid_death == data.rdata.robotID)
                     {
@@ -442,12 +442,12 @@ public class MessageCenter : MonoBehaviour {
     /// Only queues the message; it is shown by Update once the centre is free, and is dropped if
     /// game progress changes first.
     /// </summary>
-    private void ShowMiddle(string msg, Sprite bg, int outlineCollorTemp) {
+    private void ShowMiddle(string msg, Sprite bg, int outlineColor) {
         MidMessageInfo info = new MidMessageInfo();
         info.isRobotMessage = false;
         info.message = msg;
         info.background = bg;
-        info.outlineColor = outlineCollorTemp;
+        info.outlineColor = outlineColor;
         middleQue.Enqueue(info);
     }
 
