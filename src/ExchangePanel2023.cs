@@ -140,8 +140,8 @@ public class ExchangePanel2023 : MonoBehaviour
         GameObject prefab = (GameObject)Resources.Load(p_difficulty_grid_item);
         for (int i = 0; i < 5; i++)
         {
-            GameObject ll = Instantiate(prefab,difficulty_grid_ob.transform,false);
-            choose_items.Add(ll.GetComponent<DifficultySelectionItem>());
+            GameObject item = Instantiate(prefab,difficulty_grid_ob.transform,false);
+            choose_items.Add(item.GetComponent<DifficultySelectionItem>());
         }
         choose_items[0].SetData(0, LanguageManager.GetString("Exchange_FirstLevel"), 75, 100, 575);
         choose_items[1].SetData(1, LanguageManager.GetString("Exchange_SecondLevel"), 100, 125, 750);
@@ -391,9 +391,9 @@ public class ExchangePanel2023 : MonoBehaviour
     /// Alpha 0 alone would still catch clicks, so interactivity and raycast blocking are switched
     /// along with it; the cursor visibility follows the same flag.
     /// </summary>
-    public void EnableCanvasGroup(CanvasGroup c,bool flag)
+    public void EnableCanvasGroup(CanvasGroup c,bool enable)
     {
-        if (flag)
+        if (enable)
         {
             c.interactable = true;
             c.alpha = 1f;

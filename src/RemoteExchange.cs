@@ -22,7 +22,7 @@ public class RemoteExchange : MonoBehaviour {
     [HideInInspector]
     public ClientDataManager m_data;
     Notifier notifier;
-    CanvasGroup cs;
+    CanvasGroup canvasGroup;
     RemoteExchangeBaseStatus cur_status;
     [HideInInspector]
     public int exchangemode = 0;
@@ -45,17 +45,17 @@ public class RemoteExchange : MonoBehaviour {
         tab2 = transform.Find("Tab2").gameObject;
         tab3 = transform.Find("Tab3").gameObject;
         tab4 = transform.Find("Tab4").gameObject;
-        cs = transform.GetComponent<CanvasGroup>();
+        canvasGroup = transform.GetComponent<CanvasGroup>();
         green = new Color(61f / 255, 244f / 255, 150f / 255);
         red = new Color(255f / 255, 55f / 255, 84f / 255);
         SetPanel(1);
         SetStatus(typeof(RemoteExchangeStatusInit));
     }
     void OnCurGameProgress(RecvProtoEvent ev) {
-        CurrentProgress log = ev.proto as CurrentProgress;
+        CurrentProgress progress = ev.proto as CurrentProgress;
         // Progress 5 is the same value Update requires for the panel to be shown; entering it
         // resets to the first tab and the initial state.
-        if(log.curProgress==5) {
+        if(progress.curProgress==5) {
             SetPanel(1);
             SetStatus(typeof(RemoteExchangeStatusInit));
         }
@@ -71,7 +71,7 @@ public class RemoteExchange : MonoBehaviour {
     void OnLoginStatus(UILoginStatusEvent ev) {
         if (ev.msg == "登录成功") {
             if (m_data.rdata.robotType != 2 && m_data.rdata.robotType != 1) {
-                cs.alpha = 0;
+                canvasGroup.alpha = 0;
             }
         }
     }
@@ -126,8 +126,8 @@ public class RemoteExchange : MonoBehaviour {
             display = 0;
         }
         // Alpha is only written when it differs from the computed value, which is either 0 or 1.
-        if(cs.alpha!=display) {
-            cs.alpha = display;
+        if(canvasGroup.alpha!=display) {
+            canvasGroup.alpha = display;
         }
     }
     /// <summary>
@@ -180,41 +180,41 @@ public class RemoteExchange : MonoBehaviour {
     /// failed check clears the result, so all conditions must hold.
     /// </summary>
     public bool CheckCanRemoteExchange(int index) {
-        bool b = true;
+        bool canExchange = true;
         if (index == 1) {
             if (m_data.teamInfos[m_data.ClientTeamID].exchangeRemoteHealCount < 1 || m_data.rdata.canRemoteHeal != 1)
-                b = false;
+                canExchange = false;
         } else if (index == 2) {
             if (m_data.teamInfos[m_data.ClientTeamID].exchangeSmallBulletPackageCount < 1 || m_data.rdata.canRemoteExchangeSmallBullet != 1)
-                b = false;
+                canExchange = false;
             // Type 2 robots also need an extra shooter to exchange small ammunition.
             if(m_data.rdata.robotType == 2) {
                 if (m_data.rdata.robotModule.hasExShooter) {
                     if (m_data.teamInfos[m_data.ClientTeamID].exchangeSmallBulletPackageCount < 1 || m_data.rdata.canRemoteExchangeSmallBullet != 1)
-                        b = false;
+                        canExchange = false;
                 } else {
-                    b = false;
+                    canExchange = false;
                 }
             }
             // Small ammunition needs at least 200 coins and 100 quota; big ammunition needs 300
             // coins and 10 quota.
             if(m_data.teamInfos[m_data.ClientTeamID].coinNum < 200)
-                b = false;
+                canExchange = false;
             if(m_data.teamInfos[m_data.ClientTeamID].SmallBulletQuotaNum < 100)
-                b = false;
+                canExchange = false;
         } else {
             if (m_data.teamInfos[m_data.ClientTeamID].exchangeBigBulletPackageCount < 1 || m_data.rdata.canRemoteExchangeBigBullet != 1)
-                b = false;
+                canExchange = false;
             // Type 1 robots can never exchange big ammunition.
             if(m_data.rdata.robotType == 1) {
-                b = false;
+                canExchange = false;
             }
             if(m_data.teamInfos[m_data.ClientTeamID].coinNum < 300)
-                b = false;
+                canExchange = false;
             if(m_data.teamInfos[m_data.ClientTeamID].BigBulletQuotaNum < 10)
-                b = false;
+                canExchange = false;
         }
-        return b;
+        return canExchange;
     }
     #endregion
 }

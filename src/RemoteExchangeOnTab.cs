@@ -10,7 +10,7 @@ public class RemoteExchangeOnTab : MonoBehaviour
     TeamType team;
     
     private ClientDataManager m_data;
-    private CanvasGroup c;
+    private CanvasGroup canvasGroup;
     
     // 局部子物体控件
     private Text TipHPCount;
@@ -20,7 +20,7 @@ public class RemoteExchangeOnTab : MonoBehaviour
     void Start()
     {
         m_data = ClientDataManager.Instance;
-        c = gameObject.GetComponent<CanvasGroup>();
+        canvasGroup = gameObject.GetComponent<CanvasGroup>();
         
         TipHPCount = transform.Find("TipHPCount").GetComponent<Text>();
         Tip17MMCount = transform.Find("Tip17MMCount").GetComponent<Text>();
@@ -34,7 +34,7 @@ public class RemoteExchangeOnTab : MonoBehaviour
         // show.
         if (m_data.LoginStatus != (int)LoginStatus.LoginSever)
         {
-            c.alpha = 0;
+            canvasGroup.alpha = 0;
             TipHPCount.text = "0";
             Tip17MMCount.text = "0";
             Tip42MMCount.text = "0";
@@ -43,16 +43,16 @@ public class RemoteExchangeOnTab : MonoBehaviour
         // Alpha is only 0 or 1 here; a value in between is left alone by both checks.
         if ((int)team != ClientDataManager.Instance.ClientTeamID)
         {
-            if (c.alpha == 1)
+            if (canvasGroup.alpha == 1)
             {
-                c.alpha = 0;
+                canvasGroup.alpha = 0;
             }
         }
         if ((int)team == ClientDataManager.Instance.ClientTeamID)
         {
-            if (c.alpha == 0)
+            if (canvasGroup.alpha == 0)
             {
-                c.alpha = 1;
+                canvasGroup.alpha = 1;
             }
         }
 
