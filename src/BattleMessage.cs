@@ -225,7 +225,7 @@ public class BattleMessage : MonoBehaviour
         if (!data.rdata.robotStatus.connState)
             return;
 
-        if (data.LoginStatus == 1)
+        if (data.LoginStatus == (int)LoginState.ESTABLISHED)
         {
             updateTimeSpan += Time.deltaTime;
             processOverLimitTimer();
@@ -333,7 +333,7 @@ public class BattleMessage : MonoBehaviour
 
         // Progress values 2, 4 and 5 clear the panel. The Battle check below runs on the same
         // event.
-        if (proto.curProgress == 5 || proto.curProgress == 4 || proto.curProgress == 2)
+        if (proto.curProgress == (byte)GameProgressStatus.Gaming || proto.curProgress == (byte)GameProgressStatus.Freeze || proto.curProgress == (byte)GameProgressStatus.Ready)
             ClearMessage();
 
         if (proto.curProgress == (int)GameProgress.Battle)

@@ -301,7 +301,7 @@ public class BattlePanel : MonoBehaviour
             SinglePanel.HideCurrent();
         }
         // The map panel opens only for robot type 5 while logged in.
-        if (Input.GetKeyDown(KeyCode.M) && m_data.rdata.robotType == 5 && m_data.LoginStatus == 1)
+        if (Input.GetKeyDown(KeyCode.M) && m_data.rdata.robotType == 5 && m_data.LoginStatus == (int)LoginState.ESTABLISHED)
         {
             SinglePanel.TransEnable(mapPanel);
         }
@@ -320,7 +320,7 @@ public class BattlePanel : MonoBehaviour
         // While logged in, the client logs itself out and clears all robot data once more than 3
         // seconds pass without a reset of m_heartTime; OnServerSync and OnClientHeartBeatAck are
         // the only places in this class that reset it, so a stalled server feed ends the session.
-        if (m_data.LoginStatus == 1)
+        if (m_data.LoginStatus == (int)LoginState.ESTABLISHED)
         {
             m_heartTime += Time.deltaTime;
             if (m_heartTime > 3f)
@@ -339,7 +339,7 @@ public class BattlePanel : MonoBehaviour
         }
 
         // 图传心跳
-        if (m_data.LoginStatus == 1)
+        if (m_data.LoginStatus == (int)LoginState.ESTABLISHED)
         {
             //图传上报频率:2hz
             m_tuchuanTimer += Time.deltaTime;
@@ -383,7 +383,7 @@ public class BattlePanel : MonoBehaviour
         }
 
         // Keys 1 and 2 switch gunType only for robot type 2 while logged in.
-        if (m_data.LoginStatus == 1 && m_data.rdata.robotType == 2)
+        if (m_data.LoginStatus == (int)LoginState.ESTABLISHED && m_data.rdata.robotType == 2)
         {
             if (Input.GetKeyDown(KeyCode.Alpha1))
             {
@@ -398,8 +398,8 @@ public class BattlePanel : MonoBehaviour
         // The performance tip is hidden while logged out, in phases 5 and 6, when disconnected or
         // outside STANDARD_MODE; otherwise it shows only for robot types 1 and 2 with an
         // incomplete setting.
-        if (m_data.LoginStatus != 1 ||
-            m_data.GameProgressStatus == 5 ||
+        if (m_data.LoginStatus != (int)LoginState.ESTABLISHED ||
+            m_data.GameProgressStatus == (byte)GameProgressStatus.Gaming ||
             m_data.GameProgressStatus == 6 ||
             !m_data.rdata.robotStatus.connState || m_data.gamemode != "STANDARD_MODE")
         {
@@ -427,7 +427,7 @@ public class BattlePanel : MonoBehaviour
             }
         }
         // Kick-off notices are hidden once this robot reconnects, and always while logged out.
-        if (m_data.LoginStatus == 1)
+        if (m_data.LoginStatus == (int)LoginState.ESTABLISHED)
         {
             if (m_data.rdata.robotStatus.connState == true)
             {
@@ -522,7 +522,7 @@ public class BattlePanel : MonoBehaviour
 
     private void CheckSiloStatus()
     {
-        if (m_data.rdata.robotType == 5 && m_data.LoginStatus == 1)
+        if (m_data.rdata.robotType == 5 && m_data.LoginStatus == (int)LoginState.ESTABLISHED)
         {
             DartStateItem.SetActive(true);
         }
@@ -545,7 +545,7 @@ public class BattlePanel : MonoBehaviour
             }
             else //判断30秒后供电站能否重新开启
             {
-                if (m_data.LoginStatus == 1)
+                if (m_data.LoginStatus == (int)LoginState.ESTABLISHED)
                 {
                     // silotDevStatus is indexed by ClientTeamID, so it must hold an entry for each
                     // team ID used here.
@@ -1317,7 +1317,7 @@ public class BattlePanel : MonoBehaviour
             if (m_data.ClientUserID != CommunicationUtility.TransfromCommunicationID(com.receiverid))
             {
                 // 中转 但是要检查登录状态 未登录禁止通讯
-                if (m_data.LoginStatus != 1)
+                if (m_data.LoginStatus != (int)LoginState.ESTABLISHED)
                 {
                     return;
                 }
@@ -1327,7 +1327,7 @@ public class BattlePanel : MonoBehaviour
         // 全队 小队 在线成员
         else
         {
-            if (m_data.LoginStatus != 1)
+            if (m_data.LoginStatus != (int)LoginState.ESTABLISHED)
             {
                 return;
             }

@@ -93,7 +93,7 @@ public class ExchangePanel : MonoBehaviour {
         
         // With the client logged out, the robot disconnected or the team's station offline, the
         // screen is held in Init and no server state is applied.
-        if (m_data.LoginStatus != 1 || !m_data.rdata.robotStatus.connState
+        if (m_data.LoginStatus != (int)LoginState.ESTABLISHED || !m_data.rdata.robotStatus.connState
             || m_data.exchange_pro_data[m_data.ClientTeamID].is_online == 0) {
             if (cur_status.status != ExchangeState.Init) {
                 SetStatus(typeof(ExchangeStatusInit));
@@ -306,7 +306,7 @@ public class ExchangeStatusInit : ExchangeBaseStatus {
     public override void DoUpdate() {
         // Checks run in order and the first failure sets the label and disables the H hint; a
         // reported Finish blocks a new start until the server leaves it.
-        if (parent.m_data.LoginStatus != 1) {
+        if (parent.m_data.LoginStatus != (int)LoginState.ESTABLISHED) {
             parent.p1_label.text = LanguageManager.GetString(key: "Exchange_ClientLogOut");
             parent.H_bg.sprite=parent.h_unable;
             return;

@@ -203,7 +203,7 @@ public class MainCanvas : MonoBehaviour
         //红方 0
         if(m_data.rdata.robotType ==5 && m_data.ClientTeamID == 0
             && m_data.redAirplaneStatus.isFire != 1 
-            && m_data.GameProgressStatus == 5)
+            && m_data.GameProgressStatus == (byte)GameProgressStatus.Gaming)
         {
             // Robot type 5 on the red side goes black while the red isFire value is not 1 and the
             // game progress is 5; the blue branch below does the same for blue.
@@ -212,7 +212,7 @@ public class MainCanvas : MonoBehaviour
         //蓝方 1
         else if (m_data.rdata.robotType == 5 && m_data.ClientTeamID == 1
             && m_data.blueAirplaneStatus.isFire != 1
-            && m_data.GameProgressStatus == 5)
+            && m_data.GameProgressStatus == (byte)GameProgressStatus.Gaming)
         {
             SetBlackTex(true);
         }

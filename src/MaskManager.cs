@@ -43,7 +43,7 @@ public class MaskManager : MonoBehaviour {
     }
 
     private void OnGameProgressNotify (GameProgressNotifyEvent ev) {
-        if (ev.curProgress == 5) {
+        if (ev.curProgress == (int)GameProgressStatus.Gaming) {
             is_low_blood = false;
         }
     }
@@ -76,7 +76,7 @@ public class MaskManager : MonoBehaviour {
         this.updateTimeSpan = 0f;
         // Outside a logged-in match with progress 5, every overlay is torn down and the gray
         // screen is hidden, so nothing carries over between matches.
-        if ( this.data.LoginStatus != (int)LoginStatusEnum.LOGIN || this.data.GameProgressStatus != 5) {
+        if ( this.data.LoginStatus != (int)LoginStatusEnum.LOGIN || this.data.GameProgressStatus != (byte)GameProgressStatus.Gaming) {
             this.DestroyAllMask ();
             if (grayShader.IsActive () == true) {
                 grayShader.gameObject.SetActive (false);

@@ -456,7 +456,7 @@ public class MessageCenter : MonoBehaviour {
     /// are never announced.
     /// </summary>
     private void OnRobotDeathNotify(RecvProtoEvent ev) {
-        if (ClientDataManager.Instance.GameProgressStatus != 5) {
+        if (ClientDataManager.Instance.GameProgressStatus != (byte)GameProgressStatus.Gaming) {
             return;
         }
         RobotDeathNotify deathInfo = (RobotDeathNotify)ev.proto;

@@ -55,7 +55,7 @@ public class RemoteExchange : MonoBehaviour {
         CurrentProgress progress = ev.proto as CurrentProgress;
         // Progress 5 is the same value Update requires for the panel to be shown; entering it
         // resets to the first tab and the initial state.
-        if(progress.curProgress==5) {
+        if(progress.curProgress==(byte)GameProgressStatus.Gaming) {
             SetPanel(1);
             SetStatus(typeof(RemoteExchangeStatusInit));
         }
@@ -113,13 +113,13 @@ public class RemoteExchange : MonoBehaviour {
         display = 1;
         if (cur_status != null)
             cur_status.DoUpdate();
-        if(m_data.LoginStatus!=1) {
+        if(m_data.LoginStatus!=(int)LoginState.ESTABLISHED) {
             display = 0;
         }
         if(!m_data.rdata.robotStatus.connState) {
             display = 0;
         }
-        if(m_data.GameProgressStatus!=5) {
+        if(m_data.GameProgressStatus!=(byte)GameProgressStatus.Gaming) {
             display = 0;
         }
         if(m_data.rdata.robotType!=2&&m_data.rdata.robotType!=1) {

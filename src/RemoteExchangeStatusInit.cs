@@ -31,7 +31,7 @@ public class RemoteExchangeStatusInit : RemoteExchangeBaseStatus {
         }
         // Outside progress 5 this overrides the result above, so H does nothing even when an
         // exchange check passes.
-        if(parent.m_data.GameProgressStatus!=5) {
+        if(parent.m_data.GameProgressStatus!=(byte)GameProgressStatus.Gaming) {
             tab1Bg.sprite = SpriteManager.Get("HGrey");
             tab1Tip.text = LanguageManager.GetString("RemoteExchange_DontMeetCondition");
             canexchange = false;
